@@ -10,7 +10,7 @@ namespace AspxOS_EvviTor
 {
 	public class AspxOS_Upload : System.Web.UI.Page //从系统命名空间System.Web.UI.Page类派生
 	{
-		AspxOS_Tools.SiteHelper belrinia = new AspxOS_Tools.SiteHelper();
+		AspxOS_Tools.pnx belrinia = new AspxOS_Tools.pnx();
 		protected System.Web.UI.WebControls.TextBox SelectionBox;
 		protected System.Web.UI.WebControls.Button UploadButton;
 		protected System.Web.UI.HtmlControls.HtmlForm Reg;

@@ -10,7 +10,7 @@ namespace AspxOS_EvviTor
 {
     public class AspxOS_User : System.Web.UI.Page
     {
-        AspxOS_Tools.SiteHelper pnx = new AspxOS_Tools.SiteHelper();
+        AspxOS_Tools.pnx pnx = new AspxOS_Tools.pnx();
 		DateTime BeginTime;string AspxOS_NO,AspxOS_Name,AspxOS_Ver,AspxOS_Chg,AspxOS_Reg,M1_1,MB_Menu,LoginName;int AspxOS_Max;
         /// <summary>
         /// 面向系列一号机制数据操作系统 2006-04-18
@@ -1583,7 +1583,7 @@ namespace AspxOS_EvviTor
 			U7_2T=pnx.cf("U1_1");
 			
 			//判断此用户是否存在
-			U7_2=pnx.GL_Login(pnx.cf(""));
+			U7_2=pnx.GL_Login(pnx.cf("U1_1_2"));
 			if(pnx.User_Read(U7_2,"U1_ID")=="")
 			{
 				pnx.GoTo("AspxOS_User.aspx?A=D1_4","很抱歉！没有这个用户，发信失败！");
@@ -2075,7 +2075,7 @@ namespace AspxOS_EvviTor
             string sql;
 			string U4_1,U4_1N,U4_2,U1_1T;
 			U4_1=pnx.cf("U4_1");
-			U4_1N=pnx.cf("");
+			U4_1N=pnx.cf("U4_1_2");
 			U4_2=pnx.cf("U4_2");
 			
 			U1_1T=pnx.cf("U1_1");
@@ -2360,7 +2360,7 @@ namespace AspxOS_EvviTor
 			}
 			
 			string sql,ID,U4_1;
-			ID=pnx.cf("");
+			ID=pnx.cf("U4_1_2");
 			U4_1=pnx.cf("NewU4_1");
 			if (IsIdList(ID))
 			{
@@ -2383,7 +2383,7 @@ namespace AspxOS_EvviTor
 			}
 			
 			string sql,ID;
-			ID=pnx.cf("");//分类ID值
+			ID=pnx.cf("U4_1_2");//分类ID值
 			if (IsIdList(ID))
 			{
                 //判断此分类下是否还有网站，有的话警告，没有的话删除此分类；此功能为后来新添加，解决问题两个，其一合理删除类别，类别存在网站 

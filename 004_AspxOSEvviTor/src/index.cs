@@ -7,7 +7,7 @@ namespace AspxOS_EvviTor
     public class index : Page
     {
         DateTime BeginTime;
-        SiteHelper helper = new SiteHelper();
+        pnx helper = new pnx();
         string AspxOS_NO; string AspxOS_Name; string AspxOS_Ver; string AspxOS_Chg; string AspxOS_Reg;
         string M1_1;
         string MB_Menu;
