@@ -397,3 +397,15 @@ INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'U', N'20', N'
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'U', N'21', N'查看记事', N'Y', N'<!--区公用代码--><h3><!--记录标题--></h3><p><!--记录日期--></p><div><!--记录内容--></div>', N'mb/9k8/mb1/1')
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'U', N'22', N'在线用户', N'Y', N'<!--区公用代码--><p>会员总数：<!--会员总数--> 最新会员：<!--最新会员--></p><a href=AspxOS_User.aspx?A=LookOnline_Reg>在线会员</a> | <a href=AspxOS_User.aspx?A=LookOnline_Guest>在线游客</a><table><!--在线列表--><tr class=top_table_td_bg<!--CSS变换号-->><td><!--在线帐号--></td><td><!--上次位置--></td><td><!--上次活动时间--></td><td><!--发表贴子--></td><td><!--可用积分--></td><td><!--等级--></td><td><!--信用--></td><td><!--来路--></td><td><!--访问--></td></tr><!--在线列表--></table>', N'mb/9k8/mb1/1')
 GO
+
+-- ===== seed rows and templates of the forum (B) =====
+
+-- ===== seed rows and templates of the news (N) =====
+
+-- ===== seed rows and templates of the ads (AD) =====
+
+-- ===== seed rows and templates of the points exchange (YH) =====
+
+-- ===== seed rows and templates of the rating posts (PB) =====
+
+-- ===== seed rows and templates of the admin back office (admin) =====
