@@ -92,7 +92,7 @@ public class MemberTests(Site site)
         var b = site.Browser();
         Assert.Contains("name=L2", await b.Get(User + "?A=D1_3_2"));
         Assert.Contains("已经发到", (await b.Send(User, Form("A", "D1_3_3", "LoginName", "forgot1"))).Where());
-        string mail = Directory.GetFiles(Path.Combine(site.Root, "web/App_Data/Mail"), "*.eml").Select(File.ReadAllText).Last(m => m.Contains("forgot1@test.local"));
+        string mail = Directory.GetFiles(Path.Combine(site.Root, "web/App_Data/Mail"), "*.eml").OrderBy(File.GetLastWriteTimeUtc).Select(File.ReadAllText).Last(m => m.Contains("forgot1@test.local"));
         mail = System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(Regex.Match(mail, "\r?\n\r?\n([A-Za-z0-9+/=\r\n]+)$").Groups[1].Value.Replace("\r", "").Replace("\n", "")));
         var m = Regex.Match(mail, "执行号输入栏输入：(\\d+)，然后在原密码输入栏输入：([0-9A-F]{32})");
         Assert.Contains("密码重置成功", (await b.Send(User, Form("A", "D1_3_4", "LoginName", "forgot1", "LoginPwd", m.Groups[2].Value, "U1_23", m.Groups[1].Value, "NewLoginPwd", "reset99"))).Where());
