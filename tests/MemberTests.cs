@@ -235,6 +235,9 @@ public class MemberTests(Site site)
         Assert.Contains("花费了2分", bbs);
         Assert.Equal("98", site.Db("select U1_16 from P_QZ_U1 where U1_1='uploader'"));
         Assert.Equal("1", site.Db("select count(*) from P_QZ_B9 where U1_1='uploader'"));
+        Assert.Contains("A=News", await Upload(b, "News", "n.png"));
+        Assert.Equal("1", site.Db("select count(*) from P_QZ_N9 where U1_1='uploader'"));
+        Assert.Contains("parent.L.AD1_9.value='AD/UpLoad/", await Upload(b, "AD", "ad.png"));
         Assert.Contains("请先登陆", await Upload(site.Browser(), "User", "x.png"));
         Assert.Contains("非法操作", await Upload(b, "", "x.png"));
     }
