@@ -109,8 +109,7 @@ namespace AspxOS_Tools
 			if (User_HY(LoginName, "") == "Y") { kind = "OL_User"; id = LoginName; }
 			string from = Request.UrlReferrer == null ? "" : Request.UrlReferrer.ToString();
 			Application.Lock();
-			string list = Application[kind] == null ? "" : Application[kind].ToString();
-			if (IsIN(id, list) == "N") Application[kind] = list == "" ? id : list + "," + id;
+			OL_Add(kind, id);
 			string p = kind + "_" + id;
 			if (kind == "OL_Guest") Application[p + "_U1_6"] = DateTime.Now.ToString();
 			Application[p + "_M1_1"] = M1_1;
@@ -118,6 +117,13 @@ namespace AspxOS_Tools
 			Application[p + "_From"] = from;
 			Application[p + "_ToUrl"] = Request.RawUrl;
 			Application.UnLock();
+		}
+
+		/// <summary>在线名单 Application[kind]（逗号分隔）加入 id。</summary>
+		void OL_Add(string kind, string id)
+		{
+			string list = Application[kind] as string ?? "";
+			if (IsIN(id, list) == "N") Application[kind] = list == "" ? id : list + "," + id;
 		}
 
 		/// <summary>Str 是否在逗号分隔的 List 中：Y/N。</summary>
@@ -221,12 +227,14 @@ namespace AspxOS_Tools
 			CanLogin = "Y";
 		}
 
-		/// <summary>每次请求：已登陆的用户刷新在线名单；Cookie 不符的清除。</summary>
+		/// <summary>每次请求：已登陆的用户记入在线名单；Cookie 不符的清除。</summary>
 		public void User_Login_CK(string LoginName)
 		{
 			if (LoginName == "") return;
 			if (User_HY(LoginName, "") == "N") { User_Login_Out(LoginName); return; }
-			User_WZ(LoginName, ck("M1_1"), "");
+			Application.Lock();
+			OL_Add("OL_User", LoginName);
+			Application.UnLock();
 		}
 
 		/// <summary>注销：清除登陆 Cookie，移出在线名单。</summary>
