@@ -4,7 +4,7 @@ namespace TelvoNo
 {
     public class TelvoNo : System.Web.UI.Page
     {
-        private BradaTor_Tools.belrinia belrinia = new BradaTor_Tools.belrinia();
+        private AspxOS_Tools.pnx belrinia = new AspxOS_Tools.pnx();
         private System.DateTime BeginTime;
         private string BradaTor_NO;
         private string BradaTor_Name;

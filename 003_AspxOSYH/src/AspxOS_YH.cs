@@ -13,7 +13,7 @@ namespace AspxOS_YH
 	/// 日期：2006-4-24 16:15:23.
 	public class AspxOS_YH : System.Web.UI.Page
 	{
-		belrinia belrinia = new belrinia();//系统函数集类.
+		pnx belrinia = new pnx();//系统函数集类.
 		DateTime BeginTime;
 
 		string AspxOS_NO;//授权代号.
