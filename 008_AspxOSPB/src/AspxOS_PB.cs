@@ -370,6 +370,11 @@ namespace AspxOS_PB
 				Cmd.Connection=DBConn;
 				Cmd.Connection.Open();      //建立连接
 				SqlDataReader Red=Cmd.ExecuteReader();					
+				//跳过前面各页的记录
+				for(int Wi=0;Wi<PR3;Wi++)
+				{
+					Red.Read();
+				}
 				for(int Wi=0;Wi<TopNum;Wi++)
 				{			
 					if (Red.Read())
@@ -560,6 +565,11 @@ namespace AspxOS_PB
 				Cmd.Connection=DBConn;
 				Cmd.Connection.Open();      //建立连接
 				OleDbDataReader Red=Cmd.ExecuteReader();					
+				//跳过前面各页的记录
+				for(int Wi=0;Wi<PR3;Wi++)
+				{
+					Red.Read();
+				}
 				for(int Wi=0;Wi<TopNum;Wi++)
 				{			
 					if (Red.Read())
@@ -824,6 +834,11 @@ namespace AspxOS_PB
 				Cmd.Connection.Open();      //建立连接
 				SqlDataReader Red=Cmd.ExecuteReader();
 																
+				//跳过前面各页的记录
+				for(int Wi=0;Wi<PR3;Wi++)
+				{
+					Red.Read();
+				}
 				for(int Wi=0;Wi<TopNum;Wi++)
 				{
 					
@@ -996,6 +1011,11 @@ namespace AspxOS_PB
 				Cmd.Connection.Open();      //建立连接
 				OleDbDataReader Red=Cmd.ExecuteReader();
 																
+				//跳过前面各页的记录
+				for(int Wi=0;Wi<PR3;Wi++)
+				{
+					Red.Read();
+				}
 				for(int Wi=0;Wi<TopNum;Wi++)
 				{
 					
