@@ -8,7 +8,7 @@ using System.Web.UI.HtmlControls;
 using System.Text;
 using System.Data.SqlClient;
 using System.Data.OleDb;
-using BradaTor_Tools;
+using AspxOS_Tools;
 
 namespace LanlaDex
 {

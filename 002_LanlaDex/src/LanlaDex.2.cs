@@ -1,7 +1,7 @@
 using System;
 using System.Text;
 using System.Data.SqlClient;
-using BradaTor_Tools;
+using AspxOS_Tools;
 using System.Text.RegularExpressions;
 namespace LanlaDex {
 	public partial class LanlaDex:System.Web.UI.Page {
@@ -514,19 +514,19 @@ namespace LanlaDex {
 		}
 		private void D1_3_3() {
 			if (pnx.User_HY(LoginName,@"") == "N") {
-				pnx.GoTo(@"BradaTor_User.aspx?A=D1_1_4",@"很抱歉！您还没有登陆。");
+				pnx.GoTo(@"AspxOS_User.aspx?A=D1_1_4",@"很抱歉！您还没有登陆。");
 			}
 			string MyPower=pnx.User_Power(LoginName,"A5","6");
 			if (MyPower == "N") {
 				Response.Write(@"<script>alert('权限不足！');window.history.go(-1)</script>");
 				Response.End();
 			}
-			if (BradaTor_Reg == "N") {
+			if (AspxOS_Reg == "N") {
 				int MyS=100;
 				string strSQL=@"select count(N1_ID) as c from P_QZ_N1";
 				MyS=Convert.ToInt32(pnx.GetMaxDB(strSQL));
-				if (MyS > BradaTor_Max) {
-					Response.Write(@"<script>alert('免费版最大可支持" + BradaTor_Max + "条记录！\\n\\n有什么疑问请咨询官方网站：http://site1.example、http://site2.example');window.history.go(-1)</script>");
+				if (MyS > AspxOS_Max) {
+					Response.Write(@"<script>alert('免费版最大可支持" + AspxOS_Max + "条记录！\\n\\n有什么疑问请咨询官方网站：http://site1.example、http://site2.example');window.history.go(-1)</script>");
 					Response.End();
 				}
 			}

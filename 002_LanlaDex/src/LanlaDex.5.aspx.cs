@@ -16,7 +16,7 @@ namespace LanlaDex
 {
     public partial class LanlaDex : System.Web.UI.Page
     {
-        SiteTools belrinia = new SiteTools();
+        AspxOS_Tools.pnx belrinia = new AspxOS_Tools.pnx();
 
         private string GetN1_MDB(string B1_ID,string Max)
         {
