@@ -566,7 +566,11 @@ namespace LanlaDex
                 N2_1 = Temp_Txt[1].ToString();
                 if (N2_ID != "0")
                 {
-                    N2_1 = Get_N2_1(SubID);
+                    N2_1 = Get_N2_1(N2_ID);
+                }
+                else
+                {
+                    N2_1 = "";
                 }
             }
             if (N2_1 == "")

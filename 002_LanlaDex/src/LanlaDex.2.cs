@@ -38,8 +38,8 @@ namespace LanlaDex {
 			string Files;
 			YY=D.Year.ToString();
 			MM=D.Month.ToString();
-			MLPath=@"/News/" + YY + "_" + MM;
-			Files=MLPath + @"/index_" + N1_ID + ".HTM";
+			MLPath=@"/news/" + YY + "_" + MM;
+			Files=MLPath + @"/index_" + N1_ID + ".htm";
 			pnx.File_Del(Files);
 			Files=MLPath + @"/index_" + N1_ID + ".js";
 			pnx.File_Del(Files);

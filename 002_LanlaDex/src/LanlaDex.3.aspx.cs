@@ -246,9 +246,9 @@ namespace LanlaDex
 			string yDate=(d.Year).ToString();
 			string mDate=(d.Month).ToString();
 
-			string FilePath="/News/"+yDate+"_"+mDate;
+			string FilePath="/news/"+yDate+"_"+mDate;
 
-			HTM=FilePath+"/"+B1_ID+"_"+N5_ID+".HTM";
+			HTM=FilePath+"/"+B1_ID+"_"+N5_ID+".htm";
 			//删除静态页面
 			pnx.File_Del(HTM);
 
@@ -362,7 +362,7 @@ namespace LanlaDex
 			N5_2=DateTime.Now.ToString();
 			string CkDate="";
 
-			CK_SQL="select N2_ID from P_QZ_N2 where SubID="+N2_ID;
+			CK_SQL="select N2_ID from P_QZ_N2 where N1_ID="+N1_ID+" and SubID="+N2_ID;
 			if (pnx.CkDB(CK_SQL)=="Y") {
 				Response.Write("<script>alert('在本身有子目录的情况下不能记录文章内容!');window.history.go(-1)</script>");
 				Response.End();
@@ -409,7 +409,7 @@ namespace LanlaDex
 				pnx.WriteDB(CK_SQL);
 			}
 			
-			pnx.GoTo("LanlaDex.aspx?A=D1_3_3&N1_ID="+N1_ID);
+			pnx.GoTo("LanlaDex.aspx?A=D1_3_4&N1_ID="+N1_ID+"&N2_ID="+N2_ID);
 		}
 		//----------------------------
 		//D1_3_5 目录管理

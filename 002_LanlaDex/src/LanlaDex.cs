@@ -315,6 +315,7 @@ namespace LanlaDex
             if (B1_IDbb == "")
             {
                 index();
+                return;
             }
             TreeID = pnx.NB_All_ID(M1_1);
             HTM.Append(web_head("5"));

@@ -401,7 +401,7 @@ public partial class LanlaDex:System.Web.UI.Page {
 		// Convert.ToDateTime throw a FormatException.
 		DateTime datetime=Convert.ToDateTime(N1_3);
 		//静态文件路径
-		string HTM路径="News/"+datetime.Year+"_"+datetime.Month+"/"+N5_TB+"_";
+		string HTM路径="news/"+datetime.Year+"_"+datetime.Month+"/"+N5_TB+"_";
 		String[] B1_Str;
 		//获取文章类型与标题
 		B1_Str=new string[2];
@@ -511,7 +511,7 @@ public partial class LanlaDex:System.Web.UI.Page {
 			表达式10="";
 			// A browse link is shown only when the static file flag is 1 and the section status is
 			// 1. With flag 1 and any other status the cell is blank rather than showing 无.
-			if(表达式3=="1") {表达式10="<a href="+HTM路径+文章ID+".HTM target=_blank>浏览</a>";}
+			if(表达式3=="1") {表达式10="<a href="+HTM路径+文章ID+".htm target=_blank>浏览</a>";}
 			break;
 	}
 	Dc.Replace("<!--HTM文件-->",表达式10);
