@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
-using BradaTor_Tools;
+using AspxOS_Tools;
 namespace TeldeLix
 {
 	public partial class TeldeLix : Page

@@ -6,7 +6,7 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Security.Cryptography;
-using BradaTor_Tools;
+using AspxOS_Tools;
 
 
 namespace TeldeLix
@@ -396,7 +396,7 @@ namespace TeldeLix
                         D3_1_ToolsNB(B1_ID, B1_5);
                         Response.End();
                     }
-                    if (BT1_3 == "")
+                    if (BT1_2 == "")
                     {
                         D3_1_ToolsNB(B1_ID, B1_5);
                         Response.End();
@@ -405,7 +405,7 @@ namespace TeldeLix
 
                     try
                     {
-                        P = Convert.ToInt32(BT1_3);
+                        P = Convert.ToInt32(BT1_2);
                         if (P < 1)
                         {
                             D3_1_ToolsNB(B1_ID, B1_5);

@@ -10,7 +10,7 @@ namespace TeldeLix
 {
 	public partial class TeldeLix : Page
 	{
-		SiteTools pnx = new SiteTools();
+		AspxOS_Tools.pnx pnx = new AspxOS_Tools.pnx();
 		/***********************************/
 		private void D5_4_2()	//广告尺寸价格修改
 		/***********************************/
@@ -145,14 +145,14 @@ namespace TeldeLix
 			AD2_ID = pnx.cf("AD2_ID");
 			AD2_1 = pnx.cf("AD2_1");
 			AD2_2 = pnx.cf("AD2_2");
-			AD2_3_1 = pnx.cf("");
-			AD2_3_2 = pnx.cf("");
-			AD2_3_3 = pnx.cf("");
-			AD2_3_4 = pnx.cf("");
-			AD2_4_1 = pnx.cf("");
-			AD2_4_2 = pnx.cf("");
-			AD2_4_3 = pnx.cf("");
-			AD2_4_4 = pnx.cf("");
+			AD2_3_1 = pnx.cf("AD2_3_1");
+			AD2_3_2 = pnx.cf("AD2_3_2");
+			AD2_3_3 = pnx.cf("AD2_3_3");
+			AD2_3_4 = pnx.cf("AD2_3_4");
+			AD2_4_1 = pnx.cf("AD2_4_1");
+			AD2_4_2 = pnx.cf("AD2_4_2");
+			AD2_4_3 = pnx.cf("AD2_4_3");
+			AD2_4_4 = pnx.cf("AD2_4_4");
 			AD2_5 = pnx.cf("AD2_5");
 			if (AD2_1=="" | AD2_2=="") {pnx.GoTo("TeldeLix.aspx?A=D5_4","请填写完整！");}	
 			sqlstr = "update P_QZ_AD2 set AD2_1=" + SqlNum(AD2_1) + ",AD2_2=" + SqlNum(AD2_2) + 

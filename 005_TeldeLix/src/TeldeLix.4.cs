@@ -18,11 +18,6 @@ namespace TeldeLix
             return value;
         }
 
-        private static string SqlText(string value)
-        {
-            if (value == null) return "";
-            return value.Replace("'", "''");
-        }
 
         private static bool IsSqlName(string value)
         {

@@ -5,7 +5,7 @@ using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.Text.RegularExpressions;
 using System.Web.UI.HtmlControls;
-using BradaTor_Tools;
+using AspxOS_Tools;
 
 namespace TeldeLix
 {

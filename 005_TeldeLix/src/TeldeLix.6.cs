@@ -5,7 +5,7 @@ using System.Data.Sql;
 using System.Data.OleDb;
 using System.Data.SqlClient;
 using System.Text;
-using BradaTor_Tools;
+using AspxOS_Tools;
 namespace TeldeLix
 {
 	public partial class TeldeLix : System.Web.UI.Page
@@ -22,10 +22,6 @@ namespace TeldeLix
 			return true;
 		}
 
-        private string SqlText(string S)
-		{
-			return S.Replace("'","''");
-		}
 
         private void D4_5_2()
 		{

@@ -669,14 +669,6 @@ namespace TeldeLix
             if (value != null && Regex.IsMatch(value, "^-?[0-9]+(\\.[0-9]+)?$")) { return value; }
             return "NULL";
         }
-        /// <summary>
-        /// 转义SQL字符串中的单引号
-        /// </summary>
-        private string SqlText(string value)
-        {
-            if (value == null) { return value; }
-            return value.Replace("'", "''");
-        }
 
     }
 }

@@ -8,13 +8,13 @@ using System.Web.UI.WebControls;
 using System.Web.UI.HtmlControls;
 using System.Text;
 using System.Security.Cryptography;
-using BradaTor_Tools;
+using AspxOS_Tools;
 
 namespace TeldeLix
 {
 	public partial class TeldeLix : System.Web.UI.Page
 	{
-		BradaTor_Tools.belrinia belrinia;
+		AspxOS_Tools.pnx belrinia;
 
 		private static string SqlInt(string value)
 		{
