@@ -17,6 +17,8 @@ public class AdminTests(Site site)
 
     static string Id(string html, string pattern) => Regex.Match(html, pattern).Groups[1].Value;
 
+    static string[] NbIds(string tree) => Id(tree, @"NB_ID=new Array\(([^)]*)\)").Split(',');
+
     [Fact]
     public async Task Guest_gets_the_login_link_and_power_checks_send_to_the_admin_home()
     {
@@ -49,6 +51,8 @@ public class AdminTests(Site site)
         Assert.Contains("name=A value='D3_1_7'", await b.Post(Adm, Form("A", "D3_1_2", "Sel", "Sub", "B1_ID", root, "B1_5", "N")));
         await b.Post(Adm, Form("A", "D3_1_7", "B1_ID", root, "B1_1", "AdmSub", "B1_2", "1", "B1_3", "Y", "B1_4", "Y", "B1_5", "N"));
         string sub = site.Db("select B1_ID from P_QZ_B1 where B1_1='AdmSub'");
+        // The shared tree cache (NB_All_ID, as the forum and news pages read it) follows each change.
+        Assert.Contains(sub, NbIds(await b.Get(Adm + "?A=D3_1&B1_5=N")));
         Assert.Contains("value='D3_1_4'", await b.Post(Adm, Form("A", "D3_1_2", "Sel", "Edit", "B1_ID", sub, "B1_5", "N")));
         await b.Post(Adm, Form("A", "D3_1_4", "B1_ID", sub, "B1_1", "AdmSub2", "B1_2", "3", "B1_3", "Y", "B1_4", "N", "B1_5", "N"));
         await b.Post(Adm, Form("A", "D3_1_5", "B1_ID", sub, "B1_5", "N"));
@@ -74,7 +78,9 @@ public class AdminTests(Site site)
         await b.Post(Adm, Form("A", "D3_1_2", "Sel", "Del", "B1_ID", sub, "B1_5", "N"));
         await b.Post(Adm, Form("A", "D3_1_2", "Sel", "Del", "B1_ID", root, "B1_5", "N"));
         Assert.Equal("0", site.Db("select count(*) from P_QZ_B1 where B1_1 like 'Adm%'"));
-        Assert.DoesNotContain("AdmNews", await b.Get(Adm + "?A=D3_1&B1_5=N"));
+        string after = await b.Get(Adm + "?A=D3_1&B1_5=N");
+        Assert.DoesNotContain("AdmNews", after);
+        Assert.DoesNotContain(root, NbIds(after));
     }
 
     [Fact]
