@@ -12,7 +12,7 @@ namespace MelreLix
     using System.Web.UI;
     using System.Web.UI.WebControls;
     using System.Web.UI.HtmlControls;
-    using BradaTor_Tools;
+    using AspxOS_Tools;
 
     #endregion
 
@@ -56,6 +56,7 @@ namespace MelreLix
         {
             string strText1 = "";
             string str;
+            string ID;
             StringBuilder builder = new StringBuilder();
             int num6 = 0;
             int num = 0;

@@ -284,17 +284,6 @@ namespace MelreLix
         }
     }
 
-    //SQL中数字参数的检查
-    private string SqlNum(string Value)
-    {
-        if(Value == null || Value == ""){return "0";}
-        foreach(char ch in Value)
-        {
-            if(ch < '0' || ch > '9'){return "0";}
-        }
-        return Value;
-    }
-
     //SQL中表名参数的检查
     private string SqlName(string Value)
     {

@@ -6,12 +6,20 @@ using System.Text;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 
-using BradaTor_Tools;
+using AspxOS_Tools;
 using System.Collections.Generic;
 namespace MelreLix
 {
 	public partial class MelreLix : System.Web.UI.Page
 	{
+        private void Banner_Admin()//后台标题：调用后台 TeldeLix 的同名方法
+        {
+            Type t = Type.GetType("TeldeLix.TeldeLix"); if (t == null) return;
+            object p = Activator.CreateInstance(t);
+            typeof(Page).GetField("_context", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(p, Context);
+            t.GetMethod("Banner_Admin", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(p, null);
+        }
+
         private void D2_4()
         {
             Banner_Admin();

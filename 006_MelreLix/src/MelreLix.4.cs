@@ -9,7 +9,7 @@ using System.Text;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 
-using BradaTor_Tools;
+using AspxOS_Tools;
 
 namespace MelreLix
 {

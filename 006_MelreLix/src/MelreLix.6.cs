@@ -7,7 +7,7 @@ using System.Web.UI.WebControls.WebParts ;
 using System.Web.UI.HtmlControls ;
 using System.Text;
 using System.Text.RegularExpressions;
-using BradaTor_Tools;
+using AspxOS_Tools;
 namespace MelreLix
 {
     public partial class MelreLix : System.Web.UI.Page

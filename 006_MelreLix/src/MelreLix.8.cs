@@ -12,12 +12,10 @@ using AspxOS_Tools;
 
 namespace MelreLix
 {
-	public class MelreLix : Page
+	public partial class MelreLix : Page
 	{
-		String M1_1 = "";
-
-		String LoginName = "";
 		AspxOS_Tools.pnx pnx = new AspxOS_Tools.pnx();
+		AspxOS_Tools.pnx belrinia = new AspxOS_Tools.pnx();
 
 		/*==========================================================================*/
 		// 加载内容
