@@ -113,6 +113,7 @@ namespace AspxOS_Tools
 			if (IsIN(id, list) == "N") Application[kind] = list == "" ? id : list + "," + id;
 			string p = kind + "_" + id;
 			if (kind == "OL_Guest") Application[p + "_U1_6"] = DateTime.Now.ToString();
+			Application[p + "_U1_1"] = id;
 			Application[p + "_M1_1"] = M1_1;
 			Application[p + "_M1_2"] = M1_2;
 			Application[p + "_From"] = from;

@@ -527,7 +527,7 @@ namespace MelreLix
             str3 = belrinia.cf("ID");
             str6 = belrinia.cf("TD");
             string sQL = this.B6_3_Read(str6, "B5_TB");
-            str5 = belrinia.cf("");
+            str5 = belrinia.cf("TP");
             if (str5 == "")
             {
                 belrinia.GoTo(("MelreLix.aspx?A=D1_4&TD=" + str6), "请选择投票！");

@@ -609,7 +609,7 @@ namespace MelreLix
     belrinia.IsReg(evvitor());
 
     string Update;
-    string strTree = belrinia.cf("TreeID");
+    string strTree = belrinia.cf("T");
     string strB6_ID = belrinia.cf("B6_ID") ;//帖子ID
     string strB5_ID = belrinia.cf("B5_ID") ;//跟帖ID
     string strB5_TB = belrinia.cf("B5_TB") ;//跟帖表名

@@ -102,12 +102,12 @@ namespace MelreLix
             Response.Write(B6_14);
             Response.Write("</center></b>");
             Response.Write("<hr width=30%>");
-            if (B6_15 != "")
+            if (B6_21 != "")
             {
-                Response.Write(LookTP(B6_15, B6_21, B6_24, SaveId,TD));
+                Response.Write(LookTP(B6_4, B6_21, B6_25, SaveId,TD));
             }
             Response.Write("<br><br>");
-            Response.Write(B6_17);
+            Response.Write(B6_15);
             Response.Write("<div align=right>");
             if (B6_7 == "5")
             {

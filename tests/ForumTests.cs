@@ -1,0 +1,336 @@
+using static AspxOS.Tests.Member;
+
+namespace AspxOS.Tests;
+
+[Collection("site")]
+public class ForumTests(Site site)
+{
+    const string F = "/MelreLix.aspx";
+
+    /// <summary>The admin with points to post (re-login reloads the user row).</summary>
+    async Task<Browser> Admin()
+    {
+        site.Db("update P_QZ_U1 set U1_16=100000,U1_19=1000 where U1_1='admin'");
+        var b = site.Browser();
+        await b.Login("admin", "admin888");
+        return b;
+    }
+
+    /// <summary>Posts through the compose form's fields; returns the page.</summary>
+    static Task<string> Send(Browser b, string sel, string t, string title, string body, string selT = "", string selT2 = "", params string[] more)
+    {
+        var f = Form("A", "D1_3_1", "T", t, "SelCZ", sel, "SelCZ_T", selT, "SelCZ_T2", selT2, "B1", title, "story", body, "B3", "", "B4", "", "Code", "", "TP_TXT", "", "BQ", "", "btC", "");
+        for (int i = 0; i < more.Length; i += 2) f[more[i]] = more[i + 1];
+        return b.Post(F, f);
+    }
+
+    async Task<string> Topic(Browser b, string title, string t = "2", params string[] more)
+    {
+        await Send(b, "SendNew", t, title, "正文" + title, more: more);
+        return site.Db($"select max(B6_ID) from P_QZ_B3 where B6_14='{title}'");
+    }
+
+    string FirstPost(string id) => site.Db($"select B5_ID from P_QZ_B5_0 where B6_ID={id} and SubID='0'");
+
+    /// <summary>Settings are cached per application: a change to web.config restarts it, as on ASP.NET.</summary>
+    async Task Restart(Func<Task<bool>> ready)
+    {
+        File.SetLastWriteTimeUtc(Path.Combine(site.Root, "web", "web.config"), DateTime.UtcNow);
+        for (int i = 0; i < 60 && !await ready(); i++) await Task.Delay(500);
+    }
+
+    [Fact]
+    public async Task Frames_tree_user_panel_and_style_switch()
+    {
+        var b = await Admin();
+        Assert.Contains("A=D1_1_tree", await b.Get(F));
+        Assert.Contains("shiftwindow()", await b.Get(F + "?A=D1_1_2"));
+        string tree = await b.Get(F + "?A=D1_1_tree");
+        Assert.Contains("帐号：admin", tree);
+        Assert.Contains("MelreLix.aspx?A=D1_2&T=2", tree);
+        Assert.Contains("parent.location.reload()", await b.Get(F + "?A=D1_0&css_url=mb/other"));
+        Assert.Contains("href=\"mb/other/mb.css\"", await b.Get(F + "?A=D1_1_5"));
+    }
+
+    [Fact]
+    public async Task My_boards_are_saved_and_shown()
+    {
+        Assert.Contains("没有登陆", await site.Browser().Post(F, Form("A", "D1_1_5_3", "ID", "2")));
+        var b = await site.NewMember("fmy1");
+        Assert.Contains("name=ID value=3>", await b.Get(F + "?A=D1_1_5"));
+        Assert.Contains("A=D1_1_5", (await b.Send(F, Form("A", "D1_1_5_3", "ID", "2,3"))).Where());
+        Assert.Contains("name=ID value=3 checked >", await b.Get(F + "?A=D1_1_5"));
+        Assert.Contains("A=D1_2&T=3&ST=0", await b.Get(F + "?A=D1_1_tree"));
+    }
+
+    [Fact]
+    public async Task Home_in_its_three_styles()
+    {
+        var b = await Admin();
+        await Topic(b, "首页主题");
+        site.Db("delete from P_QZ_S1 where S1_1='9_26'");
+        site.Db("insert into P_QZ_S1(S1_1,S1_2) values('9_26','2')");
+        await Restart(async () => (await b.Get(F + "?A=index")).Contains("id=Index2"));
+        Assert.Contains("首页主题", await b.Get(F + "?A=index"));
+        site.Db("update P_QZ_S1 set S1_2='4' where S1_1='9_26'");
+        await Restart(async () => !(await b.Get(F + "?A=index")).Contains("<table"));
+        Assert.Matches("主题\\d+ 帖子\\d+", await b.Get(F + "?A=index"));
+        site.Db("update P_QZ_S1 set S1_2='0' where S1_1='9_26'");
+        await Restart(async () => (await b.Get(F + "?A=index")).Contains("id=Index>"));
+        Assert.Contains("A=D1_2&T=2>综合讨论</a>", await b.Get(F + "?A=index"));
+    }
+
+    [Fact]
+    public async Task Board_list_and_search_modes()
+    {
+        var b = await Admin();
+        string id = await Topic(b, "列表搜索题");
+        await Send(b, "HuiFu", "2", "", "回复内容独特词", selT2: id);
+        Assert.Contains($"TD={id}>列表搜索题", await b.Get(F + "?A=D1_2&T=2"));
+        foreach (var (st, s) in new[] { ("0", ""), ("1", "列表搜索"), ("2", "admin"), ("3", "admin"), ("4", "admin"), ("5", ""), ("6", ""), ("10", "admin"), ("11", "独特词") })
+            Assert.Contains($"TD={id}>", await b.Post(F, Form("A", "D1_2", "T", "2", "ST", st, "Search", s, "TT", "30")));
+        Assert.DoesNotContain($"TD={id}>", await b.Post(F, Form("A", "D1_2", "T", "2", "ST", "8", "Search", "", "TT", "30")));
+    }
+
+    [Fact]
+    public async Task Read_a_topic_under_the_board_rules_and_preview_it()
+    {
+        var a = await Admin();
+        string id = await Topic(a, "积分版主题", "3", "story", "积分版正文");
+        site.Db("insert into P_QZ_BT1(B1_ID,BT1_1,BT1_2,BT1_3) values(3,'B_1','7','500000')");
+        string page = await a.Get(F + "?A=D1_4&TD=" + id);
+        Assert.Contains("积分版正文", page);
+        Assert.Contains("parent.BT_" + id + ".innerHTML", await a.Get(F + "?A=D1_7_1&TD=" + id));
+        var m = await site.NewMember("fread1");
+        Assert.Contains("可用分必须达到500000", await m.Get(F + "?A=D1_4&TD=" + id));
+        Assert.DoesNotContain("积分版正文", await m.Get(F + "?A=D1_7_1&TD=" + id));
+        Assert.Contains("TD=", (await m.Send(F + "?A=D1_4&TD=x")).Where());
+    }
+
+    [Fact]
+    public async Task Post_reply_quote_edit_and_review()
+    {
+        var a = await Admin();
+        string id = await Topic(a, "发贴主题");
+        Assert.Contains("正文发贴主题", await a.Post(F, Form("A", "D1_3", "T", "2", "SelCZ", "Edit", "SelCZ_T", id, "SelCZ_T2", FirstPost(id))));
+        var m = await site.NewMember("fpost1");
+        site.Db("update P_QZ_U1 set U1_16=100,U1_19=10 where U1_1='fpost1'");
+        await m.Login("fpost1");
+        Assert.Contains("发贴成功", await Send(m, "HuiFu", "2", "", "会员回复", selT2: id));
+        Assert.Contains("请隔10秒再发贴", await Send(m, "HuiFu", "2", "", "太快", selT2: id));
+        Assert.Contains("发贴成功", await Send(a, "YinYong", "2", "", "[quote]引用[/quote]", id, FirstPost(id)));
+        Assert.Contains("发贴成功", await Send(a, "Edit", "2", "改过的标题", "改过的正文", id, FirstPost(id)));
+        string page = await a.Get(F + "?A=D1_4&TD=" + id);
+        Assert.Contains("会员回复", page);
+        Assert.Contains("改过的正文", page);
+        Assert.Equal("3", site.Db($"select B6_3_2 from P_QZ_B3 where B6_ID={id}"));
+        // review mode 0: new posts wait in the queue (status 5)
+        site.Db("insert into P_QZ_S1(S1_1,S1_2) values('9_32','0')");
+        await Restart(async () => (await a.Get(F + "?A=index")).Contains("PowerBy"));
+        try
+        {
+            await a.Login("admin", "admin888");
+            Assert.Contains("正在审核", await Send(a, "SendNew", "2", "待审主题", "待审"));
+            Assert.Equal("5", site.Db("select B6_7 from P_QZ_B3 where B6_14='待审主题'"));
+        }
+        finally
+        {
+            site.Db("delete from P_QZ_S1 where S1_1='9_32'");
+            await Restart(async () => (await a.Get(F + "?A=index")).Contains("PowerBy"));
+        }
+    }
+
+    [Fact]
+    public async Task Free_edition_refuses_posts_once_the_post_table_rolled_over()
+    {
+        var a = await Admin();
+        site.Db("insert into P_QZ_S1(S1_1,S1_2) values('12','1')");
+        await Restart(async () => (await a.Get(F + "?A=index")).Contains("PowerBy"));
+        try
+        {
+            await a.Login("admin", "admin888");
+            Assert.Contains("免费版最大发贴值为1000", await Send(a, "SendNew", "2", "超限", "超限"));
+        }
+        finally
+        {
+            site.Db("delete from P_QZ_S1 where S1_1='12'");
+            await Restart(async () => (await a.Get(F + "?A=index")).Contains("PowerBy"));
+        }
+    }
+
+    [Fact]
+    public async Task Toolbar_actions_and_moving_topics()
+    {
+        var a = await Admin();
+        string id = await Topic(a, "工具栏主题");
+        string B3(string col) => site.Db($"select {col} from P_QZ_B3 where B6_ID={id}");
+        Task<HttpResponseMessage> Do(string sel, string time = "1") => a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", sel, "B6_ID", id, "TopTime", time));
+        await Do("2"); Assert.Equal("1", B3("B6_9"));
+        await Do("3"); Assert.Equal("", B3("B6_9"));
+        await Do("13"); Assert.Equal("2", B3("B6_9"));
+        await Do("14"); Assert.Equal("", B3("B6_9"));
+        await Do("4"); Assert.Equal("2", B3("B6_7"));
+        await Do("9"); Assert.Equal("4", B3("B6_7"));
+        await Do("10"); Assert.Equal("1", B3("B6_7"));
+        await Do("6"); Assert.Equal("1", B3("B6_10"));
+        await Do("11"); Assert.Equal("", B3("B6_10"));
+        await Do("7"); Assert.Equal("2", B3("B6_10"));
+        await Do("12"); Assert.Equal("", B3("B6_10"));
+        await Do("19");
+        await Do("1"); Assert.Equal("1", site.Db("select count(*) from P_QZ_U6 where U1_1='admin' and U6_2 like '%TD=" + id + "%'"));
+        Assert.Contains("name=ID value='3'", await a.Post(F, Form("A", "D1_3_3", "T", "2", "Sel", "5", "B6_ID", id, "TopTime", "1")));
+        Assert.Contains("T=3", (await a.Send(F, Form("A", "D1_3_3_3", "T", "2", "B6_ID", id, "ID", "3"))).Where());
+        Assert.Equal("3", B3("B1_ID"));
+        await a.Send(F, Form("A", "D1_3_3", "T", "3", "Sel", "21", "B6_ID", id, "TopTime", "1"));
+        Assert.Equal("1", B3("B1_ID"));
+        await a.Send(F, Form("A", "D1_3_3", "T", "1", "Sel", "8", "B6_ID", id, "TopTime", "1"));
+        Assert.Equal("0", B3("B6_7"));
+        string id2 = await Topic(a, "物理删除题");
+        await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "15", "B6_ID", id2, "TopTime", "1"));
+        Assert.Equal("0", site.Db($"select count(*) from P_QZ_B3 where B6_ID={id2}"));
+        var m = await site.NewMember("ftool1");
+        Assert.Contains("没有登陆", (await site.Browser().Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "2", "B6_ID", id, "TopTime", "1"))).Where());
+    }
+
+    [Fact]
+    public async Task Vote_once_in_a_poll()
+    {
+        var a = await Admin();
+        string id = await Topic(a, "投票主题", "2", "TP_TXT", "选项甲\r\n选项乙", "TypeTP", "0");
+        string post = FirstPost(id);
+        Assert.Contains("name=TP value=2>选项乙", await a.Get(F + "?A=D1_4&TD=" + id));
+        Assert.Contains("A=D1_4&TD=" + id, (await a.Send(F, Form("A", "D1_3_4", "ID", post, "TD", id, "TP", "2"))).Where());
+        Assert.Equal("2,admin|", site.Db($"select B6_25 from P_QZ_B5_0 where B5_ID={post}"));
+        Assert.Contains("你已经投过票了", (await a.Send(F, Form("A", "D1_3_4", "ID", post, "TD", id, "TP", "1"))).Where());
+        Assert.Contains("请选择投票", (await a.Send(F, Form("A", "D1_3_4", "ID", post, "TD", id))).Where());
+    }
+
+    [Fact]
+    public async Task Moderator_actions_on_one_post()
+    {
+        var a = await Admin();
+        var m = await site.NewMember("fmod1");
+        site.Db("update P_QZ_U1 set U1_16=100,U1_19=10 where U1_1='fmod1'");
+        await m.Login("fmod1");
+        string id = await Topic(m, "版主操作题");
+        string post = FirstPost(id);
+        string Act(string sel) => $"{F}?A=D1_3_5&Sel={sel}&TD={post}&ID={id}";
+        int Points() => int.Parse(site.Db("select U1_16 from P_QZ_U1 where U1_1='fmod1'"));
+        int p0 = Points();
+        Assert.Contains("parent.location.reload()", await a.Get(Act("1")));
+        Assert.Equal(p0 + 10, Points());
+        await a.Get(Act("2")); Assert.Equal(p0, Points());
+        await a.Get(Act("3")); Assert.Equal(p0 + 30, Points());
+        await a.Get(Act("4")); Assert.Equal(p0 + 40, Points());
+        await a.Get(Act("12")); Assert.Equal("1", site.Db($"select B6_19 from P_QZ_B5_0 where B5_ID={post}"));
+        await a.Get(Act("13")); Assert.Equal("", site.Db($"select B6_19 from P_QZ_B5_0 where B5_ID={post}"));
+        Assert.Contains("权限不够", await m.Get(Act("1")));
+    }
+
+    [Fact]
+    public async Task Small_posters()
+    {
+        var a = await Admin();
+        Assert.Contains("name=A value=D1_5_1", await a.Get(F + "?A=D1_5&T=2"));
+        await a.Post(F + "?T=2", Form("A", "D1_5_1", "T", "2", "B1", "小字报标题", "story", "小字报内容"));
+        string xid = site.Db("select max(B11_ID) from P_QZ_B11 where B11_1='小字报标题'");
+        Assert.NotNull(xid);
+        Assert.Contains("小字报内容", await a.Get(F + $"?A=D1_5_2&T=2&ID={xid}"));
+        Assert.Contains("小字报标题", await a.Get(F + "?A=D1_2&T=2"));
+        await a.Get(F + $"?A=D1_5_3&T=2&ID={xid}");
+        Assert.Equal("0", site.Db($"select count(*) from P_QZ_B11 where B11_ID={xid}"));
+    }
+
+    [Fact]
+    public async Task Points_pay_to_read_bounty_and_giveaway()
+    {
+        var a = await Admin();
+        var m = await site.NewMember("fpay1");
+        site.Db("update P_QZ_U1 set U1_16=1000,U1_19=10 where U1_1='fpay1'");
+        await m.Login("fpay1");
+        int Pts(string u, string c = "U1_16") => int.Parse(site.Db($"select {c} from P_QZ_U1 where U1_1='{u}'"));
+        // pay to read
+        string paid = await Topic(a, "收费主题", "2", "B3", "1", "B4", "50");
+        string post = FirstPost(paid);
+        Assert.DoesNotContain("正文收费主题", await m.Get(F + "?A=D1_4&TD=" + paid));
+        int before = Pts("fpay1");
+        await m.Send(F, Form("A", "D1_6", "Sel", "1", "T", "2", "B6_ID", paid, "B5_ID", post, "B5_TB", "0", "B6_6", "50", "U1_1", "admin"));
+        Assert.Equal(before - 50, Pts("fpay1"));
+        Assert.Contains("正文收费主题", await m.Get(F + "?A=D1_4&TD=" + paid));
+        // bounty: the asker gives expert points to a reply
+        string ask = await Topic(a, "悬赏主题", "2", "B3", "2", "B4", "30");
+        await Task.Delay(11000);
+        await Send(m, "HuiFu", "2", "", "答案", selT2: ask);
+        string reply = site.Db($"select B5_ID from P_QZ_B5_0 where B6_ID={ask} and SubID='1'");
+        int expert = Pts("fpay1", "U1_17");
+        Assert.Contains("成功送出20分给fpay1", await a.Post(F, Form("A", "D1_6", "Sel", "2", "T", "2", "B6_ID", ask, "B5_ID", reply, "B5_TB", "0", "B6_6", "20", "U1_1", "fpay1")));
+        Assert.Equal(expert + 20, Pts("fpay1", "U1_17"));
+        // giveaway: 80% reaches the receiver
+        string give = await Topic(a, "散分主题", "2", "B3", "7", "B4", "100");
+        int p = Pts("fpay1");
+        Assert.Contains("成功转出50分", await a.Post(F, Form("A", "D1_6", "Sel", "7", "T", "2", "B6_ID", give, "B5_ID", FirstPost(give), "B5_TB", "0", "B6_6", "50", "U1_1", "fpay1")));
+        Assert.Equal(p + 39, Pts("fpay1"));
+    }
+
+    [Fact]
+    public async Task Copyright_shield_hands_the_text_to_the_page()
+    {
+        var a = await Admin();
+        string id = await Topic(a, "版权主题", "2", "B8", "Y");
+        string post = FirstPost(id);
+        Assert.Contains("NoCP('" + post + "')", await a.Get(F + "?A=D1_4&TD=" + id));
+        string js = await a.Post(F, Form("A", "D1_7", "B5_ID", post));
+        Assert.Contains("BanQuanT_" + post, js);
+        Assert.Contains("正文版权主题", js);
+        Assert.Contains("clipboardData", await a.Get(F + $"?A=D1_7&B5_ID={post}&Temp=Y"));
+    }
+
+    [Fact]
+    public async Task Uploads_manager_lists_and_deletes()
+    {
+        var a = await Admin();
+        site.Db("insert into P_QZ_B9(B5_ID,B5_TB,U1_1,B9_1,B9_2,B9_3,B9_4) values(-1,-1,'admin','upload/forum_t.txt','12','1','2026-01-01')");
+        string bid = site.Db("select max(B9_ID) from P_QZ_B9 where B9_1='upload/forum_t.txt'");
+        Assert.Contains("forum_t.txt", await a.Get(F + "?A=D1_9"));
+        Assert.Contains("forum_t.txt", await a.Get(F + "?A=D1_9&Sel=2"));
+        var m = await site.NewMember("fup1");
+        Assert.DoesNotContain("forum_t.txt", await m.Get(F + "?A=D1_9"));
+        await m.Get(F + "?A=D1_9_1&B9_ID=" + bid);
+        Assert.Equal("1", site.Db($"select count(*) from P_QZ_B9 where B9_ID={bid}"));
+        await a.Get(F + "?A=D1_9_1&B9_ID=" + bid);
+        Assert.Equal("0", site.Db($"select count(*) from P_QZ_B9 where B9_ID={bid}"));
+    }
+
+    [Fact]
+    public async Task Moderation_queue_review_and_actions()
+    {
+        var a = await Admin();
+        string id = await Topic(a, "回收主题");
+        string post = FirstPost(id);
+        await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "8", "B6_ID", id, "TopTime", "1"));
+        string queue = await a.Get(F + "?A=D2_0&T=2");
+        Assert.Contains($"value=\"{id}|0|{post}\"", queue);
+        Assert.Contains("正文回收主题", await a.Get(F + $"?A=D2_4&TD={id}&TB=0&ID={post}"));
+        await a.Send(F, Form("A", "D2_3", "T", "2", "Sel", "20", "B6_ID", $"{id}|0|{post}"));
+        Assert.Equal("1", site.Db($"select B6_7 from P_QZ_B3 where B6_ID={id}"));
+        await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "8", "B6_ID", id, "TopTime", "1"));
+        await a.Send(F, Form("A", "D2_3", "T", "2", "Sel", "15", "B6_ID", $"{id}|0|{post}"));
+        Assert.Equal("0", site.Db($"select count(*) from P_QZ_B5_0 where B5_ID={post}"));
+        var m = await site.NewMember("fq1");
+        Assert.Contains("权限不够", (await m.Send(F, Form("A", "D2_3", "T", "2", "Sel", "15", "B6_ID", $"{id}|0|{post}"))).Where());
+    }
+
+    [Fact]
+    public async Task Embeddable_scripts()
+    {
+        var a = await Admin();
+        string id = await Topic(a, "嵌入主题");
+        await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "7", "B6_ID", id, "TopTime", "1"));
+        var g = site.Browser();
+        Assert.Contains("嵌入主题", await g.Get(F + "?A=DY&ban=2&num=5&word=20&td=1"));
+        Assert.Contains("嵌入主题", await g.Get(F + "?A=DYJH&ban=2&num=5&word=20&td=1&sel=2"));
+        string ban = await g.Get(F + "?A=DYBAN&ban=2,3&word=10&td=2");
+        Assert.Contains("document.write(", ban);
+        Assert.Contains("综合讨论", ban);
+    }
+}
