@@ -123,7 +123,7 @@ public class ForumTests(Site site)
         string page = await a.Get(F + "?A=D1_4&TD=" + id);
         Assert.Contains("会员回复", page);
         Assert.Contains("改过的正文", page);
-        Assert.Equal("3", site.Db($"select B6_3_2 from P_QZ_B3 where B6_ID={id}"));
+        Assert.Equal("2", site.Db($"select B6_3_2 from P_QZ_B3 where B6_ID={id}"));
         // review mode 0: new posts wait in the queue (status 5)
         site.Db("insert into P_QZ_S1(S1_1,S1_2) values('9_32','0')");
         await Restart(async () => (await a.Get(F + "?A=index")).Contains("PowerBy"));
@@ -131,7 +131,11 @@ public class ForumTests(Site site)
         {
             await a.Login("admin", "admin888");
             Assert.Contains("正在审核", await Send(a, "SendNew", "2", "待审主题", "待审"));
-            Assert.Equal("5", site.Db("select B6_7 from P_QZ_B3 where B6_14='待审主题'"));
+            string held = site.Db("select B6_ID from P_QZ_B3 where B6_14='待审主题'");
+            Assert.Equal("5", site.Db($"select B6_7 from P_QZ_B3 where B6_ID={held}"));
+            Assert.Contains("待审主题", await a.Get(F + "?A=D2_0&T=2&Sel=5"));
+            await a.Get(F + $"?A=D2_3&T=2&Sel=Pass&B6_ID={held}|0|{FirstPost(held)}");
+            Assert.Equal("1", site.Db($"select B6_7 from P_QZ_B3 where B6_ID={held}"));
         }
         finally
         {
@@ -189,6 +193,12 @@ public class ForumTests(Site site)
         await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "15", "B6_ID", id2, "TopTime", "1"));
         Assert.Equal("0", site.Db($"select count(*) from P_QZ_B3 where B6_ID={id2}"));
         var m = await site.NewMember("ftool1");
+        site.Db("update P_QZ_U1 set U1_16=100,U1_19=10 where U1_1='ftool1'");
+        await m.Login("ftool1");
+        string id3 = await Topic(m, "扣分删除题");
+        await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "16", "B6_ID", id3, "TopTime", "1"));
+        Assert.Equal("0", site.Db($"select count(*) from P_QZ_B3 where B6_ID={id3}"));
+        Assert.Equal("9", site.Db("select U1_19 from P_QZ_U1 where U1_1='ftool1'"));
         Assert.Contains("没有登陆", (await site.Browser().Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "2", "B6_ID", id, "TopTime", "1"))).Where());
     }
 
