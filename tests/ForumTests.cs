@@ -32,11 +32,20 @@ public class ForumTests(Site site)
 
     string FirstPost(string id) => site.Db($"select B5_ID from P_QZ_B5_0 where B6_ID={id} and SubID='0'");
 
-    /// <summary>Settings are cached per application: a change to web.config restarts it, as on ASP.NET.</summary>
-    async Task Restart(Func<Task<bool>> ready)
+    static int restarts;
+
+    /// <summary>
+    /// Settings are cached per application: a change to web.config restarts it, as on ASP.NET.
+    /// A fresh tree width (setting 12_9, shown by D1_1_2) tells when the new application answers.
+    /// </summary>
+    async Task Restart()
     {
+        string w = (200 + Interlocked.Increment(ref restarts)).ToString();
+        site.Db("delete from P_QZ_S1 where S1_1='12_9'");
+        site.Db($"insert into P_QZ_S1(S1_1,S1_2) values('12_9','{w}')");
         File.SetLastWriteTimeUtc(Path.Combine(site.Root, "web", "web.config"), DateTime.UtcNow);
-        for (int i = 0; i < 60 && !await ready(); i++) await Task.Delay(500);
+        var g = site.Browser();
+        for (int i = 0; i < 120 && !(await g.Get(F + "?A=D1_1_2")).Contains(w + ",8,*"); i++) await Task.Delay(500);
     }
 
     [Fact]
@@ -70,14 +79,18 @@ public class ForumTests(Site site)
         await Topic(b, "首页主题");
         site.Db("delete from P_QZ_S1 where S1_1='9_26'");
         site.Db("insert into P_QZ_S1(S1_1,S1_2) values('9_26','2')");
-        await Restart(async () => (await b.Get(F + "?A=index")).Contains("id=Index2"));
-        Assert.Contains("首页主题", await b.Get(F + "?A=index"));
+        await Restart();
+        string home = await b.Get(F + "?A=index");
+        Assert.Contains("<table id=Index2>", home);
+        Assert.Contains("首页主题", home);
         site.Db("update P_QZ_S1 set S1_2='4' where S1_1='9_26'");
-        await Restart(async () => !(await b.Get(F + "?A=index")).Contains("<table"));
-        Assert.Matches("主题\\d+ 帖子\\d+", await b.Get(F + "?A=index"));
+        await Restart();
+        home = await b.Get(F + "?A=index");
+        Assert.DoesNotContain("<table id=Index", home);
+        Assert.Matches("主题\\d+ 帖子\\d+", home);
         site.Db("update P_QZ_S1 set S1_2='0' where S1_1='9_26'");
-        await Restart(async () => (await b.Get(F + "?A=index")).Contains("id=Index>"));
-        Assert.Contains("A=D1_2&T=2>综合讨论</a>", await b.Get(F + "?A=index"));
+        await Restart();
+        Assert.Contains("<table id=Index><tr><th colspan=3><a href=MelreLix.aspx?A=D1_2&T=1>社区论坛</a>", await b.Get(F + "?A=index"));
     }
 
     [Fact]
@@ -126,7 +139,7 @@ public class ForumTests(Site site)
         Assert.Equal("2", site.Db($"select B6_3_2 from P_QZ_B3 where B6_ID={id}"));
         // review mode 0: new posts wait in the queue (status 5)
         site.Db("insert into P_QZ_S1(S1_1,S1_2) values('9_32','0')");
-        await Restart(async () => (await a.Get(F + "?A=index")).Contains("PowerBy"));
+        await Restart();
         try
         {
             await a.Login("admin", "admin888");
@@ -140,7 +153,7 @@ public class ForumTests(Site site)
         finally
         {
             site.Db("delete from P_QZ_S1 where S1_1='9_32'");
-            await Restart(async () => (await a.Get(F + "?A=index")).Contains("PowerBy"));
+            await Restart();
         }
     }
 
@@ -149,7 +162,7 @@ public class ForumTests(Site site)
     {
         var a = await Admin();
         site.Db("insert into P_QZ_S1(S1_1,S1_2) values('12','1')");
-        await Restart(async () => (await a.Get(F + "?A=index")).Contains("PowerBy"));
+        await Restart();
         try
         {
             await a.Login("admin", "admin888");
@@ -158,7 +171,7 @@ public class ForumTests(Site site)
         finally
         {
             site.Db("delete from P_QZ_S1 where S1_1='12'");
-            await Restart(async () => (await a.Get(F + "?A=index")).Contains("PowerBy"));
+            await Restart();
         }
     }
 
