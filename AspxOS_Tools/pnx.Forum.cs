@@ -44,7 +44,9 @@ namespace AspxOS_Tools
 			string id = B1_ID;
 			for (int n = 1; id != "" && id != "0" && n < 20; n++)
 			{
-				if (LoginName != "" && IsIN(LoginName, NBT_Get(id, "B_12").Replace(" ", "")) == "Y") { Lev = n; return; }
+				string v = "", list = "";
+				NBT_Get(id, "B_12", ref v, ref list);
+				if (LoginName != "" && IsIN(LoginName, list.Replace(" ", "")) == "Y") { Lev = n; return; }
 				id = NB_Get(M1_1, id, "SubID");
 			}
 		}
@@ -52,7 +54,9 @@ namespace AspxOS_Tools
 		/// <summary>本版版主名单（逗号分隔）。</summary>
 		public void NB_Admin(string M1_1, string B1_ID, ref string Names)
 		{
-			Names = HttpUtility.HtmlEncode(NBT_Get(B1_ID, "B_12"));
+			string v = "", list = "";
+			NBT_Get(B1_ID, "B_12", ref v, ref list);
+			Names = HttpUtility.HtmlEncode(list);
 		}
 
 		//***********

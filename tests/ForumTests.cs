@@ -248,6 +248,11 @@ public class ForumTests(Site site)
         await a.Get(Act("12")); Assert.Equal("1", site.Db($"select B6_19 from P_QZ_B5_0 where B5_ID={post}"));
         await a.Get(Act("13")); Assert.Equal("", site.Db($"select B6_19 from P_QZ_B5_0 where B5_ID={post}"));
         Assert.Contains("权限不够", await m.Get(Act("1")));
+        // a moderator of the board (tool B_12) may reward as well
+        var mod = await site.NewMember("fmod2");
+        site.Db("insert into P_QZ_BT1(B1_ID,BT1_1,BT1_2,BT1_3) values(2,'B_12','','fmod2')");
+        Assert.Contains("parent.location.reload()", await mod.Get(Act("1")));
+        Assert.Equal(p0 + 50, Points());
     }
 
     [Fact]
