@@ -290,11 +290,11 @@ namespace AspxOS_Tools
 			return Regex.IsMatch(Str ?? "", "\\[img|<img", RegexOptions.IgnoreCase) ? "N" : "Y";
 		}
 
-		/// <summary>友情链接（P_QZ_B7：B7_1 名称、B7_2 网址、B7_3 类别）。</summary>
-		public string GetLink(string B7_3)
+		/// <summary>友情链接：网址表 P_QZ_W2 中显示的（W2_3='Y'）类别 W2_4 的网站，按 W2_5 排序。</summary>
+		public string GetLink(string W2_4)
 		{
 			StringBuilder sb = new StringBuilder();
-			foreach (DataRow r in Rows("select B7_1,B7_2 from P_QZ_B7 where B7_3=@p0 order by B7_ID", B7_3).Rows)
+			foreach (DataRow r in Rows("select W2_1,W2_2 from P_QZ_W2 where W2_3='Y' and W2_4=@p0 order by W2_5", W2_4).Rows)
 				sb.Append("<a href=\"" + HttpUtility.HtmlAttributeEncode(r[1].ToString()) + "\" target=_blank>" + HttpUtility.HtmlEncode(r[0].ToString()) + "</a> ");
 			return sb.ToString();
 		}
