@@ -36,15 +36,17 @@ public class ForumTests(Site site)
 
     /// <summary>
     /// Settings are cached per application: a change to web.config restarts it, as on ASP.NET.
-    /// A fresh tree width (setting 12_9, shown by D1_1_2) tells when the new application answers.
+    /// A fresh tree width (setting 12_9, shown by D1_1_2, read first so the old application holds the old one)
+    /// tells when the new application answers.
     /// </summary>
     async Task Restart()
     {
         string w = (200 + Interlocked.Increment(ref restarts)).ToString();
+        var g = site.Browser();
+        await g.Get(F + "?A=D1_1_2");
         site.Db("delete from P_QZ_S1 where S1_1='12_9'");
         site.Db($"insert into P_QZ_S1(S1_1,S1_2) values('12_9','{w}')");
         File.SetLastWriteTimeUtc(Path.Combine(site.Root, "web", "web.config"), DateTime.UtcNow);
-        var g = site.Browser();
         for (int i = 0; i < 120 && !(await g.Get(F + "?A=D1_1_2")).Contains(w + ",8,*"); i++) await Task.Delay(500);
     }
 
