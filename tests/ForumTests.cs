@@ -104,7 +104,8 @@ public class ForumTests(Site site)
         Assert.Contains($"TD={id}>列表搜索题", await b.Get(F + "?A=D1_2&T=2"));
         foreach (var (st, s) in new[] { ("0", ""), ("1", "列表搜索"), ("2", "admin"), ("3", "admin"), ("4", "admin"), ("5", ""), ("6", ""), ("10", "admin"), ("11", "独特词") })
             Assert.Contains($"TD={id}>", await b.Post(F, Form("A", "D1_2", "T", "2", "ST", st, "Search", s, "TT", "30")));
-        Assert.DoesNotContain($"TD={id}>", await b.Post(F, Form("A", "D1_2", "T", "2", "ST", "8", "Search", "", "TT", "30")));
+        foreach (var st in new[] { "7", "8" })
+            Assert.DoesNotContain($"TD={id}>", await b.Post(F, Form("A", "D1_2", "T", "2", "ST", st, "Search", "", "TT", "30")));
     }
 
     [Fact]
