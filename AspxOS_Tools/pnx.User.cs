@@ -112,6 +112,7 @@ namespace AspxOS_Tools
 			OL_Add(kind, id);
 			string p = kind + "_" + id;
 			if (kind == "OL_Guest") Application[p + "_U1_6"] = DateTime.Now.ToString();
+			Application[p + "_U1_1"] = id;
 			Application[p + "_M1_1"] = M1_1;
 			Application[p + "_M1_2"] = M1_2;
 			Application[p + "_From"] = from;

@@ -12,7 +12,7 @@ namespace MelreLix
     using System.Web.UI;
     using System.Web.UI.WebControls;
     using System.Web.UI.HtmlControls;
-    using BradaTor_Tools;
+    using AspxOS_Tools;
 
     #endregion
 
@@ -56,6 +56,7 @@ namespace MelreLix
         {
             string strText1 = "";
             string str;
+            string ID;
             StringBuilder builder = new StringBuilder();
             int num6 = 0;
             int num = 0;
@@ -526,7 +527,7 @@ namespace MelreLix
             str3 = belrinia.cf("ID");
             str6 = belrinia.cf("TD");
             string sQL = this.B6_3_Read(str6, "B5_TB");
-            str5 = belrinia.cf("");
+            str5 = belrinia.cf("TP");
             if (str5 == "")
             {
                 belrinia.GoTo(("MelreLix.aspx?A=D1_4&TD=" + str6), "请选择投票！");

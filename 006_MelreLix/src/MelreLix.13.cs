@@ -284,17 +284,6 @@ namespace MelreLix
         }
     }
 
-    //SQL中数字参数的检查
-    private string SqlNum(string Value)
-    {
-        if(Value == null || Value == ""){return "0";}
-        foreach(char ch in Value)
-        {
-            if(ch < '0' || ch > '9'){return "0";}
-        }
-        return Value;
-    }
-
     //SQL中表名参数的检查
     private string SqlName(string Value)
     {
@@ -620,7 +609,7 @@ namespace MelreLix
     belrinia.IsReg(evvitor());
 
     string Update;
-    string strTree = belrinia.cf("TreeID");
+    string strTree = belrinia.cf("T");
     string strB6_ID = belrinia.cf("B6_ID") ;//帖子ID
     string strB5_ID = belrinia.cf("B5_ID") ;//跟帖ID
     string strB5_TB = belrinia.cf("B5_TB") ;//跟帖表名

@@ -6,12 +6,20 @@ using System.Text;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 
-using BradaTor_Tools;
+using AspxOS_Tools;
 using System.Collections.Generic;
 namespace MelreLix
 {
 	public partial class MelreLix : System.Web.UI.Page
 	{
+        private void Banner_Admin()//后台标题：调用后台 TeldeLix 的同名方法
+        {
+            Type t = Type.GetType("TeldeLix.TeldeLix"); if (t == null) return;
+            object p = Activator.CreateInstance(t);
+            typeof(Page).GetField("_context", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(p, Context);
+            t.GetMethod("Banner_Admin", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(p, null);
+        }
+
         private void D2_4()
         {
             Banner_Admin();
@@ -94,12 +102,12 @@ namespace MelreLix
             Response.Write(B6_14);
             Response.Write("</center></b>");
             Response.Write("<hr width=30%>");
-            if (B6_15 != "")
+            if (B6_21 != "")
             {
-                Response.Write(LookTP(B6_15, B6_21, B6_24, SaveId,TD));
+                Response.Write(LookTP(B6_4, B6_21, B6_25, SaveId,TD));
             }
             Response.Write("<br><br>");
-            Response.Write(B6_17);
+            Response.Write(B6_15);
             Response.Write("<div align=right>");
             if (B6_7 == "5")
             {
