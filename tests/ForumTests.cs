@@ -341,7 +341,9 @@ public class ForumTests(Site site)
         await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "8", "B6_ID", id, "TopTime", "1"));
         string queue = await a.Get(F + "?A=D2_0&T=2");
         Assert.Contains($"value=\"{id}|0|{post}\"", queue);
-        Assert.Contains("正文回收主题", await a.Get(F + $"?A=D2_4&TD={id}&TB=0&ID={post}"));
+        string review = await a.Get(F + $"?A=D2_4&TD={id}&TB=0&ID={post}");
+        Assert.Contains("正文回收主题", review);
+        Assert.Contains("<body bgcolor=#7B9AE7", review);
         await a.Send(F, Form("A", "D2_3", "T", "2", "Sel", "20", "B6_ID", $"{id}|0|{post}"));
         Assert.Equal("1", site.Db($"select B6_7 from P_QZ_B3 where B6_ID={id}"));
         await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "8", "B6_ID", id, "TopTime", "1"));

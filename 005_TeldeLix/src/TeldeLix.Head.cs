@@ -93,6 +93,7 @@ namespace TeldeLix
 				case "D5_5_1": D5_5_1(); return;
 				case "D5_5_2": D5_5_2(); return;
 				case "MyCard": MyCard(); return;
+				case "Banner_Admin": Banner_Admin(); return;
 				default: D1_2(); return;
 			}
 		}

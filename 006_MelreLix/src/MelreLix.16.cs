@@ -12,12 +12,9 @@ namespace MelreLix
 {
 	public partial class MelreLix : System.Web.UI.Page
 	{
-        private void Banner_Admin()//后台标题：调用后台 TeldeLix 的同名方法
+        private void Banner_Admin()//后台标题：由后台 TeldeLix 输出
         {
-            Type t = Type.GetType("TeldeLix.TeldeLix"); if (t == null) return;
-            object p = Activator.CreateInstance(t);
-            typeof(Page).GetField("_context", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(p, Context);
-            t.GetMethod("Banner_Admin", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(p, null);
+            Server.Execute("TeldeLix.aspx?A=Banner_Admin");
         }
 
         private void D2_4()
