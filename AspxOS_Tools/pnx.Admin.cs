@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Data.SqlClient;
 
 namespace AspxOS_Tools
@@ -22,17 +21,7 @@ namespace AspxOS_Tools
 		/// <summary>分类改动后清除该分类的工具缓存 Application["NBT_分类编号_…"]。</summary>
 		public void Ref_NBT(string B1_ID)
 		{
-			Application.Lock();
-			foreach (string k in Application.AllKeys)
-				if (k.StartsWith("NBT_" + B1_ID + "_")) Application.Remove(k);
-			Application.UnLock();
-		}
-
-		/// <summary>启用中（W1_3='Y'）的自定义网页 W1_2 的代码 W1_4，没有时为空串。</summary>
-		public string W1_Read(string W1_2)
-		{
-			DataTable t = Rows("select W1_4 from P_QZ_W1 where W1_2=@p0 and W1_3='Y'", W1_2);
-			return t.Rows.Count == 0 ? "" : t.Rows[0][0].ToString();
+			Auto_Clear("NBT_" + B1_ID + "_");
 		}
 	}
 }

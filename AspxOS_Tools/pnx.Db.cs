@@ -88,10 +88,10 @@ namespace AspxOS_Tools
 			return Rows(SQL).Rows.Count > 0 ? "Y" : "N";
 		}
 
-		/// <summary>第一行第一列（如 count(*) as c），没有时为 0。</summary>
-		public string GetMaxDB(string SQL)
+		/// <summary>第一行第一列（如 count(*) as c；参数写作 @p0…），没有时为 0。</summary>
+		public string GetMaxDB(string SQL, params object[] vals)
 		{
-			DataTable t = Rows(SQL);
+			DataTable t = Rows(SQL, vals);
 			return t.Rows.Count == 0 || t.Rows[0][0] is DBNull ? "0" : t.Rows[0][0].ToString();
 		}
 

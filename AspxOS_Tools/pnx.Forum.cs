@@ -131,7 +131,7 @@ namespace AspxOS_Tools
 		/// <summary>某日的统计数，没有时为 0。</summary>
 		public string B10_Read(string ID, DateTime d)
 		{
-			return GetMaxDB2("select B10_1 from P_QZ_B10 where B10_2=@p0 and B10_4=@p1 and B10_5=@p2 and B10_6=@p3", ID, d.Year, d.Month, d.Day);
+			return GetMaxDB("select B10_1 from P_QZ_B10 where B10_2=@p0 and B10_4=@p1 and B10_5=@p2 and B10_6=@p3", ID, d.Year, d.Month, d.Day);
 		}
 
 		/// <summary>历史最高值及其发生日期。</summary>
@@ -293,8 +293,14 @@ namespace AspxOS_Tools
 		/// <summary>友情链接：网址表 P_QZ_W2 中显示的（W2_3='Y'）类别 W2_4 的网站，按 W2_5 排序。</summary>
 		public string GetLink(string W2_4)
 		{
+			return W2_Links(W2_4);
+		}
+
+		/// <summary>网址表 P_QZ_W2 中显示的（W2_3='Y'）网站链接，按 W2_5 排序；W2_4 为 null 时不分类别。</summary>
+		string W2_Links(string W2_4)
+		{
 			StringBuilder sb = new StringBuilder();
-			foreach (DataRow r in Rows("select W2_1,W2_2 from P_QZ_W2 where W2_3='Y' and W2_4=@p0 order by W2_5", W2_4).Rows)
+			foreach (DataRow r in Rows("select W2_1,W2_2 from P_QZ_W2 where W2_3='Y'" + (W2_4 == null ? "" : " and W2_4=@p0") + " order by W2_5", W2_4).Rows)
 				sb.Append("<a href=\"" + HttpUtility.HtmlAttributeEncode(r[1].ToString()) + "\" target=_blank>" + HttpUtility.HtmlEncode(r[0].ToString()) + "</a> ");
 			return sb.ToString();
 		}

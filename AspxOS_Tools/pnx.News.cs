@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.Data.SqlClient;
 using System.IO;
 using System.Text;
@@ -29,22 +28,10 @@ namespace AspxOS_Tools
 			return ubb(Str.Replace("<", "&lt;").Replace(">", "&gt;"));
 		}
 
-		/// <summary>查询（参数写作 @p0、@p1…），返回所有行。</summary>
-		public DataTable N_Rows(string SQL, params object[] Vals)
-		{
-			return Rows(SQL, Vals);
-		}
-
-		/// <summary>执行（参数写作 @p0、@p1…）。</summary>
-		public void N_Write(string SQL, params object[] Vals)
-		{
-			Exec(SQL, Vals);
-		}
-
 		/// <summary>把 HTML 写成站点下的文件（相对站点根目录的路径，目录不存在时建立）。</summary>
 		public void File_Write(string Path_, string Html)
 		{
-			string f = Ctx.Server.MapPath("~/" + Path_.TrimStart('/', '\\'));
+			string f = SitePath(Path_);
 			Directory.CreateDirectory(Path.GetDirectoryName(f));
 			File.WriteAllText(f, Html, new UTF8Encoding(false));
 		}

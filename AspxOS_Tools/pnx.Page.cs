@@ -122,10 +122,7 @@ namespace AspxOS_Tools
 		/// <summary>网址列表脚本：P_QZ_W2 中 W2_3='Y' 的网站，按 W2_5 排序。</summary>
 		public void Web_WZ()
 		{
-			StringBuilder sb = new StringBuilder();
-			foreach (DataRow r in Rows("select W2_1,W2_2 from P_QZ_W2 where W2_3='Y' order by W2_5").Rows)
-				sb.Append("<a href=\"" + HttpUtility.HtmlAttributeEncode(r[1].ToString()) + "\" target=_blank>" + HttpUtility.HtmlEncode(r[0].ToString()) + "</a> ");
-			Response.Write("document.write('" + HttpUtility.JavaScriptStringEncode(sb.ToString()) + "');");
+			Response.Write("document.write('" + HttpUtility.JavaScriptStringEncode(W2_Links(null)) + "');");
 		}
 
 		/// <summary>发 HTML 邮件（web.config 的 SMTP 设置；拾取目录可写相对站点的路径），成功为 Y。</summary>
@@ -138,7 +135,7 @@ namespace AspxOS_Tools
 				if (set.DeliveryMethod == SmtpDeliveryMethod.SpecifiedPickupDirectory)
 				{
 					string dir = set.SpecifiedPickupDirectory.PickupDirectoryLocation;
-					if (!Path.IsPathRooted(dir)) dir = Ctx.Server.MapPath("~/" + dir);
+					if (!Path.IsPathRooted(dir)) dir = SitePath(dir);
 					Directory.CreateDirectory(dir);
 					c.DeliveryMethod = SmtpDeliveryMethod.SpecifiedPickupDirectory;
 					c.PickupDirectoryLocation = dir;
@@ -204,7 +201,7 @@ namespace AspxOS_Tools
 			if (Exts == "default") Exts = "gif,jpg,png,bmp,pic,swf,rm,mp3,wav,mid,mpeg,zip,rar,txt,doc";
 			if (Ext == "" || IsIN(Ext.TrimStart('.'), Exts.ToLower()) == "N") { Err = "不允许上传这种类型的文件！"; return; }
 			KB = File.ContentLength / 1024 + 1;
-			string dir = Ctx.Server.MapPath("~/" + Dir);
+			string dir = SitePath(Dir);
 			Directory.CreateDirectory(dir);
 			string path = Path.Combine(dir, SaveName + Ext);
 			File.SaveAs(path);

@@ -91,14 +91,11 @@ namespace AspxOS_Tools
 		/// <summary>分类改动后清除模块的分类缓存。</summary>
 		public void Ref_NB(string B1_5)
 		{
-			Application.Lock();
 			foreach (string id in (Application["NB_All_" + B1_5] as string ?? "").Split(','))
-				foreach (string k in Application.AllKeys)
-					if (k.StartsWith("NB_Read_" + id + "_")) Application.Remove(k);
+				Auto_Clear("NB_Read_" + id + "_");
 			Application.Remove("NB_All_" + B1_5);
 			Application.Remove("NB_Tree_" + B1_5);
 			Application.Remove("NB_List_" + B1_5);
-			Application.UnLock();
 		}
 
 		/// <summary>工具选项的名称：B_1_n 为阅读条件 n；说明加到 Help 后面。</summary>
@@ -215,8 +212,14 @@ namespace AspxOS_Tools
 		/// <summary>删除站点下的文件（相对站点根目录的路径）。</summary>
 		public void File_Del(string Path_)
 		{
-			string f = Ctx.Server.MapPath("~/" + Path_.TrimStart('/', '\\'));
+			string f = SitePath(Path_);
 			if (File.Exists(f)) File.Delete(f);
+		}
+
+		/// <summary>站点下的路径（相对站点根目录）对应的文件路径。</summary>
+		string SitePath(string Path_)
+		{
+			return Ctx.Server.MapPath("~/" + Path_.TrimStart('/', '\\'));
 		}
 
 		/// <summary>转为可放进表单输入框的文字。</summary>

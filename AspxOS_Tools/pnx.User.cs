@@ -328,18 +328,12 @@ namespace AspxOS_Tools
 				MaxNewEmail = s["User_Email_MaxNewEmail"].ToString();
 				return;
 			}
-			MaxEmail = GetMaxDB2("select count(*) as c from P_QZ_U7 where U7_4='N' and U1_1_2=@p0", LoginName);
-			MaxNewEmail = GetMaxDB2("select count(*) as c from P_QZ_U7 where U7_4='N' and U7_6='Y' and U1_1_2=@p0", LoginName);
+			MaxEmail = GetMaxDB("select count(*) as c from P_QZ_U7 where U7_4='N' and U1_1_2=@p0", LoginName);
+			MaxNewEmail = GetMaxDB("select count(*) as c from P_QZ_U7 where U7_4='N' and U7_6='Y' and U1_1_2=@p0", LoginName);
 			if (s == null) return;
 			s["User_Email_MaxEmail"] = MaxEmail;
 			s["User_Email_MaxNewEmail"] = MaxNewEmail;
 			s["User_Email_Ref"] = LoginName;
-		}
-
-		string GetMaxDB2(string SQL, params object[] vals)
-		{
-			DataTable t = Rows(SQL, vals);
-			return t.Rows.Count == 0 ? "0" : t.Rows[0][0].ToString();
 		}
 
 		//***********
@@ -348,7 +342,7 @@ namespace AspxOS_Tools
 		/// <summary>读统计数。</summary>
 		public string B13_Read(string ID)
 		{
-			return GetMaxDB2("select B13_3 from P_QZ_B13 where B13_2=@p0", ID);
+			return GetMaxDB("select B13_3 from P_QZ_B13 where B13_2=@p0", ID);
 		}
 
 		/// <summary>统计数设为 Num。</summary>

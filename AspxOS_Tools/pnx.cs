@@ -111,7 +111,7 @@ namespace AspxOS_Tools
 		}
 
 		/// <summary>查询（参数写作 @p0、@p1…），返回所有行。</summary>
-		DataTable Rows(string sql, params object[] vals)
+		public DataTable Rows(string sql, params object[] vals)
 		{
 			using (IDbConnection cn = Conn())
 			{
@@ -123,7 +123,7 @@ namespace AspxOS_Tools
 		}
 
 		/// <summary>执行（参数写作 @p0、@p1…），返回影响行数。</summary>
-		int Exec(string sql, params object[] vals)
+		public int Exec(string sql, params object[] vals)
 		{
 			using (IDbConnection cn = Conn())
 			{

@@ -58,7 +58,7 @@ namespace LanlaDex
 			string N1_3 = pnx.GetDB("select N1_3 from P_QZ_N1 where N1_ID=" + N1_ID, "N1_3");
 			if (N1_3 != "") { pnx.File_Del(D1_3_3_Path(N1_3) + "/" + N5_TB + "_" + N5_ID + ".htm"); }
 			Del_N9(N5_TB.ToString(), N5_ID.ToString());
-			pnx.N_Write("delete from P_QZ_N5_" + N5_TB + " where N5_ID=@p0", N5_ID);
+			pnx.Exec("delete from P_QZ_N5_" + N5_TB + " where N5_ID=@p0", N5_ID);
 			D1_3_3_Back(N1_ID, N5_TB);
 		}
 
@@ -69,7 +69,7 @@ namespace LanlaDex
 		{
 			D1_3_3_CK();
 			long N5_ID = D1_3_3_Num("N5_ID"), N5_TB = D1_3_3_Num("N5_TB");
-			DataTable t = pnx.N_Rows("select * from P_QZ_N5_" + N5_TB + " where N5_ID=@p0", N5_ID);
+			DataTable t = pnx.Rows("select * from P_QZ_N5_" + N5_TB + " where N5_ID=@p0", N5_ID);
 			if (t.Rows.Count == 0) { pnx.GoTo("", "没有这篇贴子！"); }
 			StringBuilder Html = new StringBuilder();
 			Html.Append(web_head("18"));
@@ -85,7 +85,7 @@ namespace LanlaDex
 		{
 			D1_3_3_CK();
 			string N1_6 = pnx.ckw2("N1_6") == "1" ? "1" : "0";
-			pnx.N_Write("update P_QZ_N1 set N1_6=@p0 where N1_ID=@p1", N1_6, D1_3_3_Num("N1_ID"));
+			pnx.Exec("update P_QZ_N1 set N1_6=@p0 where N1_ID=@p1", N1_6, D1_3_3_Num("N1_ID"));
 			pnx.GoTo("LanlaDex.aspx?A=D1_3_3");
 		}
 
@@ -98,12 +98,12 @@ namespace LanlaDex
 			long N1_ID = D1_3_3_Num("N1_ID"), N5_ID = D1_3_3_Num("N5_ID"), N5_TB = D1_3_3_Num("N5_TB");
 			string N5_3 = pnx.ckw2("N5_3");
 			if (N5_3 != "1" && N5_3 != "5") { N5_3 = "0"; }
-			pnx.N_Write("update P_QZ_N5_" + N5_TB + " set N5_3=@p0 where N5_ID=@p1", N5_3, N5_ID);
+			pnx.Exec("update P_QZ_N5_" + N5_TB + " set N5_3=@p0 where N5_ID=@p1", N5_3, N5_ID);
 			if (N5_3 != "1")
 			{
 				string N1_3 = pnx.GetDB("select N1_3 from P_QZ_N1 where N1_ID=" + N1_ID, "N1_3");
 				if (N1_3 != "") { pnx.File_Del(D1_3_3_Path(N1_3) + "/" + N5_TB + "_" + N5_ID + ".htm"); }
-				pnx.N_Write("update P_QZ_N5_" + N5_TB + " set N5_6='0' where N5_ID=@p0", N5_ID);
+				pnx.Exec("update P_QZ_N5_" + N5_TB + " set N5_6='0' where N5_ID=@p0", N5_ID);
 			}
 			D1_3_3_Back(N1_ID, N5_TB);
 		}
@@ -126,7 +126,7 @@ namespace LanlaDex
 		{
 			D1_3_3_CK();
 			string N1_9 = pnx.ckw2("N1_9") == "1" ? "1" : "3";
-			pnx.N_Write("update P_QZ_N1 set N1_9=@p0 where N1_ID=@p1", N1_9, D1_3_3_Num("N1_ID"));
+			pnx.Exec("update P_QZ_N1 set N1_9=@p0 where N1_ID=@p1", N1_9, D1_3_3_Num("N1_ID"));
 			pnx.GoTo("LanlaDex.aspx?A=D1_3_3");
 		}
 
@@ -136,7 +136,7 @@ namespace LanlaDex
 		/// </summary>
 		void PassN5(string N1_ID, string ReAll)
 		{
-			DataTable N1 = pnx.N_Rows("select * from P_QZ_N1 where N1_ID=@p0", Convert.ToInt64(N1_ID));
+			DataTable N1 = pnx.Rows("select * from P_QZ_N1 where N1_ID=@p0", Convert.ToInt64(N1_ID));
 			if (N1.Rows.Count == 0) { return; }
 			DataRow R1 = N1.Rows[0];
 			string N5_TB = R1["N5_TB"].ToString(), N1_8 = R1["N1_8"].ToString();
@@ -150,7 +150,7 @@ namespace LanlaDex
 			string PageDB;
 			if (N1_8 == "3") { PageDB = pnx.SelSQL() == "1" ? D1_3_3_9_MDB(N1_ID, N5_TB) : D1_3_3_9_SQL(N1_ID, N5_TB); }
 			else { PageDB = pnx.SelSQL() == "1" ? D1_3_3_7_MDB(N1_ID, N5_TB) : D1_3_3_7_SQL(N1_ID, N5_TB); }
-			foreach (DataRow r in pnx.N_Rows(sql, Convert.ToInt64(N1_ID), one).Rows)
+			foreach (DataRow r in pnx.Rows(sql, Convert.ToInt64(N1_ID), one).Rows)
 			{
 				string N5_ID = r["N5_ID"].ToString();
 				string BT = N1_1;
@@ -164,7 +164,7 @@ namespace LanlaDex
 					+ "<script src=../../LanlaDex.aspx?A=D2_0&N1_ID=" + N1_ID + "></script><script>document.write('人气：'+Hit)</script>"));
 				Html.Append(web_end());
 				pnx.File_Write(ML + "/" + N5_TB + "_" + N5_ID + ".htm", Html.ToString());
-				pnx.N_Write("update P_QZ_N5_" + N5_TB + " set N5_6='1' where N5_ID=@p0", r["N5_ID"]);
+				pnx.Exec("update P_QZ_N5_" + N5_TB + " set N5_6='1' where N5_ID=@p0", r["N5_ID"]);
 			}
 			//目录页（模板 19）：小说为目录树，其它为贴子列表
 			StringBuilder Idx = new StringBuilder();
@@ -178,7 +178,7 @@ namespace LanlaDex
 			if (N1_8 == "3") { List.Append(pnx.SelSQL() == "1" ? D1_3_3_8_MDB(N1_ID, Temps[1], N5_TB) : D1_3_3_8_SQL(N1_ID, Temps[1], N5_TB)); }
 			else
 			{
-				foreach (DataRow r in pnx.N_Rows("select N5_ID,N5_1,N5_2 from P_QZ_N5_" + N5_TB + " where N1_ID=@p0 and N5_3='1' order by N5_2", Convert.ToInt64(N1_ID)).Rows)
+				foreach (DataRow r in pnx.Rows("select N5_ID,N5_1,N5_2 from P_QZ_N5_" + N5_TB + " where N1_ID=@p0 and N5_3='1' order by N5_2", Convert.ToInt64(N1_ID)).Rows)
 				{
 					string N5_1 = r["N5_1"].ToString() == "" ? N1_1 : HttpUtility.HtmlEncode(r["N5_1"].ToString());
 					List.Append(Temps[1]).Replace("<!--目录状态-->", "").Replace("<!--目录编号-->", r["N5_ID"].ToString())

@@ -16,8 +16,9 @@ namespace TeldeLix
 			string A = pnx.ck("A");
 			if (Application["W1_2_" + A] == null)
 			{
+				System.Data.DataTable t = pnx.Rows("select W1_4 from P_QZ_W1 where W1_2=@p0 and W1_3='Y'", A);
 				Application.Lock();
-				Application["W1_2_" + A] = pnx.W1_Read(A);
+				Application["W1_2_" + A] = t.Rows.Count == 0 ? "" : t.Rows[0][0].ToString();
 				Application.UnLock();
 			}
 			Response.Write(Application["W1_2_" + A]);
