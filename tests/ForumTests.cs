@@ -46,8 +46,12 @@ public class ForumTests(Site site)
         await g.Get(F + "?A=D1_1_2");
         site.Db("delete from P_QZ_S1 where S1_1='12_9'");
         site.Db($"insert into P_QZ_S1(S1_1,S1_2) values('12_9','{w}')");
-        File.SetLastWriteTimeUtc(Path.Combine(site.Root, "web", "web.config"), DateTime.UtcNow);
-        for (int i = 0; i < 120 && !(await g.Get(F + "?A=D1_1_2")).Contains(w + ",8,*"); i++) await Task.Delay(500);
+        // A touch that the file watcher misses is made again every 10 s.
+        for (int i = 0; i < 120 && !(await g.Get(F + "?A=D1_1_2")).Contains(w + ",8,*"); i++)
+        {
+            if (i % 20 == 0) File.SetLastWriteTimeUtc(Path.Combine(site.Root, "web", "web.config"), DateTime.UtcNow);
+            await Task.Delay(500);
+        }
     }
 
     [Fact]
