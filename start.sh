@@ -42,7 +42,7 @@ http {
   access_log off;
   client_body_temp_path $DATA/nginx/body; fastcgi_temp_path $DATA/nginx/fcgi;
   proxy_temp_path $DATA/nginx/proxy; uwsgi_temp_path $DATA/nginx/uwsgi; scgi_temp_path $DATA/nginx/scgi;
-  client_max_body_size 20m;
+  client_max_body_size 20m; client_body_buffer_size 20m;
   server {
     listen 127.0.0.1:$PORT;
     root $WEB;

@@ -130,7 +130,13 @@ namespace AspxOS_Tools
 			if (now > 0) sb.Append("<a href=\"" + url + "NextPage=" + (now - 1) + "\">上一页</a> ");
 			if (now < pages - 1) sb.Append("<a href=\"" + url + "NextPage=" + (now + 1) + "\">下一页</a> ");
 			sb.Append("<a href=\"" + url + "PageEnd=Y\">尾页</a> ");
-			sb.Append("<form method=get style=display:inline><input type=hidden name=A value=\"" + HttpUtility.HtmlAttributeEncode(ThisUrl) + "\"><input name=NextPage8 size=3><input type=submit value=转到></form>");
+			sb.Append("<form method=get style=display:inline>");
+			foreach (string kv in ("A=" + ThisUrl).Split('&'))
+			{
+				int i = kv.IndexOf('=');
+				if (i > 0) sb.Append("<input type=hidden name=\"" + HttpUtility.HtmlAttributeEncode(HttpUtility.UrlDecode(kv.Substring(0, i))) + "\" value=\"" + HttpUtility.HtmlAttributeEncode(HttpUtility.UrlDecode(kv.Substring(i + 1))) + "\">");
+			}
+			sb.Append("<input name=NextPage8 size=3><input type=submit value=转到></form>");
 			string mb = M1_1 == "" ? "" : ReadMB(M1_1, M1_2, "M1_5");
 			if (mb.IndexOf("<!--分页-->") < 0) mb = "<div class=PageEnd><!--分页--></div>";
 			return mb.Replace("<!--分页-->", sb.ToString());

@@ -278,10 +278,11 @@ namespace AspxOS_Tools
 			return ubb(Str);
 		}
 
-		/// <summary>自动审核：文字不含禁用词（设置 6）为 Y。</summary>
+		/// <summary>自动审核：文字不含禁用词（设置 6）、也不含 GL_Set6 替换禁用词留下的 *** 为 Y。</summary>
 		public string GL_SK(string Str)
 		{
-			return GL_Set6(Str ?? "") == (Str ?? "") ? "Y" : "N";
+			Str = Str ?? "";
+			return Str.IndexOf("***") < 0 && GL_Set6(Str) == Str ? "Y" : "N";
 		}
 
 		/// <summary>自动审核：没有图片为 Y。</summary>

@@ -47,16 +47,16 @@ namespace AspxOS_Tools
 				+ "</script>");
 		}
 
-		/// <summary>拷贝代码函数 CO(对象)。</summary>
+		/// <summary>显示/隐藏函数 CO(ID)：隐藏的块显示，显示的块隐藏。</summary>
 		public void JsCo()
 		{
-			Response.Write("<script>function CO(o){var t=o.value!=null?o.value:o.innerText;if(window.clipboardData)window.clipboardData.setData('Text',t);else if(navigator.clipboard)navigator.clipboard.writeText(t);alert('代码已复制！');}</script>");
+			Response.Write("<script>function CO(id){var o=document.getElementById(id);if(o)o.style.display=o.style.display=='none'?'':'none';}</script>");
 		}
 
-		/// <summary>确认函数 IS(提示)：确定返回 true。</summary>
+		/// <summary>确认函数：IS(提示) 确定返回 true；IS(代码,提示) 确定后执行代码。</summary>
 		public void JsIs()
 		{
-			Response.Write("<script>function IS(t){return confirm(t);}</script>");
+			Response.Write("<script>function IS(c,t){if(t==null)return confirm(c);if(confirm(t))eval(c);}</script>");
 		}
 
 		/// <summary>页面载入后把宽于 W 的图片缩到 W。</summary>

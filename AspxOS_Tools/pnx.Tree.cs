@@ -138,10 +138,10 @@ namespace AspxOS_Tools
 			return sb.ToString().Replace("\\", "\\\\").Replace("\"", "\\\"").Replace("\r", "").Replace("\n", "");
 		}
 
-		/// <summary>分表（P_QZ_B5_n、P_QZ_N5_n）的最大记录数，满了建新表。</summary>
+		/// <summary>分表（P_QZ_B5_n、P_QZ_N5_n）的最大记录数（免费版的最大值），满了建新表。</summary>
 		public int Get_MaxTB()
 		{
-			return 100000;
+			return Max;
 		}
 
 		/// <summary>记录从外站（如搜索引擎）来访的来路，存于 Cookie pnx.UrlRef。</summary>

@@ -127,9 +127,10 @@ namespace AspxOS_Tools
 			if (IsIN(id, list) == "N") Application[kind] = list == "" ? id : list + "," + id;
 		}
 
-		/// <summary>Str 是否在逗号分隔的 List 中：Y/N。</summary>
+		/// <summary>Str 是否在逗号分隔的 List 中：Y/N（空串不在任何列表中）。</summary>
 		public string IsIN(string Str, string List)
 		{
+			if (string.IsNullOrEmpty(Str)) return "N";
 			return Array.IndexOf((List == null ? "" : List).Split(','), Str) >= 0 ? "Y" : "N";
 		}
 

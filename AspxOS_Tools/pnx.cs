@@ -196,15 +196,14 @@ namespace AspxOS_Tools
 			GoTo(url, "");
 		}
 
-		/// <summary>提示 msg 后跳转到 url（url 为空时返回上一页），并终止页面。</summary>
+		/// <summary>提示 msg（页面已按脚本字符串写好）后跳转到 url（url 为空时返回上一页），并终止页面；页面先写的内容保留。</summary>
 		public void GoTo(string url, string msg)
 		{
 			// 本请求已跳转过（如 try 中跳转终止页面时被 catch 接住，catch 又跳转）：以先前的为准。
 			if (Ctx.Items["pnx.GoTo"] != null) { Response.End(); return; }
 			Ctx.Items["pnx.GoTo"] = "Y";
-			if (msg == "" && url != "") { Response.Redirect(url, true); return; }
 			Response.Write("<script>");
-			if (msg != "") Response.Write("alert('" + HttpUtility.JavaScriptStringEncode(msg) + "');");
+			if (msg != "") Response.Write("alert('" + msg + "');");
 			Response.Write(url == "" ? "history.go(-1)" : "location.href='" + HttpUtility.JavaScriptStringEncode(url) + "'");
 			Response.Write("</script>");
 			Response.End();

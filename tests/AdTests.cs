@@ -29,7 +29,7 @@ public class AdTests(Site site)
     {
         string to = (await b.Send(Ad + "?A=D1_3", Order(slot, mode, bill, type, n))).Where();
         Assert.Contains("A=D1_4_3&AD1_ID=", to);
-        return to.Substring(to.LastIndexOf('=') + 1);
+        return System.Text.RegularExpressions.Regex.Match(to, "AD1_ID=(\\d+)").Groups[1].Value;
     }
 
     [Fact]
@@ -56,7 +56,7 @@ public class AdTests(Site site)
         var owner = await Rich("adowner", 1000);
         var admin = site.Browser();
         await admin.Login("admin", "admin888");
-        Assert.Contains("您使用的广告计费系统是免费版", await owner.Get(Ad + "?A=D1_4"));
+        Assert.Contains("alert('很抱歉！您使用的广告计费系统是免费版！\\n\\n如有疑问", await owner.Get(Ad + "?A=D1_4"));
         Assert.Contains("您使用的广告计费系统是免费版", await admin.Get(Ad + "?A=D1_4"));
         string id = await Buy(owner, "1", "4", "4", "2", "100"), row = $"from P_QZ_AD1 where AD1_ID={id}";
         Assert.Equal("0", site.Db("select U1_16 from P_QZ_U1 where U1_1='adowner'"));

@@ -150,6 +150,7 @@ public class AdminTests(Site site)
         Assert.Contains("value=\"img/adm1.gif\"", await b.Get(Adm + "?A=D4_5&B8_ID=" + id));
         await b.Post(Adm, Form("A", "D4_5_2", "B8_ID", id, "B8_1", "3", "B8_2", "200", "B8_3", "50", "B8_4", "1", "B8_5", "1", "B8_6", "img/adm2.gif", "B8_7", "http://x.test", "B8_8", "note", "B8_9", "", "B8_10", "1"));
         Assert.Contains("img/adm2.gif width=200", await g.Get(ad));
+        Assert.Contains("权限不够", await g.Get(Adm + $"?A=D4_3_4&B8_ID={id}&B8_4=0"));
         await b.Get(Adm + $"?A=D4_3_4&B8_ID={id}&B8_4=0");
         Assert.DoesNotContain("adm2", await g.Get(ad));
         await b.Post(Adm, Form("A", "D4_3_3", "B8_ID", id, "Sel", "Del"));

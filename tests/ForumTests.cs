@@ -144,13 +144,14 @@ public class ForumTests(Site site)
         Assert.Contains("会员回复", page);
         Assert.Contains("改过的正文", page);
         Assert.Equal("2", site.Db($"select B6_3_2 from P_QZ_B3 where B6_ID={id}"));
-        // review mode 0: new posts wait in the queue (status 5)
-        site.Db("insert into P_QZ_S1(S1_1,S1_2) values('9_32','0')");
+        // review mode 2: a post with banned words (setting 6) waits in the queue (status 5)
+        site.Db("insert into P_QZ_S1(S1_1,S1_2) values('9_32','2')");
+        site.Db("insert into P_QZ_S1(S1_1,S1_2) values('6','违禁词')");
         await Restart();
         try
         {
             await a.Login("admin", "admin888");
-            Assert.Contains("正在审核", await Send(a, "SendNew", "2", "待审主题", "待审"));
+            Assert.Contains("正在审核", await Send(a, "SendNew", "2", "待审主题", "这里有违禁词呢"));
             string held = site.Db("select B6_ID from P_QZ_B3 where B6_14='待审主题'");
             Assert.Equal("5", site.Db($"select B6_7 from P_QZ_B3 where B6_ID={held}"));
             Assert.Contains("待审主题", await a.Get(F + "?A=D2_0&T=2&Sel=5"));
@@ -159,7 +160,7 @@ public class ForumTests(Site site)
         }
         finally
         {
-            site.Db("delete from P_QZ_S1 where S1_1='9_32'");
+            site.Db("delete from P_QZ_S1 where S1_1 in ('9_32','6')");
             await Restart();
         }
     }

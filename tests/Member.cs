@@ -31,5 +31,6 @@ public static class Member
         return b;
     }
 
-    public static string Where(this HttpResponseMessage r) => r.Headers.Location?.ToString() ?? r.Content.ReadAsStringAsync().Result;
+    /// <summary>Where a response sends the browser: its redirect, or its page, whose script writes '&amp;' as \u0026.</summary>
+    public static string Where(this HttpResponseMessage r) => r.Headers.Location?.ToString() ?? r.Content.ReadAsStringAsync().Result.Replace("\\u0026", "&");
 }

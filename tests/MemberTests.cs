@@ -69,7 +69,7 @@ public class MemberTests(Site site)
     {
         var b = await site.NewMember("editor");
         Assert.Contains("name=Reg", await b.Get(User + "?A=D1_2"));
-        await b.Post(User, Form("A", "D1_2_1", "Face", "face/10002.gif", "U1_2", "13900000000", "Email", "editor2@test.local", "Sex", "1", "U1_11", "[b]hi[/b]", "U1_12", "qq1", "U1_13", "", "U1_22", "1", "U1_32", ""));
+        Assert.Contains("改变性别需要超过1万点积分以上", await b.Post(User, Form("A", "D1_2_1", "Face", "face/10002.gif", "U1_2", "13900000000", "Email", "editor2@test.local", "Sex", "0", "U1_11", "[b]hi[/b]", "U1_12", "qq1", "U1_13", "", "U1_22", "1", "U1_32", "")));
         string page = await b.Get(User + "?A=D1_1_3");
         Assert.Contains("<td>手机</td><td>13900000000</td>", page);
         Assert.Contains("<b>hi</b>", page);
@@ -206,7 +206,7 @@ public class MemberTests(Site site)
         Assert.Contains("ad.gif", js);
     }
 
-    /// <summary>Posts a file through the upload page's own form (view state and button included).</summary>
+    /// <summary>Posts a file through the upload page's own form (view state and button included); a picture over 16 KB.</summary>
     static async Task<string> Upload(Browser b, string a, string file)
     {
         string url = "/AspxOS_UpLoad.aspx?A=" + a, form = await b.Get(url);
@@ -214,7 +214,7 @@ public class MemberTests(Site site)
         foreach (Match m in Regex.Matches(form, "<input type=\"hidden\" name=\"(__[A-Z]+)\" id=\"[^\"]*\" value=\"([^\"]*)\""))
             content.Add(new StringContent(System.Net.WebUtility.HtmlDecode(m.Groups[2].Value)), m.Groups[1].Value);
         content.Add(new StringContent("上传"), "UploadButton");
-        content.Add(new ByteArrayContent(Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAEElEQVR4nGP4z8AARwzEcQCukw/x0F8jngAAAABJRU5ErkJggg==")), "UpFileName", file);
+        content.Add(new ByteArrayContent([.. Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAQAAAAECAIAAAAmkwkpAAAAEElEQVR4nGP4z8AARwzEcQCukw/x0F8jngAAAABJRU5ErkJggg=="), .. new byte[20000]]), "UpFileName", file);
         var req = new HttpRequestMessage(HttpMethod.Post, url) { Content = content };
         return await (await b.Http.SendAsync(req)).Content.ReadAsStringAsync();
     }
@@ -232,8 +232,8 @@ public class MemberTests(Site site)
         await b.Login("uploader");
         string bbs = await Upload(b, "BBS", "pic.png");
         Assert.Contains("[URL=bbs/upload/", bbs);
-        Assert.Contains("花费了2分", bbs);
-        Assert.Equal("98", site.Db("select U1_16 from P_QZ_U1 where U1_1='uploader'"));
+        Assert.Contains("花费了40分", bbs);
+        Assert.Equal("60", site.Db("select U1_16 from P_QZ_U1 where U1_1='uploader'"));
         Assert.Equal("1", site.Db("select count(*) from P_QZ_B9 where U1_1='uploader'"));
         Assert.Contains("A=News", await Upload(b, "News", "n.png"));
         Assert.Equal("1", site.Db("select count(*) from P_QZ_N9 where U1_1='uploader'"));

@@ -63,6 +63,7 @@ public class NewsTests(Site site)
         var b = site.Browser();
         string list = await b.Get(Page + "?A=D1_2&T=5");
         Assert.Contains("新闻中心 &gt; 站内新闻 (5)", list);
+        Assert.Contains("<input type=hidden name=\"A\" value=\"D1_2\"><input type=hidden name=\"T\" value=\"5\"><input name=NextPage8", list);
         Assert.Contains($"<a href={Dir}0_{t.n5}.htm>分类新闻</a>", list);
         Assert.DoesNotContain("分类新闻", await b.Get(Page + "?A=D1_2&T=6"));
         Assert.Contains("class=an1 href=LanlaDex.aspx?A=D1_2&T=5>站内新闻", await b.Get(Page + "?A=D1_2"));
