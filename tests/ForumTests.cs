@@ -1,3 +1,5 @@
+using System.Net;
+using System.Text.RegularExpressions;
 using static AspxOS.Tests.Member;
 
 namespace AspxOS.Tests;
@@ -120,6 +122,8 @@ public class ForumTests(Site site)
         site.Db("insert into P_QZ_BT1(B1_ID,BT1_1,BT1_2,BT1_3) values(3,'B_1','7','500000')");
         string page = await a.Get(F + "?A=D1_4&TD=" + id);
         Assert.Contains("积分版正文", page);
+        for (int i = 0; i < 19; i++) site.Db($"insert into P_QZ_B5_0(B6_ID,SubID,U1_1,B6_7,B6_15) values({id},'1','admin','1','楼')");
+        Assert.Contains("#19楼", await a.Get(F + $"?A=D1_4&TD={id}&NextPage=1"));
         Assert.Contains("parent.BT_" + id + ".innerHTML", await a.Get(F + "?A=D1_7_1&TD=" + id));
         var m = await site.NewMember("fread1");
         Assert.Contains("可用分必须达到500000", await m.Get(F + "?A=D1_4&TD=" + id));
@@ -157,6 +161,11 @@ public class ForumTests(Site site)
             Assert.Contains("待审主题", await a.Get(F + "?A=D2_0&T=2&Sel=5"));
             await a.Get(F + $"?A=D2_3&T=2&Sel=Pass&B6_ID={held}|0|{FirstPost(held)}");
             Assert.Equal("1", site.Db($"select B6_7 from P_QZ_B3 where B6_ID={held}"));
+            await Send(a, "HuiFu", "2", "", "违禁词回复", selT2: held);
+            string reply = site.Db($"select B5_ID from P_QZ_B5_0 where B6_ID={held} and SubID='1'");
+            string pass = Regex.Match(await a.Get(F + $"?A=D2_4&TD={held}&TB=0&ID={reply}"), "A=D2_3[^>]*Sel=Pass[^>]*").Value;
+            Assert.Equal(HttpStatusCode.OK, (await a.Send(F + "?" + pass)).StatusCode);
+            Assert.Equal("1", site.Db($"select B6_3_2 from P_QZ_B3 where B6_ID={held}"));
         }
         finally
         {
@@ -197,7 +206,9 @@ public class ForumTests(Site site)
         await Do("4"); Assert.Equal("2", B3("B6_7"));
         await Do("9"); Assert.Equal("4", B3("B6_7"));
         await Do("10"); Assert.Equal("1", B3("B6_7"));
+        int pts = int.Parse(site.Db("select U1_16 from P_QZ_U1 where U1_1='admin'"));
         await Do("6"); Assert.Equal("1", B3("B6_10"));
+        Assert.Equal((pts + 10).ToString(), site.Db("select U1_16 from P_QZ_U1 where U1_1='admin'"));
         await Do("11"); Assert.Equal("", B3("B6_10"));
         await Do("7"); Assert.Equal("2", B3("B6_10"));
         await Do("12"); Assert.Equal("", B3("B6_10"));
@@ -211,8 +222,12 @@ public class ForumTests(Site site)
         await a.Send(F, Form("A", "D1_3_3", "T", "1", "Sel", "8", "B6_ID", id, "TopTime", "1"));
         Assert.Equal("0", B3("B6_7"));
         string id2 = await Topic(a, "物理删除题");
+        await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "8", "B6_ID", id2, "TopTime", "1"));
+        int topics = int.Parse(site.Db("select B13_3 from P_QZ_B13 where B13_2='1'"));
         await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "15", "B6_ID", id2, "TopTime", "1"));
         Assert.Equal("0", site.Db($"select count(*) from P_QZ_B3 where B6_ID={id2}"));
+        Assert.Equal("0", site.Db($"select count(*) from P_QZ_B2 where B6_ID={id2}"));
+        Assert.Equal((topics - 1).ToString(), site.Db("select B13_3 from P_QZ_B13 where B13_2='1'"));
         var m = await site.NewMember("ftool1");
         site.Db("update P_QZ_U1 set U1_16=100,U1_19=10 where U1_1='ftool1'");
         await m.Login("ftool1");
@@ -232,6 +247,8 @@ public class ForumTests(Site site)
         Assert.Contains("name=TP value=2>选项乙", await a.Get(F + "?A=D1_4&TD=" + id));
         Assert.Contains("A=D1_4&TD=" + id, (await a.Send(F, Form("A", "D1_3_4", "ID", post, "TD", id, "TP", "2"))).Where());
         Assert.Equal("2,admin|", site.Db($"select B6_25 from P_QZ_B5_0 where B5_ID={post}"));
+        await (await site.NewMember("adm")).Send(F, Form("A", "D1_3_4", "ID", post, "TD", id, "TP", "2"));
+        Assert.Equal("2,admin|2,adm|", site.Db($"select B6_25 from P_QZ_B5_0 where B5_ID={post}"));
         Assert.Contains("你已经投过票了", (await a.Send(F, Form("A", "D1_3_4", "ID", post, "TD", id, "TP", "1"))).Where());
         Assert.Contains("请选择投票", (await a.Send(F, Form("A", "D1_3_4", "ID", post, "TD", id))).Where());
     }
@@ -258,9 +275,13 @@ public class ForumTests(Site site)
         Assert.Contains("权限不够", await m.Get(Act("1")));
         // a moderator of the board (tool B_12) may reward as well
         var mod = await site.NewMember("fmod2");
-        site.Db("insert into P_QZ_BT1(B1_ID,BT1_1,BT1_2,BT1_3) values(2,'B_12','','fmod2')");
+        site.Db("insert into P_QZ_BT1(B1_ID,BT1_1,BT1_2,BT1_3) values(2,'B_12','','fmod2,fmod1')");
         Assert.Contains("parent.location.reload()", await mod.Get(Act("1")));
         Assert.Equal(p0 + 50, Points());
+        string page = await a.Get(F + "?A=D1_4&TD=" + id);
+        Assert.Contains("本版版主", page);
+        Assert.Contains("可用积分" + Points(), page);
+        Assert.Contains($"A=D1_3_5&Sel=12_1&TD={post}&ID={id}", page);
     }
 
     [Fact]
@@ -269,6 +290,7 @@ public class ForumTests(Site site)
         var a = await Admin();
         Assert.Contains("name=A value=D1_5_1", await a.Get(F + "?A=D1_5&T=2"));
         await a.Post(F + "?T=2", Form("A", "D1_5_1", "T", "2", "B1", "小字报标题", "story", "小字报内容"));
+        Assert.Equal("99900", site.Db("select U1_16 from P_QZ_U1 where U1_1='admin'"));
         string xid = site.Db("select max(B11_ID) from P_QZ_B11 where B11_1='小字报标题'");
         Assert.NotNull(xid);
         Assert.Contains("小字报内容", await a.Get(F + $"?A=D1_5_2&T=2&ID={xid}"));
@@ -303,21 +325,26 @@ public class ForumTests(Site site)
         Assert.Equal(expert + 20, Pts("fpay1", "U1_17"));
         // giveaway: 80% reaches the receiver
         string give = await Topic(a, "散分主题", "2", "B3", "7", "B4", "100");
-        int p = Pts("fpay1");
+        int p = Pts("fpay1"), giver = Pts("admin");
         Assert.Contains("成功转出50分", await a.Post(F, Form("A", "D1_6", "Sel", "7", "T", "2", "B6_ID", give, "B5_ID", FirstPost(give), "B5_TB", "0", "B6_6", "50", "U1_1", "fpay1")));
         Assert.Equal(p + 39, Pts("fpay1"));
+        Assert.Equal(giver, Pts("admin"));
+        // paying nothing twice costs a credit point
+        int credit = Pts("fpay1", "U1_19");
+        for (int i = 0; i < 2; i++) await m.Post(F, Form("A", "D1_6", "Sel", "1", "T", "2", "B6_ID", paid, "B5_ID", post, "B5_TB", "0", "B6_6", "0", "U1_1", "admin"));
+        Assert.Equal(credit - 1, Pts("fpay1", "U1_19"));
     }
 
     [Fact]
     public async Task Copyright_shield_hands_the_text_to_the_page()
     {
         var a = await Admin();
-        string id = await Topic(a, "版权主题", "2", "B8", "Y");
+        string id = await Topic(a, "版权主题", "2", "B8", "Y", "story", "正文版权主题 it's mine");
         string post = FirstPost(id);
         Assert.Contains("NoCP('" + post + "')", await a.Get(F + "?A=D1_4&TD=" + id));
         string js = await a.Post(F, Form("A", "D1_7", "B5_ID", post));
         Assert.Contains("BanQuanT_" + post, js);
-        Assert.Contains("正文版权主题", js);
+        Assert.Contains("正文版权主题&#32;it\\'s&#32;mine';", js);
         Assert.Contains("clipboardData", await a.Get(F + $"?A=D1_7&B5_ID={post}&Temp=Y"));
     }
 
@@ -343,7 +370,22 @@ public class ForumTests(Site site)
         var a = await Admin();
         string id = await Topic(a, "回收主题");
         string post = FirstPost(id);
+        await Send(a, "HuiFu", "2", "", "留下的回复", selT2: id);
+        // a member's reply sent to the bin and deleted with deduction charges that member
+        var r = await site.NewMember("fq0");
+        site.Db("update P_QZ_U1 set U1_16=100,U1_19=10 where U1_1='fq0'");
+        await r.Login("fq0");
+        await Send(r, "HuiFu", "2", "", "扣分的回复", selT2: id);
+        string reply = site.Db($"select B5_ID from P_QZ_B5_0 where B6_ID={id} and U1_1='fq0'");
+        await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "8_2", "B6_ID", reply, "TD", id, "TopTime", "1"));
+        int Credit(string u) => int.Parse(site.Db($"select U1_19 from P_QZ_U1 where U1_1='{u}'"));
+        int mine = Credit("fq0"), admins = Credit("admin");
+        await a.Send(F, Form("A", "D2_3", "T", "2", "Sel", "16", "B6_ID", $"{id}|0|{reply}"));
+        Assert.Equal(mine - 1, Credit("fq0"));
+        Assert.Equal(admins, Credit("admin"));
+        // the topic in the bin: listed, queued and reviewed as the topic, restored with its replies
         await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "8", "B6_ID", id, "TopTime", "1"));
+        Assert.Contains($"TD={id}>", await a.Post(F, Form("A", "D1_2", "T", "2", "ST", "9", "Search", "", "TT", "30")));
         string queue = await a.Get(F + "?A=D2_0&T=2");
         Assert.Contains($"value=\"{id}|0|{post}\"", queue);
         string review = await a.Get(F + $"?A=D2_4&TD={id}&TB=0&ID={post}");
@@ -351,9 +393,11 @@ public class ForumTests(Site site)
         Assert.Contains("<body bgcolor=#7B9AE7", review);
         await a.Send(F, Form("A", "D2_3", "T", "2", "Sel", "20", "B6_ID", $"{id}|0|{post}"));
         Assert.Equal("1", site.Db($"select B6_7 from P_QZ_B3 where B6_ID={id}"));
+        Assert.Contains("留下的回复", await a.Get(F + "?A=D1_4&TD=" + id));
         await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "8", "B6_ID", id, "TopTime", "1"));
         await a.Send(F, Form("A", "D2_3", "T", "2", "Sel", "15", "B6_ID", $"{id}|0|{post}"));
-        Assert.Equal("0", site.Db($"select count(*) from P_QZ_B5_0 where B5_ID={post}"));
+        Assert.Equal("0", site.Db($"select count(*) from P_QZ_B5_0 where B6_ID={id}"));
+        Assert.Equal("0", site.Db($"select count(*) from P_QZ_B3 where B6_ID={id}"));
         var m = await site.NewMember("fq1");
         Assert.Contains("权限不够", (await m.Send(F, Form("A", "D2_3", "T", "2", "Sel", "15", "B6_ID", $"{id}|0|{post}"))).Where());
     }
@@ -367,6 +411,7 @@ public class ForumTests(Site site)
         var g = site.Browser();
         Assert.Contains("嵌入主题", await g.Get(F + "?A=DY&ban=2&num=5&word=20&td=1"));
         Assert.Contains("嵌入主题", await g.Get(F + "?A=DYJH&ban=2&num=5&word=20&td=1&sel=2"));
+        Assert.DoesNotContain("嵌入主题", await g.Get(F + "?A=DYJH&ban=2&num=5&word=20&td=1&sel=1"));
         string ban = await g.Get(F + "?A=DYBAN&ban=2,3&word=10&td=2");
         Assert.Contains("document.write(", ban);
         Assert.Contains("综合讨论", ban);

@@ -369,7 +369,7 @@ namespace MelreLix
                                 B6_3_Ref(TempStr);
                                 belrinia.User_Read2(strU1_34);
                                 n = Convert.ToInt32(belrinia.User_Read(strU1_34, "U1_16"));
-                                n = n - Point_Apply;
+                                n = n + Point_Apply;
                                 belrinia.User_Up(strU1_34, "U1_16", n);
                                 Ref_ListBBS(V1_9);
                             }
@@ -438,14 +438,14 @@ namespace MelreLix
                             if (TempStr != "")
                             {
                                 SubSQL = B6_3_Read(TempStr, "B5_TB");
-                                strSql = "select top 1 B5_ID from P_QZ_B5_" + SubSQL + " where B6_ID=" + TempStr + " order by B5_ID DESC";
+                                strSql = "select top 1 B5_ID from P_QZ_B5_" + SubSQL + " where B6_ID=" + TempStr + " order by B5_ID";
                                 GetValue = belrinia.GetDB(strSql, "B5_ID");
                                 if (GetValue != "")
                                 {
                                     //加入说明
                                     strSql = "insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4) values(" + GetValue + ",'2','5','" + LoginName + "','" + dtNow + "')";
                                     belrinia.WriteDB(strSql);
-                                    strSql = "insert into P_QZ_B2(B6_ID,B5_TB,B5_ID,B1_ID,U1_1,B6_1,B6_4,B6_5,B6_6,B6_7,B6_13,B6_14,B6_17,B6_18) values(" + TempStr + "," + SubSQL + "," + GetValue + "," + B6_3_Read(TempStr, "B1_ID") + ",'" + B6_3_Read(TempStr, "U1_1") + "','" + B6_3_Read(TempStr, "B6_1") + "','" + B6_3_Read(TempStr, "B6_4") + "','" + B6_3_Read(TempStr, "B6_5") + "','" + B6_3_Read(TempStr, "B6_6") + "','" + B6_3_Read(TempStr, "B6_7") + "','" + B6_3_Read(TempStr, "B6_13") + "','" + B6_3_Read(TempStr, "B6_14").Replace("'", "''") + "'," + B6_3_Read(TempStr, "B6_17") + ",'" + B6_3_Read(TempStr, "B6_18") + "')";
+                                    strSql = "insert into P_QZ_B2(B6_ID,B5_TB,B5_ID,B1_ID,U1_1,B6_1,B6_4,B6_5,B6_6,B6_7,B6_13,B6_14,B6_17,B6_18) values(" + TempStr + "," + SubSQL + "," + GetValue + "," + B6_3_Read(TempStr, "B1_ID") + ",'" + B6_3_Read(TempStr, "U1_1") + "','" + B6_3_Read(TempStr, "B6_1") + "','" + B6_3_Read(TempStr, "B6_4") + "','" + B6_3_Read(TempStr, "B6_5") + "','" + B6_3_Read(TempStr, "B6_6") + "','0','" + B6_3_Read(TempStr, "B6_13") + "','" + B6_3_Read(TempStr, "B6_14").Replace("'", "''") + "'," + B6_3_Read(TempStr, "B6_17") + ",'" + B6_3_Read(TempStr, "B6_18") + "')";
                                     belrinia.WriteDB(strSql);
                                 }
                                 strSql = "update P_QZ_B5_" + SubSQL + " set B6_7='0',B6_20='1' where B6_ID=" + TempStr + "";
@@ -469,14 +469,14 @@ namespace MelreLix
                                 if (V1_10 != "4")
                                 {
                                     SubSQL = B6_3_Read(TempStr, "B5_TB");
-                                    strSql = "select top 1 B5_ID from P_QZ_B5_" + SubSQL + " where B6_ID=" + TempStr + " order by B5_ID DESC";
+                                    strSql = "select top 1 B5_ID from P_QZ_B5_" + SubSQL + " where B6_ID=" + TempStr + " order by B5_ID";
                                     GetValue = belrinia.GetDB(strSql, "B5_ID");
                                     if (GetValue != "")
                                     {
                                         //加入说明
                                         strSql = "insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4) values(" + GetValue + ",'2','5','" + LoginName + "','" + dtNow + "')";
                                         belrinia.WriteDB(strSql);
-                                        strSql = "insert into P_QZ_B2(B6_ID,B5_TB,B5_ID,B1_ID,U1_1,B6_1,B6_4,B6_5,B6_6,B6_7,B6_13,B6_14,B6_17,B6_18) values(" + TempStr + "," + SubSQL + "," + GetValue + "," + B6_3_Read(TempStr, "B1_ID") + ",'" + B6_3_Read(TempStr, "U1_1") + "','" + B6_3_Read(TempStr, "B6_1") + "','" + B6_3_Read(TempStr, "B6_4") + "','" + B6_3_Read(TempStr, "B6_5") + "','" + B6_3_Read(TempStr, "B6_6") + "','" + B6_3_Read(TempStr, "B6_7") + "','" + B6_3_Read(TempStr, "B6_13") + "','" + B6_3_Read(TempStr, "B6_14").Replace("'", "''") + "'," + B6_3_Read(TempStr, "B6_17") + ",'" + B6_3_Read(TempStr, "B6_18") + "')";
+                                        strSql = "insert into P_QZ_B2(B6_ID,B5_TB,B5_ID,B1_ID,U1_1,B6_1,B6_4,B6_5,B6_6,B6_7,B6_13,B6_14,B6_17,B6_18) values(" + TempStr + "," + SubSQL + "," + GetValue + "," + B6_3_Read(TempStr, "B1_ID") + ",'" + B6_3_Read(TempStr, "U1_1") + "','" + B6_3_Read(TempStr, "B6_1") + "','" + B6_3_Read(TempStr, "B6_4") + "','" + B6_3_Read(TempStr, "B6_5") + "','" + B6_3_Read(TempStr, "B6_6") + "','0','" + B6_3_Read(TempStr, "B6_13") + "','" + B6_3_Read(TempStr, "B6_14").Replace("'", "''") + "'," + B6_3_Read(TempStr, "B6_17") + ",'" + B6_3_Read(TempStr, "B6_18") + "')";
                                         belrinia.WriteDB(strSql);
                                     }
                                     strSql = "update P_QZ_B5_" + SubSQL + " set B6_7='0',B6_20='1' where B6_ID=" + TempStr + "";
@@ -538,6 +538,7 @@ namespace MelreLix
                         belrinia.GoTo("MelreLix.aspx?A=D1_2&T=" + V1_9 + "", "权限不够！");
                     }
                     DelB9(Guanli);
+                    Del_Ref(Guanli);
                     for (nn = 0; nn < MaxNum; nn++)
                     {
                         TempStr = strArrGuanli[nn].ToString();
@@ -548,10 +549,11 @@ namespace MelreLix
                             belrinia.WriteDB(strSql);
                             strSql = "delete from P_QZ_B3 where B6_ID=" + TempStr;
                             belrinia.WriteDB(strSql);
+                            belrinia.Exec("delete from P_QZ_B2 where B6_ID=@p0", Convert.ToInt32(TempStr));
+                            B6_3_Del(TempStr);
                         }
                     }
                     New_Up(V1_9);
-                    Del_Ref(Guanli);
                     Ref_ListBBS(V1_9);
                     Ref_ListZD();
                     belrinia.GoTo("MelreLix.aspx?A=D1_2&T=" + V1_9 + "");
@@ -564,6 +566,7 @@ namespace MelreLix
                     }
                     DelB9(Guanli);
                     Del_16(Guanli);
+                    Del_Ref(Guanli);
                     for (nn = 0; nn < MaxNum; nn++)
                     {
                         TempStr = strArrGuanli[nn].ToString();
@@ -574,11 +577,12 @@ namespace MelreLix
                             belrinia.WriteDB(strSql);
                             strSql = "delete from P_QZ_B3 where B6_ID=" + TempStr;
                             belrinia.WriteDB(strSql);
+                            belrinia.Exec("delete from P_QZ_B2 where B6_ID=@p0", Convert.ToInt32(TempStr));
+                            B6_3_Del(TempStr);
                             Ref_ListBBS(TempStr);
                         }
                     }
                     New_Up(V1_9);
-                    Del_Ref(Guanli);
                     Ref_ListZD();
                     belrinia.GoTo("MelreLix.aspx?A=D1_2&T=" + V1_9 + "");
 

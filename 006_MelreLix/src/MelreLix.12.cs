@@ -243,7 +243,7 @@ namespace MelreLix
             }
         }
 
-        private void Del_16(string B6_ID)
+        private void Del_16(string B6_ID, string U1_1 = null)
         {
             string A_2;
             string str2;
@@ -266,7 +266,7 @@ namespace MelreLix
             while (num3 < length)
             {
                 string text3 = strArray[num3];
-                str2 = B6_3_Read(text3, "U1_1");
+                str2 = U1_1 ?? B6_3_Read(text3, "U1_1");
                 belrinia.User_Read2(str2);
                 int num4 = Convert.ToInt32(belrinia.User_Read(str2, "U1_16")) - num;
                 int num5 = Convert.ToInt32(belrinia.User_Read(str2, "U1_18")) - 1;
@@ -553,7 +553,7 @@ namespace MelreLix
                 while (index < length)
                 {
                     str2 = strArray2[index] + "," + this.LoginName;
-                    if (str7.IndexOf(str2) < 0)
+                    if (("|" + str7).IndexOf("|" + str2 + "|") < 0)
                     {
                         builder.Append(str2).Append("|");
                         Sel = "Y";
@@ -566,7 +566,7 @@ namespace MelreLix
                 while (num < length)
                 {
                     str2 = strArray2[num] + "," + this.LoginName;
-                    if ((str7.IndexOf(str2) < 0) && (str7.IndexOf("," + this.LoginName + "|") < 0))
+                    if ((("|" + str7).IndexOf("|" + str2 + "|") < 0) && (str7.IndexOf("," + this.LoginName + "|") < 0))
                     {
                         builder.Append(str2).Append("|");
                         Sel = "Y";

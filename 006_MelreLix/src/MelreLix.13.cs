@@ -668,6 +668,7 @@ namespace MelreLix
 		    //---执行降分动作---
          Update = "update P_QZ_U1 set U1_19=U1_19-1 " +
              " where U1_1='" + LoginName + "'";
+         belrinia.WriteDB(Update);
 		     Response.Write("<script>alert('这是欺诈行为！减去信誉值1分！')</script>");
 		     Response.End() ;
 		    return ;
@@ -805,10 +806,6 @@ namespace MelreLix
             Response.End();
         }
 
-        if(MyU1_16 >= iPoint )
-        {
-        
-
         //查找顶楼
         AllTreeQC = "select B5_ID from P_QZ_B5_" + SqlName(strB5_TB) + " where SubID='0' and B6_ID=" + SqlNum(strB6_ID);
         strTemp = belrinia.GetDB(AllTreeQC,"B5_ID");
@@ -824,13 +821,9 @@ namespace MelreLix
 
          //给对方上积分-------------
         belrinia.User_Read2(strU1_1);
-        belrinia.User_Read2(LoginName);
         strJiFenZZ = 0;
         
         
-        strJiFenZZ = Convert.ToInt32(belrinia.User_Read(LoginName,"U1_16")) - iPoint ;
-        belrinia.User_Up(LoginName,"U1_16",strJiFenZZ);
-
         strJiFenZZ = Convert.ToInt32(belrinia.User_Read(strU1_1,"U1_16")) + A_U8_9 ;
         belrinia.User_Up(strU1_1,"U1_16",strJiFenZZ);
 
@@ -855,15 +848,6 @@ namespace MelreLix
         Response.Write("<script>alert('成功转出" + iPoint +"分。扣除20%的个人所得税后，"+ strU1_1 + "实际得分" + A_U8_9 + "')</script>");
         Response.End();
         return ;
-
-        }//权限
-        else
-        {
-           Response.Write("<script>alert('你的积分不够多了！')</script>");
-           Response.End();
-           return ;
-
-        }
 
       }
   }

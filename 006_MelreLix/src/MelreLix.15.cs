@@ -397,6 +397,16 @@ namespace MelreLix
 			Response.Write(pnx.PageEnd(M1_1,"7",AllRecord,PageSize,PageCount,NextPage,URL));
 			
 		}
+		/// <summary>
+		/// 删除队列中的贴子前：删除它的附件，作者放入 AB[0]；返回要删的范围——主题贴代表整个主题，回复只代表自己。
+		/// </summary>
+		private string D2_3_Post(string B6_ID,string B5_TB,string B5_ID,ref string[] AB)
+		{
+			pnx.GetDB2("select U1_1,SubID from P_QZ_B5_"+B5_TB+" where B5_ID="+B5_ID,"U1_1,SubID",ref AB);
+			if(AB[1]=="0"){DelB9(B6_ID);return "B6_ID="+B6_ID;}
+			if(pnx.SelSQL()=="0"){DelFile_SQL(B5_TB,B5_ID);}else{DelFile_MDB(B5_TB,B5_ID);}
+			return "B5_ID="+B5_ID;
+		}
 		private void RunPowerHS(string MyPower,int MyAdminLev,string Sel)
 		{
 			Response.Write("<tr bgcolor=#ffffff>");
@@ -455,7 +465,7 @@ namespace MelreLix
 		}
 		private void D2_3()
 		{
-				string B6_ID,B6_ID_temp,B6_ID_temp2,Sel,SQL1,B5_TB_TEMP,B5_ID_TEMP,T,B6_2,SubID;
+				string B6_ID,B6_ID_temp,B6_ID_temp2,Sel,SQL1,B5_TB_TEMP,B5_ID_TEMP,T,B6_2,SubID,B5_Where;
 				string[] AB=new string[3];
 				AB[0]="";AB[1]="";AB[2]="";
 				B6_ID=pnx.ckw2("B6_ID");
@@ -486,9 +496,9 @@ namespace MelreLix
 								B5_TB_TEMP=Zero[1].ToString();
 								B5_ID_TEMP=Zero[2].ToString();
 								if(!Regex.IsMatch(B6_ID+"|"+B5_TB_TEMP+"|"+B5_ID_TEMP,"^[0-9]+\\|[0-9]+\\|[0-9]+$")){continue;}
-								DelB9(B6_ID);//删除相关管理记录
-								SQL1="delete from P_QZ_B5_"+B5_TB_TEMP+" where B5_ID="+B5_ID_TEMP;pnx.WriteDB(SQL1);
-								SQL1="delete from P_QZ_B2 where B5_ID="+B5_ID_TEMP;pnx.WriteDB(SQL1);
+								B5_Where=D2_3_Post(B6_ID,B5_TB_TEMP,B5_ID_TEMP,ref AB);//删除相关管理记录
+								SQL1="delete from P_QZ_B5_"+B5_TB_TEMP+" where "+B5_Where;pnx.WriteDB(SQL1);
+								SQL1="delete from P_QZ_B2 where "+B5_Where;pnx.WriteDB(SQL1);
 								SQL1="select B5_ID from P_QZ_B5_"+B5_TB_TEMP+" where B6_ID="+B6_ID;
 								if(pnx.CkDB(SQL1)=="N")
 								{
@@ -518,10 +528,10 @@ namespace MelreLix
 								B5_TB_TEMP=Zero[1].ToString();
 								B5_ID_TEMP=Zero[2].ToString();
 								if(!Regex.IsMatch(B6_ID+"|"+B5_TB_TEMP+"|"+B5_ID_TEMP,"^[0-9]+\\|[0-9]+\\|[0-9]+$")){continue;}
-								DelB9(B6_ID);//删除相关管理记录
-								Del_16(B6_ID);//解除层叠关系
-								SQL1="delete from P_QZ_B5_"+B5_TB_TEMP+" where B5_ID="+B5_ID_TEMP;pnx.WriteDB(SQL1);
-								SQL1="delete from P_QZ_B2 where B5_ID="+B5_ID_TEMP;pnx.WriteDB(SQL1);
+								B5_Where=D2_3_Post(B6_ID,B5_TB_TEMP,B5_ID_TEMP,ref AB);//删除相关管理记录
+								Del_16(B6_ID,AB[0]);//解除层叠关系
+								SQL1="delete from P_QZ_B5_"+B5_TB_TEMP+" where "+B5_Where;pnx.WriteDB(SQL1);
+								SQL1="delete from P_QZ_B2 where "+B5_Where;pnx.WriteDB(SQL1);
 								SQL1="select B5_ID from P_QZ_B5_"+B5_TB_TEMP+" where B6_ID="+B6_ID;
 								if(pnx.CkDB(SQL1)=="N")
 								{
@@ -551,8 +561,10 @@ namespace MelreLix
 								B5_TB_TEMP=Zero[1].ToString();
 								B5_ID_TEMP=Zero[2].ToString();
 								if(!Regex.IsMatch(B6_ID+"|"+B5_TB_TEMP+"|"+B5_ID_TEMP,"^[0-9]+\\|[0-9]+\\|[0-9]+$")){continue;}
-								SQL1="update P_QZ_B5_"+B5_TB_TEMP+" set B6_20='1' where B5_ID="+B5_ID_TEMP;pnx.WriteDB(SQL1);
-								SQL1="delete from P_QZ_B2 where B5_ID="+B5_ID_TEMP;pnx.WriteDB(SQL1);
+								SQL1="select SubID from P_QZ_B5_"+B5_TB_TEMP+" where B5_ID="+B5_ID_TEMP;
+								B5_Where=pnx.GetDB(SQL1,"SubID")=="0"?"B6_ID="+B6_ID+" and B6_7='0'":"B5_ID="+B5_ID_TEMP;//主题连同回复
+								SQL1="update P_QZ_B5_"+B5_TB_TEMP+" set B6_7='1',B6_20='1' where "+B5_Where;pnx.WriteDB(SQL1);
+								SQL1="delete from P_QZ_B2 where "+B5_Where;pnx.WriteDB(SQL1);
 								SQL1="update P_QZ_B3 set B6_7='1' where B6_ID="+B6_ID;pnx.WriteDB(SQL1);								
 								B6_3_Up(B6_ID,"B6_7","1","Y");
 								B6_3_Ref(B6_ID);//刷新
@@ -603,11 +615,11 @@ namespace MelreLix
 									{
 										pnx.Write_UpDB(M1_1,TreeID_Sub,B6_2,B6_ID,1,1,-1);//添加记录/更新数量（成功回短信用）
 										pnx.B13_Up("2",1);//总体
-										B6_3_Up(B6_ID,"B6_2",B6_2,"Y");
+										B6_3_Up(B6_ID,"B6_2",DateTime.Now.ToString(),"Y");
 										B6_3_Up(B6_ID,"B6_3_2",(Convert.ToInt32(B6_3_Read(B6_ID,"B6_3_2"))+1).ToString(),"Y");//发言数
 										B6_3_Up(B6_ID,"U1_1_2",B6_2,"Y");//最后跟贴
 										B6_3_Ref(B6_ID);//刷新
-										SQL1="update P_QZ_B3 set B6_2='"+B6_2.Replace("'","''")+"',B6_3="+B6_3_Read(B6_ID,"B6_3")+",B6_3_2="+B6_3_Read(B6_ID,"B6_3_2")+",U1_1_2='"+B6_2.Replace("'","''")+"' where B6_ID="+B6_ID;
+										SQL1="update P_QZ_B3 set B6_2='"+B6_3_Read(B6_ID,"B6_2")+"',B6_3="+B6_3_Read(B6_ID,"B6_3")+",B6_3_2="+B6_3_Read(B6_ID,"B6_3_2")+",U1_1_2='"+B6_2.Replace("'","''")+"' where B6_ID="+B6_ID;
 										pnx.WriteDB(SQL1);
 									}//IF END
 								}//IF END
@@ -645,11 +657,11 @@ namespace MelreLix
 										}
 										else
 										{
-											B6_3_Up(B6_ID,"B6_2",B6_2,"Y");
+											B6_3_Up(B6_ID,"B6_2",DateTime.Now.ToString(),"Y");
 											B6_3_Up(B6_ID,"B6_3_2",(Convert.ToInt32(B6_3_Read(B6_ID,"B6_3_2"))+1).ToString(),"Y");//发言数
 											B6_3_Up(B6_ID,"U1_1_2",B6_2,"Y");//最后跟贴
 											B6_3_Ref(B6_ID);//刷新
-											SQL1="update P_QZ_B3 set B6_2='"+B6_2.Replace("'","''")+"',B6_3="+B6_3_Read(B6_ID,"B6_3")+",B6_3_2="+B6_3_Read(B6_ID,"B6_3_2")+",U1_1_2='"+B6_2.Replace("'","''")+"' where B6_ID="+B6_ID;
+											SQL1="update P_QZ_B3 set B6_2='"+B6_3_Read(B6_ID,"B6_2")+"',B6_3="+B6_3_Read(B6_ID,"B6_3")+",B6_3_2="+B6_3_Read(B6_ID,"B6_3_2")+",U1_1_2='"+B6_2.Replace("'","''")+"' where B6_ID="+B6_ID;
 										pnx.WriteDB(SQL1);
 											pnx.Write_UpDB(M1_1,TreeID_Sub,B6_2,B6_ID,1,1,-1);//添加记录/更新数量（成功回短信用）
 											pnx.B13_Up("2",1);//总体

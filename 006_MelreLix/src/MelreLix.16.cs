@@ -92,9 +92,9 @@ namespace MelreLix
             Response.Write("<td><div align=right>");
             if (B6_7 == "5")
             {
-                Response.Write("[ <a href=melrelix.aspx?A=D2_3&Sel=Pass&B6_ID=" + TD + "|" + Table + "|" + SaveId + ">通过</a> ]&nbsp;&nbsp;&nbsp;&nbsp;");
+                Response.Write("[ <a href=melrelix.aspx?A=D2_3&T=" + B1_ID + "&Sel=Pass&B6_ID=" + TD + "|" + Table + "|" + SaveId + ">通过</a> ]&nbsp;&nbsp;&nbsp;&nbsp;");
             }
-            Response.Write("[ <a href=melrelix.aspx?A=D2_3&Sel=15&B6_ID=" + TD + "|" + Table + "|" + SaveId + ">删除</a> ]");
+            Response.Write("[ <a href=melrelix.aspx?A=D2_3&T=" + B1_ID + "&Sel=15&B6_ID=" + TD + "|" + Table + "|" + SaveId + ">删除</a> ]");
             Response.Write("</div><center><b>");
             Response.Write(B6_14);
             Response.Write("</center></b>");
@@ -108,9 +108,9 @@ namespace MelreLix
             Response.Write("<div align=right>");
             if (B6_7 == "5")
             {
-                Response.Write("[ <a href=melrelix.aspx?A=D2_3&Sel=Pass&B6_ID=" + TD + "|" + Table + "|" + SaveId + ">通过</a> ]&nbsp;&nbsp;&nbsp;&nbsp;");
+                Response.Write("[ <a href=melrelix.aspx?A=D2_3&T=" + B1_ID + "&Sel=Pass&B6_ID=" + TD + "|" + Table + "|" + SaveId + ">通过</a> ]&nbsp;&nbsp;&nbsp;&nbsp;");
             }
-            Response.Write("[ <a href=melrelix.aspx?A=D2_3&Sel=15&B6_ID=" + TD + "|" + Table + "|" + SaveId + ">删除</a> ]");
+            Response.Write("[ <a href=melrelix.aspx?A=D2_3&T=" + B1_ID + "&Sel=15&B6_ID=" + TD + "|" + Table + "|" + SaveId + ">删除</a> ]");
             Response.Write("</div>");
             Response.Write("</td></tr></table>");
             Response.Write("<br><br>");
@@ -284,7 +284,7 @@ namespace MelreLix
             double MS = 100d;
             double MS2 = 100d;
 
-            string ID = "DY_BBS_JH_" + YP_Ban + "_" + YP_Word + "_" + YP_LeiMu;
+            string ID = "DY_BBS_JH_" + YP_Ban + "_" + YP_Word + "_" + YP_LeiMu + "_" + YP_Sel + "_" + YP_Num;
             string Key_htm = ID + "_Htm";
             string Key_Ref = ID + "_Ref";
 
@@ -641,7 +641,7 @@ namespace MelreLix
             double MS = 100d;
             double MS2 = 100d;
 
-            string ID = "DY_BBS_" + YP_Ban + "_" + YP_Word + "_" + YP_LeiMu;
+            string ID = "DY_BBS_" + YP_Ban + "_" + YP_Word + "_" + YP_LeiMu + "_" + YP_Sel + "_" + YP_Num;
             string Key_htm = ID + "_Htm";
             string Key_Ref = ID + "_Ref";
 

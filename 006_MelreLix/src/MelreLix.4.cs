@@ -321,7 +321,7 @@ namespace MelreLix
                     break;
                 case "9":
                     M2 = "select count(B6_ID) as c from P_QZ_B2 where B6_7='0' ";
-                    PageSQL = " B6_ID from P_QZ_B2 where  B6_7='0' order by B6_7 Desc,B6_2 DESC";
+                    PageSQL = " B6_ID from P_QZ_B2 where  B6_7='0' order by B6_7 Desc,B6_1 DESC";
                     break;
                 case "10":
                     TT2 = Convert.ToInt32(TT);

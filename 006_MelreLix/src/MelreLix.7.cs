@@ -224,7 +224,7 @@ namespace MelreLix
             B6_6_ZZ=B6_6;
             U1_1_ZZ=U1_1;
             }
-            D1_4A_1_Look(HTM1,MyPower,MyAdminLev,B15_Power,MyU1_14,MyU1_18,B1_ID2,B5_TB,B5_ID,SubID,U1_1_ZZ,U1_1,B6_ID,B6_1,LC2,B1_ID,B6_4,B6_5_ZZ,B6_5,B6_6_ZZ,B6_6,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_19,B6_20,B6_21,B6_22,B6_23,B6_24,B6_25,ColorNo,J.ToString(),XinYong,Pass);
+            D1_4A_1_Look(HTM1,MyPower,MyAdminLev,B15_Power,MyU1_14,MyU1_18,TreeID,B5_TB,B5_ID,SubID,U1_1_ZZ,U1_1,B6_ID,B6_1,LC2,B1_ID,B6_4,B6_5_ZZ,B6_5,B6_6_ZZ,B6_6,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_19,B6_20,B6_21,B6_22,B6_23,B6_24,B6_25,ColorNo,(iX>0?iX+1:0).ToString(),XinYong,Pass);
             I+=1;
             N+=1;
             J=PageNo*MyTable+N;
@@ -465,7 +465,7 @@ namespace MelreLix
             B6_6_ZZ=B6_6;
             U1_1_ZZ=U1_1;
             }
-            D1_4A_1_Look(HTM1,MyPower,MyAdminLev,B15_Power,MyU1_14,MyU1_18,B1_ID2,B5_TB,B5_ID,SubID,U1_1_ZZ,U1_1,B6_ID,B6_1,LC2,B1_ID,B6_4,B6_5_ZZ,B6_5,B6_6_ZZ,B6_6,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_19,B6_20,B6_21,B6_22,B6_23,B6_24,B6_25,ColorNo,J.ToString(),XinYong,Pass);
+            D1_4A_1_Look(HTM1,MyPower,MyAdminLev,B15_Power,MyU1_14,MyU1_18,TreeID,B5_TB,B5_ID,SubID,U1_1_ZZ,U1_1,B6_ID,B6_1,LC2,B1_ID,B6_4,B6_5_ZZ,B6_5,B6_6_ZZ,B6_6,B6_9,B6_10,B6_11,B6_12,B6_13,B6_14,B6_15,B6_16,B6_17,B6_19,B6_20,B6_21,B6_22,B6_23,B6_24,B6_25,ColorNo,(iX>0?iX+1:0).ToString(),XinYong,Pass);
             I+=1;
             N+=1;
             J=PageNo*MyTable+N;
@@ -633,7 +633,7 @@ namespace MelreLix
         {
         StrTemp="<div ID=BanQuanT_"+B5_ID+" oncontextmenu='return false' onselectstart='return false'></div>";
         StrTemp+="<script>TimeScript+=1000;setTimeout(\"NoCP('"+B5_ID+"')\",TimeScript)</script>";
-        Session["BanQuan_"+B5_ID]=pnx.ubb3(B6_15.Replace(" ","&#32;")).Replace("'","\\'").Replace("\\","\\\\");
+        Session["BanQuan_"+B5_ID]=pnx.ubb3(B6_15.Replace(" ","&#32;")).Replace("\\","\\\\").Replace("'","\\'");
         HTM6.Append(StrTemp);
         }
         else
@@ -693,7 +693,7 @@ namespace MelreLix
         HTM4.Replace("<!--发贴数量-->",U1_14);
         HTM4.Replace("<!--被删贴数-->",U1_16);
         HTM4.Replace("<!--精华总数-->",U1_17);
-        HTM4.Replace("<!--可用积分-->",U1_19);
+        HTM4.Replace("<!--可用积分-->",U1_16);
         HTM4.Replace("<!--贴子编号-->",B5_ID);
         HTM4.Replace("<!--主题编号-->",B6_ID);
         HTM4.Replace("<!--贴子类型-->",GetTypeBBS2(B6_5,B6_6));
