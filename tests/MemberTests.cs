@@ -189,7 +189,7 @@ public class MemberTests(Site site)
         var b = await site.NewMember("online1");
         await site.Browser().Get(User + "?A=D1_1");
         Assert.Contains("<td>online1</td>", await b.Get(User + "?A=LookOnline_Reg"));
-        Assert.Contains("游客", await b.Get(User + "?A=LookOnline_Guest"));
+        Assert.Contains("<td>游客0</td><td>会员中心页面</td>", await b.Get(User + "?A=LookOnline_Guest"));
     }
 
     [Fact]

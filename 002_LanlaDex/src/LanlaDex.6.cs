@@ -41,6 +41,15 @@ namespace LanlaDex
 			return "news/" + d.Year + "_" + d.Month;
 		}
 		/// <summary>
+		/// 删除一篇贴子的静态页面（目录取标题 N1_ID 的建立时间 N1_3）。
+		/// </summary>
+		void D1_3_3_DelHtm(long N1_ID, long N5_TB, long N5_ID)
+		{
+			DataTable t = pnx.Rows("select N1_3 from P_QZ_N1 where N1_ID=@p0", N1_ID);
+			string N1_3 = t.Rows.Count == 0 ? "" : t.Rows[0][0].ToString();
+			if (N1_3 != "") { pnx.File_Del(D1_3_3_Path(N1_3) + "/" + N5_TB + "_" + N5_ID + ".htm"); }
+		}
+		/// <summary>
 		/// 返回贴子列表。
 		/// </summary>
 		void D1_3_3_Back(long N1_ID, long N5_TB)
@@ -55,8 +64,7 @@ namespace LanlaDex
 		{
 			D1_3_3_CK();
 			long N1_ID = D1_3_3_Num("N1_ID"), N5_ID = D1_3_3_Num("N5_ID"), N5_TB = D1_3_3_Num("N5_TB");
-			string N1_3 = pnx.GetDB("select N1_3 from P_QZ_N1 where N1_ID=" + N1_ID, "N1_3");
-			if (N1_3 != "") { pnx.File_Del(D1_3_3_Path(N1_3) + "/" + N5_TB + "_" + N5_ID + ".htm"); }
+			D1_3_3_DelHtm(N1_ID, N5_TB, N5_ID);
 			Del_N9(N5_TB.ToString(), N5_ID.ToString());
 			pnx.Exec("delete from P_QZ_N5_" + N5_TB + " where N5_ID=@p0", N5_ID);
 			D1_3_3_Back(N1_ID, N5_TB);
@@ -101,8 +109,7 @@ namespace LanlaDex
 			pnx.Exec("update P_QZ_N5_" + N5_TB + " set N5_3=@p0 where N5_ID=@p1", N5_3, N5_ID);
 			if (N5_3 != "1")
 			{
-				string N1_3 = pnx.GetDB("select N1_3 from P_QZ_N1 where N1_ID=" + N1_ID, "N1_3");
-				if (N1_3 != "") { pnx.File_Del(D1_3_3_Path(N1_3) + "/" + N5_TB + "_" + N5_ID + ".htm"); }
+				D1_3_3_DelHtm(N1_ID, N5_TB, N5_ID);
 				pnx.Exec("update P_QZ_N5_" + N5_TB + " set N5_6='0' where N5_ID=@p0", N5_ID);
 			}
 			D1_3_3_Back(N1_ID, N5_TB);

@@ -133,10 +133,11 @@ namespace TeldeLix
 			}
 		}
 
-		/// <summary>回复分表 P_QZ_B5_n 的最大编号（主题记录其分表号 B5_TB）。</summary>
+		/// <summary>当前回复分表 P_QZ_B5_n 的编号：设置 12，空为 0（同论坛的 Get_B5_TB）。</summary>
 		private int Get_B5_TB()
 		{
-			return Convert.ToInt32(pnx.GetMaxDB("select max(B5_TB) as c from P_QZ_B3"));
+			string TB = pnx.GetSet("12");
+			return TB == "" ? 0 : Convert.ToInt32(TB);
 		}
 
 		/***********************************/

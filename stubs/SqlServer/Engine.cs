@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 using Microsoft.Data.Sqlite;
 using SQLitePCL;
 
-sealed class Session { public long LastId; public bool NoCount; public System.Net.Sockets.Socket Sock; }
+sealed class Session { public long LastId; public System.Net.Sockets.Socket Sock; }
 
 /// <summary>A result column: K = I(int, N bytes) B(bit) D(decimal P,S) F(float, N bytes) T(datetime) S(string) X(binary).</summary>
 sealed class Col
@@ -51,7 +51,7 @@ sealed class Engine
     Session cur;
     readonly Dictionary<string, string> types = new(CI);    // "table.column" -> T-SQL type
     readonly Dictionary<string, string> colTypes = new(CI); // column -> T-SQL type (first table that has it)
-    readonly Dictionary<string, string> tables = new(CI);   // table or view name -> stored spelling
+    readonly HashSet<string> tables = new(CI);              // table and view names
     readonly HashSet<string> identity = new(CI);            // tables with an IDENTITY column
     List<string> scope = new();                             // tables named by the current statement
 
@@ -64,8 +64,6 @@ sealed class Engine
         Functions();
         // While a statement runs, the client can only send an ATTENTION (cancel): stop the statement then.
         raw.sqlite3_progress_handler(h, 50000, _ => cur?.Sock is { } k && k.Available > 0 ? 1 : 0, null);
-        Q("CREATE TEMP VIEW sysobjects AS SELECT name, name AS id, CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' " +
-          "WHEN 'trigger' THEN 'TR' ELSE 'K' END AS xtype, CASE type WHEN 'table' THEN 'U' WHEN 'view' THEN 'V' ELSE 'K' END AS type FROM sqlite_master WHERE name NOT LIKE 'sqlite%'");
         LoadSchema();
     }
 
@@ -111,30 +109,14 @@ sealed class Engine
     {
         var sig = rawToks.Where(x => x != " ").ToList();
         string w0 = sig[0].ToLowerInvariant(), w1 = sig.Count > 1 ? sig[1].ToLowerInvariant() : "";
-        scope = sig.Select(Un).Where(tables.ContainsKey).Distinct(CI).ToList();
-        switch (w0)
-        {
-            case "set":
-                if (w1 == "nocount") cur.NoCount = sig.Count > 2 && Is(sig[2], "on");
-                return;
-            case "use": case "print": case "dbcc": case "begin": case "commit": case "rollback": case "save": case "declare": case "grant": case "checkpoint":
-                return; // no-ops (transactions are not emulated)
-            case "backup": Backup(sig); return;
-            case "restore": Restore(sig); return;
-            case "if": If(rawToks, p, r); return;
-        }
+        scope = sig.Select(Un).Where(tables.Contains).Distinct(CI).ToList();
+        if (w0 == "backup") { Backup(sig); return; }
+        if (w0 == "restore") { Restore(sig); return; }
         var t = Map(rawToks);
         sig = t.Where(x => x != " ").ToList();
         int into = w0 == "select" ? IntoIndex(t) : -1;
         if (w0 == "create" && w1 == "table") CreateTable(sig);
         else if (w0 == "create" && sig.Take(5).Any(x => Is(x, "index"))) CreateIndex(sig);
-        else if (w0 == "alter" && w1 == "table" && sig.Count > 4 && Is(sig[3], "add")) AlterAdd(sig);
-        else if (w0 == "truncate")
-        {
-            string tb = Un(sig[^1]);
-            Q("DELETE FROM " + Qi(tb));
-            if (tables.ContainsKey("sqlite_sequence")) Q("DELETE FROM sqlite_sequence WHERE name = " + Lit(tb));
-        }
         else if (into > 0) SelectInto(t, into, p, r);
         else
         {
@@ -152,24 +134,7 @@ sealed class Engine
                 if (w0 == "insert" && r.Count > 0 && tb > 0 && identity.Contains(Un(t[tb]))) cur.LastId = raw.sqlite3_last_insert_rowid(h);
             }
         }
-        if (w0 is "create" or "drop" or "alter" || into > 0) LoadSchema();
-    }
-
-    // IF <condition> <statement>: the condition is evaluated by SQLite (no ELSE).
-    void If(List<string> t, Dictionary<string, object> p, Res r)
-    {
-        int d = 0, start = Nx(t, -1), body = -1;
-        for (int i = start + 1; i < t.Count && body < 0; i++)
-        {
-            if (t[i] == "(") d++; else if (t[i] == ")") d--;
-            else if (d == 0 && Kw.Contains(t[i])) body = i;
-        }
-        if (body < 0) throw new SqlErr(156, "Incorrect syntax near the keyword 'if'.");
-        var cond = Map(t.GetRange(start + 1, body - start - 1));
-        Top(cond); Dates(cond);
-        var c = new Res();
-        Q("SELECT CASE WHEN " + string.Concat(cond) + " THEN 1 ELSE 0 END", p, c);
-        if (c.Rows[0][0] is long v && v == 1) Stmt(t.GetRange(body, t.Count - body), p, r);
+        if (w0 is "create" or "drop" || into > 0) LoadSchema();
     }
 
     void CreateTable(List<string> s)
@@ -177,32 +142,13 @@ sealed class Engine
         string name = Un(s[2]);
         if (Exists(name)) throw new SqlErr(2714, $"There is already an object named '{name}' in the database.");
         if (s.Count < 4 || s[3] != "(") throw new SqlErr(102, $"Incorrect syntax near '{name}'.");
-        var defs = new List<string>();
-        var cons = new List<(string kind, string cols)>();
-        string ident = null;
-        long seed = 1;
-        foreach (var it in SplitComma(s, 4, Match(s, 3)))
-        {
-            if (it.Count == 0) continue;
-            string k = it[0].ToLowerInvariant();
-            if (k is "constraint" or "primary" or "unique" or "foreign" or "check")
-            {
-                int j = k == "constraint" ? 2 : 0, lp = it.IndexOf("(", j);
-                if (j < it.Count && lp > 0 && (Is(it[j], "primary") || Is(it[j], "unique")))
-                    cons.Add((Is(it[j], "primary") ? "PRIMARY KEY" : "UNIQUE", string.Join(" ", it.GetRange(lp + 1, Match(it, lp) - lp - 1))));
-                continue; // FOREIGN KEY and CHECK constraints are dropped
-            }
-            defs.Add(ColDef(it, ref ident, ref seed));
-        }
-        foreach (var (kind, cols) in cons)
-            if (ident == null || kind != "PRIMARY KEY") defs.Add(kind + " (" + cols + ")");
+        var defs = SplitComma(s, 4, Match(s, 3)).Where(it => it.Count > 0).Select(ColDef);
         Q($"CREATE TABLE {Qi(name)} ({string.Join(", ", defs)})");
-        if (ident != null && seed != 1) Q($"INSERT INTO sqlite_sequence(name, seq) VALUES ({Lit(name)}, {seed - 1})");
         Triggers(name);
     }
 
     // One column definition. An IDENTITY column becomes the rowid alias; its T-SQL type is kept in a comment.
-    static string ColDef(List<string> it, ref string ident, ref long seed)
+    static string ColDef(List<string> it)
     {
         string name = Un(it[0]), type = it.Count > 1 ? Un(it[1]).ToLowerInvariant() : "nvarchar";
         int i = 2;
@@ -212,32 +158,11 @@ sealed class Engine
         for (; i < it.Count; i++)
         {
             string w = it[i].ToLowerInvariant();
-            if (w == "identity")
-            {
-                isId = true;
-                if (i + 1 < it.Count && it[i + 1] == "(")
-                {
-                    int m = Match(it, i + 1);
-                    var args = SplitComma(it, i + 2, m);
-                    if (args.Count > 0 && long.TryParse(string.Concat(args[0]), out var sd)) seed = sd;
-                    i = m;
-                }
-            }
-            else if (w is "collate" or "constraint") i++;
+            if (w == "identity") { isId = true; if (i + 1 < it.Count && it[i + 1] == "(") i = Match(it, i + 1); }
+            else if (w == "collate") i++;
             else if (w == "not" && i + 1 < it.Count && Is(it[i + 1], "null")) { rest.Append(" NOT NULL"); i++; }
-            else if (w == "primary") { rest.Append(" PRIMARY KEY"); i++; }
-            else if (w == "unique") rest.Append(" UNIQUE");
-            else if (w == "default" && i + 1 < it.Count)
-            {
-                i++;
-                int e = it[i] == "(" ? Match(it, i) : i + 1 < it.Count && it[i + 1] == "(" ? Match(it, i + 1) : it[i] == "-" ? i + 1 : i;
-                e = Math.Min(e, it.Count - 1);
-                rest.Append(" DEFAULT (" + string.Join(" ", it.GetRange(i, e - i + 1)) + ")");
-                i = e;
-            }
-            else if (w == "references") break;
         }
-        if (isId) { ident = name; return $"{Qi(name)} INTEGER PRIMARY KEY AUTOINCREMENT /*identity {type}*/"; }
+        if (isId) return $"{Qi(name)} INTEGER PRIMARY KEY AUTOINCREMENT /*identity {type}*/";
         bool text = Regex.IsMatch(type, @"^(n?char|n?varchar|n?text|sysname|xml|uniqueidentifier)\b");
         return Qi(name) + " " + type + (text ? " COLLATE NOCASE" : "") + rest;
     }
@@ -245,22 +170,11 @@ sealed class Engine
     void CreateIndex(List<string> s)
     {
         int i = 1;
-        bool uq = false;
-        for (; i < s.Count && !Is(s[i], "index"); i++) uq |= Is(s[i], "unique");
+        while (i < s.Count && !Is(s[i], "index")) i++;
         if (i + 4 >= s.Count || !Is(s[i + 2], "on") || s[i + 4] != "(") throw new SqlErr(102, "Incorrect syntax near 'INDEX'.");
         string ix = Un(s[i + 1]), tb = Un(s[i + 3]);
         int m = Match(s, i + 4);
-        Q($"CREATE {(uq ? "UNIQUE " : "")}INDEX {Qi(tb + "_" + ix)} ON {Qi(tb)} ({string.Join(" ", s.GetRange(i + 5, m - i - 5))})");
-    }
-
-    void AlterAdd(List<string> s)
-    {
-        string tb = Un(s[2]), ident = null;
-        long seed = 1;
-        int from = Is(s[4], "column") ? 5 : 4;
-        foreach (var it in SplitComma(s, from, s.Count))
-            if (it.Count > 0) Q($"ALTER TABLE {Qi(tb)} ADD COLUMN {ColDef(it, ref ident, ref seed)}");
-        Triggers(tb);
+        Q($"CREATE INDEX {Qi(tb + "_" + ix)} ON {Qi(tb)} ({string.Join(" ", s.GetRange(i + 5, m - i - 5))})");
     }
 
     // SELECT ... INTO new FROM old: "SELECT * INTO new FROM old ..." copies old's definition (identity included).
@@ -342,7 +256,7 @@ sealed class Engine
         foreach (var row in r.Rows)
         {
             string n = (string)row[0];
-            tables[n] = n;
+            tables.Add(n);
             var ids = Regex.Matches(row[1] as string ?? "", "\"((?:[^\"]|\"\")+)\" INTEGER PRIMARY KEY AUTOINCREMENT /\\*identity (.+?)\\*/")
                 .ToDictionary(m => m.Groups[1].Value.Replace("\"\"", "\""), m => m.Groups[2].Value, CI);
             if (ids.Count > 0) identity.Add(n);
@@ -357,7 +271,7 @@ sealed class Engine
         }
     }
 
-    bool Exists(string name) { LoadSchema(); return tables.ContainsKey(name); }
+    bool Exists(string name) { LoadSchema(); return tables.Contains(name); }
 
     // ---------- SQLite execution ----------
 
@@ -442,8 +356,7 @@ sealed class Engine
     string ExprType(string e)
     {
         if (e.Contains("__ident(")) return "decimal(38,0)";
-        if (Regex.IsMatch(e, @"^(len|length|datediff|datepart|charindex|year|month|day)\s*\(", RegexOptions.IgnoreCase)) return "int";
-        if (Regex.IsMatch(e, @"^(getdate|getutcdate|dateadd)\s*\(", RegexOptions.IgnoreCase)) return "datetime";
+        if (Regex.IsMatch(e, @"^datediff\s*\(", RegexOptions.IgnoreCase)) return "int";
         var m = Agg.Match(e);
         if (!m.Success) return TypeOf(Un(e));
         string f = m.Groups[1].Value.ToLowerInvariant();
@@ -461,35 +374,10 @@ sealed class Engine
     {
         cn.CreateFunction("__ident", () => cur != null && cur.LastId > 0 ? (object)cur.LastId : null);
         cn.CreateFunction("__dt", (object v) => DtNorm(N(v)), true);
-        cn.CreateFunction("getdate", () => Iso(DateTime.Now));
-        cn.CreateFunction("getutcdate", () => Iso(DateTime.UtcNow));
-        cn.CreateFunction("newid", () => Guid.NewGuid().ToString().ToUpperInvariant());
-        cn.CreateFunction("len", (object v) => N(v) == null ? null : (object)(long)Str(v).TrimEnd(' ').Length, true);
-        cn.CreateFunction("charindex", (object a, object b) => CharIndex(a, b, 1L), true);
-        cn.CreateFunction("charindex", (object a, object b, object s) => CharIndex(a, b, s), true);
-        cn.CreateFunction("__left", (object s, object n) => N(s) == null ? null : Str(s)[..(int)Math.Clamp(Long(n), 0, Str(s).Length)], true);
-        cn.CreateFunction("__right", (object s, object n) => N(s) == null ? null : Str(s)[(Str(s).Length - (int)Math.Clamp(Long(n), 0, Str(s).Length))..], true);
-        cn.CreateFunction("year", (object v) => (object)ParseDt(N(v))?.Year, true);
-        cn.CreateFunction("month", (object v) => (object)ParseDt(N(v))?.Month, true);
-        cn.CreateFunction("day", (object v) => (object)ParseDt(N(v))?.Day, true);
         cn.CreateFunction("datediff", (string i, object a, object b) => DateDiff(i, N(a), N(b)), true);
-        cn.CreateFunction("dateadd", (string i, object n, object d) => DateAdd(i, N(n), N(d)), true);
-        cn.CreateFunction("datepart", (string i, object d) => DatePart(i, N(d)), true);
-        cn.CreateFunction("object_id", (object n) => tables.TryGetValue(Regex.Replace(Str(N(n)) ?? "", @"^(\[?dbo\]?\.)|[\[\]]", ""), out var x) ? x : null);
-        cn.CreateFunction("objectproperty", (object id, object prop) => 1L);
     }
 
     static object N(object v) => v is DBNull ? null : v;
-    static string Str(object v) => v switch { null => null, string s => s, double d => d.ToString("R", CultureInfo.InvariantCulture), _ => Convert.ToString(v, CultureInfo.InvariantCulture) };
-    static long Long(object v) => v switch { long l => l, double d => (long)d, string s when long.TryParse(s, out var l) => l, _ => 0 };
-
-    static object CharIndex(object a, object b, object start)
-    {
-        if (N(a) == null || N(b) == null) return null;
-        string x = Str(a), y = Str(b);
-        int s = (int)Math.Clamp(Long(start) - 1, 0, y.Length);
-        return (long)(y.IndexOf(x, s, StringComparison.OrdinalIgnoreCase) + 1);
-    }
 
     static readonly string[] Fmts = {
         "yyyy-M-d H:m:s.FFFFFFF", "yyyy-M-d H:m:s", "yyyy-M-d H:m", "yyyy-M-d", "yyyy-M-dTH:m:s.FFFFFFF", "yyyy-M-dTH:m:s", "yyyy-M-dTH:m",
@@ -535,43 +423,6 @@ sealed class Engine
         };
     }
 
-    static object DateAdd(string iv, object n, object d)
-    {
-        if (n == null || ParseDt(d) is not DateTime x) return null;
-        double k = n is double f ? f : Long(n);
-        return Iso((iv ?? "").Trim().ToLowerInvariant() switch
-        {
-            "yy" or "yyyy" or "year" => x.AddYears((int)k),
-            "q" or "qq" or "quarter" => x.AddMonths(3 * (int)k),
-            "m" or "mm" or "month" => x.AddMonths((int)k),
-            "wk" or "ww" or "week" => x.AddDays(7 * (int)k),
-            "h" or "hh" or "hour" => x.AddHours((int)k),
-            "n" or "mi" or "minute" => x.AddMinutes((int)k),
-            "s" or "ss" or "second" => x.AddSeconds((int)k),
-            "ms" or "millisecond" => x.AddMilliseconds((int)k),
-            _ => x.AddDays((int)k),
-        });
-    }
-
-    static object DatePart(string iv, object d)
-    {
-        if (ParseDt(d) is not DateTime x) return null;
-        return (long)((iv ?? "").Trim().ToLowerInvariant() switch
-        {
-            "yy" or "yyyy" or "year" => x.Year,
-            "q" or "qq" or "quarter" => (x.Month - 1) / 3 + 1,
-            "m" or "mm" or "month" => x.Month,
-            "y" or "dy" or "dayofyear" => x.DayOfYear,
-            "wk" or "ww" or "week" => CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(x, CalendarWeekRule.FirstDay, DayOfWeek.Sunday),
-            "w" or "dw" or "weekday" => (int)x.DayOfWeek + 1,
-            "h" or "hh" or "hour" => x.Hour,
-            "n" or "mi" or "minute" => x.Minute,
-            "s" or "ss" or "second" => x.Second,
-            "ms" or "millisecond" => x.Millisecond,
-            _ => x.Day,
-        });
-    }
-
     // ---------- T-SQL tokens and translation ----------
 
     // Tokens: ' ' for whitespace and comments, 'string' (N prefix dropped), "ident", [ident], words, numbers, operators.
@@ -604,15 +455,13 @@ sealed class Engine
     }
 
     // Words that start a statement; T-SQL allows statements one after the other without ';'.
-    static readonly HashSet<string> Kw = new(CI) {
-        "select", "insert", "update", "delete", "create", "drop", "alter", "set", "backup", "restore", "use", "truncate",
-        "declare", "exec", "execute", "print", "if", "begin", "commit", "rollback", "dbcc", "grant", "checkpoint" };
+    static readonly HashSet<string> Kw = new(CI) { "select", "insert", "update", "delete", "create", "drop", "backup", "restore" };
 
     static List<List<string>> Split(List<string> t)
     {
         var res = new List<List<string>>();
         var cur = new List<string>();
-        int d = 0, kws = 0;
+        int d = 0;
         string first = null, prev = null;
         bool values = false;
         foreach (var x in t)
@@ -632,25 +481,11 @@ sealed class Engine
         Push();
         return res;
 
-        void Push() { if (first != null) res.Add(cur); cur = new(); first = prev = null; values = false; kws = 0; d = Math.Max(d, 0); }
-        bool Starts(string k)
-        {
-            if (first == "if" && kws++ == 0) return false; // the statement that the IF guards
-            return k switch
-            {
-                "select" => prev is not ("union" or "all" or "except" or "intersect" or "as") && (first != "insert" || values),
-                "set" => first is not ("update" or "alter"),
-                "update" or "delete" => prev is not ("on" or "for"),
-                "drop" => first != "alter",
-                _ => true,
-            };
-        }
+        void Push() { if (first != null) res.Add(cur); cur = new(); first = prev = null; values = false; d = Math.Max(d, 0); }
+        bool Starts(string k) => k != "select" || prev is not ("union" or "all" or "except" or "intersect" or "as") && (first != "insert" || values);
     }
 
-    static readonly Dictionary<string, string> Fn = new(CI) {
-        ["isnull"] = "ifnull", ["left"] = "__left", ["right"] = "__right", ["scope_identity"] = "__ident", ["substring"] = "substr" };
-
-    // Token-level translation: [x] -> "x", dbo. dropped, T-SQL functions and @@IDENTITY, DATEDIFF's datepart quoted.
+    // Token-level translation: [x] -> "x", dbo. dropped, ISNULL and @@IDENTITY, DATEDIFF's datepart quoted.
     static List<string> Map(List<string> t)
     {
         var o = new List<string>();
@@ -661,12 +496,11 @@ sealed class Engine
             if (Un(x).Equals("dbo", StringComparison.OrdinalIgnoreCase) && x[0] != '\'' && i + 1 < t.Count && t[i + 1] == ".") { i++; continue; }
             if (x == "+" && (Pv(t, i) is int pv && pv >= 0 && t[pv][0] == '\'' || Nx(t, i) is int nv && nv >= 0 && t[nv][0] == '\'')) x = "||"; // 'a' + b
             else if (lx == "@@identity") x = "__ident()";
-            else if (lx == "@@rowcount") x = "changes()";
             int nx = Nx(t, i);
             if (nx > 0 && t[nx] == "(" && x[0] != '\'' && x[0] != '"')
             {
-                if (Fn.TryGetValue(x, out var f)) x = f;
-                else if (lx is "datediff" or "dateadd" or "datepart")
+                if (lx == "isnull") x = "ifnull";
+                else if (lx == "datediff")
                 {
                     int a = Nx(t, nx), c = Nx(t, a);
                     if (c > 0 && t[c] == ",") { o.Add(x); o.Add("("); o.Add(Lit(Un(t[a]))); i = a; continue; }
@@ -690,8 +524,6 @@ sealed class Engine
             if (k < 0) continue;
             int e = t[k] == "(" ? Match(t, k) : k;
             string n = string.Concat(t.GetRange(k, e - k + 1));
-            int pc = Nx(t, e);
-            if (pc > 0 && Is(t[pc], "percent")) e = pc;
             t.RemoveRange(j, e - j + 1);
             int d = 0, end = i + 1;
             for (; end < t.Count; end++)

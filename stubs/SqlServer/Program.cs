@@ -37,7 +37,6 @@ sealed class Tds(TcpClient c, Engine db)
     readonly Session s = new();
     readonly MemoryStream o = new();
     int pkt = 4096;
-    long txn;
 
     public void Run()
     {
@@ -48,9 +47,8 @@ sealed class Tds(TcpClient c, Engine db)
             using (c)
                 while (true)
                 {
-                    var (type, status, d) = Read();
+                    var (type, d) = Read();
                     if (d == null) return;
-                    if ((status & 0x18) != 0) s.NoCount = false; // RESETCONNECTION
                     switch (type)
                     {
                         case 0x12: PreLogin(); break;
@@ -61,7 +59,6 @@ sealed class Tds(TcpClient c, Engine db)
                             catch (Exception e) when (e is not IOException) { o.SetLength(0); Results(new() { new Res { Err = e.Message, ErrNo = 8016 } }, true, true); }
                             break;
                         case 0x06: Done(0xFD, 0x20, 0, 0); break; // attention: acknowledge (requests run synchronously)
-                        case 0x0E: Tm(d); break;
                         default: return;
                     }
                     Flush();
@@ -72,19 +69,19 @@ sealed class Tds(TcpClient c, Engine db)
         catch (Exception e) { Console.Error.WriteLine(e); }
     }
 
-    (int, int, byte[]) Read()
+    (int, byte[]) Read()
     {
         var m = new MemoryStream();
         var hd = new byte[8];
-        int type = -1, status = 0;
+        int type = -1;
         while (true)
         {
-            if (!Fill(hd)) return (0, 0, null);
+            if (!Fill(hd)) return (0, null);
             var b = new byte[Math.Max(0, (hd[2] << 8 | hd[3]) - 8)];
-            if (!Fill(b)) return (0, 0, null);
-            if (type < 0) { type = hd[0]; status = hd[1]; }
+            if (!Fill(b)) return (0, null);
+            if (type < 0) type = hd[0];
             m.Write(b);
-            if ((hd[1] & 1) != 0) return (type, status, m.ToArray());
+            if ((hd[1] & 1) != 0) return (type, m.ToArray());
         }
     }
 
@@ -152,15 +149,6 @@ sealed class Tds(TcpClient c, Engine db)
         Done(0xFD, 0, 0, 0);
     }
 
-    // Transaction manager requests (BeginTransaction etc.): acknowledged, not emulated.
-    void Tm(byte[] d)
-    {
-        int req = d.Length >= Hdr(d) + 2 ? BitConverter.ToUInt16(d, Hdr(d)) : 0;
-        if (req == 5) { B(0xE3); U16(11); B(8); B(8); U64(++txn); B(0); }
-        else if (req is 7 or 8) { B(0xE3); U16(11); B(req == 7 ? 9 : 10); B(0); B(8); U64(txn); }
-        Done(0xFD, 0, 0, 0);
-    }
-
     void Rpc(byte[] d)
     {
         var r = new Rd(d, Hdr(d));
@@ -184,7 +172,6 @@ sealed class Tds(TcpClient c, Engine db)
                 foreach (var (n, v) in ps.Skip(2)) p[n.StartsWith('@') ? n : "@" + n] = v;
                 Results(db.Run(s, ps.Count > 0 ? ps[0].v as string ?? "" : "", p), true, last);
             }
-            else if (proc.EndsWith("sp_reset_connection", StringComparison.OrdinalIgnoreCase)) { s.NoCount = false; Results(new(), true, last); }
             else Results(new() { new Res { Err = $"Could not find stored procedure '{proc}'.", ErrNo = 2812 } }, true, last);
         }
     }
@@ -209,7 +196,7 @@ sealed class Tds(TcpClient c, Engine db)
                 foreach (var col in r.Cols) { U32(0); U16(1); TypeInfo(col); BStr(col.Name.Length > 128 ? col.Name[..128] : col.Name); }
                 foreach (var row in r.Rows) { B(0xD1); for (int k = 0; k < row.Length; k++) Value(r.Cols[k], row[k]); }
             }
-            Done(rpc ? 0xFF : 0xFD, (r.Count >= 0 && !s.NoCount ? 0x10 : 0) | (more ? 1 : 0), r.Cmd, r.Count);
+            Done(rpc ? 0xFF : 0xFD, (r.Count >= 0 ? 0x10 : 0) | (more ? 1 : 0), r.Cmd, r.Count);
         }
         if (rpc) { B(0x79); U32(err ? -6 : 0); Done(0xFE, (err ? 2 : 0) | (final ? 0 : 1), 0, 0); }
         else if (rs.Count == 0) Done(0xFD, final ? 0 : 1, 0, 0);
@@ -293,7 +280,7 @@ sealed class Rd(byte[] d, int p)
     byte[] Take(int n) { var b = d.AsSpan(p, n).ToArray(); p += n; return b; }
     public string Str(int chars) => Encoding.Unicode.GetString(Take(chars * 2));
 
-    static readonly Dictionary<int, int> Fixed = new() { [0x30] = 1, [0x32] = 1, [0x34] = 2, [0x38] = 4, [0x7F] = 8, [0x3B] = 4, [0x3E] = 8, [0x3A] = 4, [0x3D] = 8, [0x3C] = 8, [0x7A] = 4 };
+    static readonly Dictionary<int, int> Fixed = new() { [0x30] = 1, [0x32] = 1, [0x34] = 2, [0x38] = 4, [0x7F] = 8, [0x3B] = 4, [0x3E] = 8 };
     static readonly DateTime D1900 = new(1900, 1, 1);
 
     public object Value()
@@ -303,7 +290,7 @@ sealed class Rd(byte[] d, int p)
         if (Fixed.TryGetValue(t, out n)) return Num(t, Take(n));
         switch (t)
         {
-            case 0x26: case 0x68: case 0x6D: case 0x6F: case 0x6E: case 0x24:
+            case 0x26: case 0x68: case 0x6D: case 0x6F:
                 U8(); n = U8(); return n == 0 ? null : Num(t, Take(n));
             case 0x6A: case 0x6C:
                 U8(); U8(); int scale = U8(); n = U8();
@@ -312,16 +299,6 @@ sealed class Rd(byte[] d, int p)
                 var mag = new BigInteger(b.AsSpan(1), true, false);
                 if (b[0] == 0) mag = -mag;
                 try { return Dec((decimal)mag / (decimal)BigInteger.Pow(10, scale)); } catch (OverflowException) { return (double)mag / Math.Pow(10, scale); }
-            case 0x28: n = U8(); return n == 0 ? null : Engine.Iso(DateTime.MinValue.AddDays(Int(Take(3))));
-            case 0x29: case 0x2A: case 0x2B:
-                int sc = U8(); n = U8();
-                if (n == 0) return null;
-                b = Take(n);
-                int tl = t == 0x29 ? n : t == 0x2A ? n - 3 : n - 5;
-                var time = TimeSpan.FromTicks(Int(b.AsSpan(0, tl).ToArray()) * (long)Math.Pow(10, 7 - sc));
-                if (t == 0x29) return time.ToString(@"hh\:mm\:ss\.fffffff");
-                var dt = DateTime.MinValue.AddDays(Int(b.AsSpan(tl, 3).ToArray())) + time;
-                return Engine.Iso(t == 0x2B ? dt.AddMinutes(BitConverter.ToInt16(b, n - 2)) : dt);
             case 0xE7: case 0xEF: case 0xA7: case 0xAF: case 0xA5: case 0xAD:
                 {
                     int max = U16();
@@ -329,16 +306,6 @@ sealed class Rd(byte[] d, int p)
                     if (enc == Encoding.Unicode) Take(5);
                     byte[] v = max == 0xFFFF ? Plp() : (n = U16()) == 0xFFFF ? null : Take(n);
                     return v == null ? null : enc == null ? v : enc.GetString(v);
-                }
-            case 0x63: case 0x23: case 0x22:
-                {
-                    I32();
-                    Encoding enc = t == 0x63 ? Encoding.Unicode : t == 0x23 ? CodePage(Take(5)) : null;
-                    if (t == 0x63) Take(5);
-                    n = I32();
-                    if (n < 0) return null;
-                    var v = Take(n);
-                    return enc == null ? v : enc.GetString(v);
                 }
             default: throw new NotSupportedException($"TDS parameter type 0x{t:X2} is not supported");
         }
@@ -353,7 +320,6 @@ sealed class Rd(byte[] d, int p)
         return m.ToArray();
     }
 
-    static long Int(byte[] b) { long v = 0; for (int i = b.Length - 1; i >= 0; i--) v = v << 8 | b[i]; return v; }
     static object Dec(decimal m) => m == decimal.Truncate(m) && m >= long.MinValue && m <= long.MaxValue ? (long)m : (double)m;
 
     static Encoding CodePage(byte[] coll) => (BitConverter.ToInt32(coll, 0) & 0xFFFFF) switch
@@ -368,12 +334,7 @@ sealed class Rd(byte[] d, int p)
         {
             case 0x32: case 0x68: return b[0] != 0 ? 1L : 0L;
             case 0x3B: case 0x3E: case 0x6D: return b.Length == 4 ? BitConverter.ToSingle(b) : BitConverter.ToDouble(b);
-            case 0x3A: case 0x3D: case 0x6F:
-                return Engine.Iso(b.Length == 4 ? D1900.AddDays(BitConverter.ToUInt16(b, 0)).AddMinutes(BitConverter.ToUInt16(b, 2))
-                                                : D1900.AddDays(BitConverter.ToInt32(b, 0)).AddTicks((long)Math.Round(BitConverter.ToUInt32(b, 4) * (100000 / 3.0))));
-            case 0x3C: case 0x7A: case 0x6E:
-                return Dec((b.Length == 4 ? BitConverter.ToInt32(b) : (long)BitConverter.ToInt32(b, 0) << 32 | BitConverter.ToUInt32(b, 4)) / 10000m);
-            case 0x24: return new Guid(b).ToString().ToUpperInvariant();
+            case 0x6F: return Engine.Iso(D1900.AddDays(BitConverter.ToInt32(b, 0)).AddTicks((long)Math.Round(BitConverter.ToUInt32(b, 4) * (100000 / 3.0))));
             default: return b.Length switch { 1 => (long)b[0], 2 => BitConverter.ToInt16(b), 4 => BitConverter.ToInt32(b), _ => BitConverter.ToInt64(b) };
         }
     }

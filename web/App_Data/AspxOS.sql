@@ -469,5 +469,3 @@ INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'PB', N'4', N'
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'PB', N'5', N'评比项目', N'Y', N'<!--区公用代码--><h2><!--投比标题--></h2><table><!--主题列表--><tr class=tr<!--CSS变换号-->><td><!--项目名称--></td><td><!--投票评比--></td><td><!--票数--></td><td><!--操作--></td></tr><!--主题列表--></table><form name=LgS method=post action=AspxOS_PB.aspx onsubmit="return ck()"><input type=hidden name=A value=D1_2_3><input type=hidden name=TD value=<!--评比号-->>项目名称<input name=B1> 打分标准<input name=PB2_2 value="1,差|2,中|3,好"> 权重<input name=PB2_3><input type=submit value=添加项目></form>', N'mb/9k8/mb1/1')
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'PB', N'6', N'评比贴列表', N'Y', N'<!--区公用代码--><input type=button value=发表评比贴 onclick=BBS_CZ()><table><!--主题列表--><tr class=tr<!--CSS变换号-->><td><input type=checkbox name=SelID value=<!--评比号-->></td><td><!--评比状态--></td><td><!--标题--></td><td><!--发贴人--></td><td><!--发贴时间--></td><td><!--评分--></td><td><!--差距分--></td></tr><!--主题列表--></table>', N'mb/9k8/mb1/1')
 GO
-
--- ===== seed rows and templates of the admin back office (admin) =====
