@@ -80,6 +80,8 @@ public class AdTests(Site site)
         Assert.Contains("权限不够", await owner.Get(Ad + $"?A=D1_4_8&AD1_ID={id}&Sel=1"));
         await admin.Get(Ad + $"?A=D1_4_8&AD1_ID={id}&Sel=1");
         Assert.Equal("1", site.Db($"select AD1_6 {row}"));
+        await owner.Get(Ad + $"?A=D1_4_2&AD1_ID={id}&Sel=0");
+        Assert.DoesNotContain("Buy now", await site.Browser().Get(Ad + "?A=AD&ID=1"));
         Assert.Contains("A=D1_4", (await admin.Send(Ad + $"?A=D1_4_5&AD1_ID={id}")).Where());
         Assert.Equal("0", site.Db($"select count(*) {row}"));
     }
@@ -91,14 +93,17 @@ public class AdTests(Site site)
         var admin = site.Browser();
         await admin.Login("admin", "admin888");
         string id = await Buy(b, "2", "4", "4", "1", "100");
+        await site.Browser().Get(Ad + "?A=AD&ID=2");
         await b.Post(Ad + "?A=D1_4_4", Form("AD1_ID", id, "AD1_9", "pic/ad.gif", "AD1_10", "http://shop.test/"));
         await admin.Get(Ad + $"?A=D1_4_1&AD1_ID={id}&Sel=0");
         await b.Get(Ad + $"?A=D1_4_2&AD1_ID={id}&Sel=1");
         string js = await site.Browser().Get(Ad + "?A=AD&ID=2&NewURL=http://cdn.test/");
         Assert.Equal($"document.write('<a href=TelvoNo.aspx?A=ADH&ID={id} target=_blank><img src=http://cdn.test/pic/ad.gif border=0 width=120 height=240></a>')", js);
-        await site.Browser().Get(Ad + $"?A=ADH&ID={id}");
+        Assert.Contains("location.href='http://shop.test/'", (await site.Browser().Send(Ad + $"?A=ADH&ID={id}")).Where());
         await site.Browser().Get(Ad + $"?A=ADH&ID={id}");
         Assert.Equal("2", site.Db($"select AD1_5 from P_QZ_AD1 where AD1_ID={id}"));
+        await b.Post(Ad + "?A=D1_4_4", Form("AD1_ID", id, "AD1_9", "pic/ad2.gif", "AD1_10", "http://shop.test/"));
+        Assert.Contains("src=pic/ad2.gif", await site.Browser().Get(Ad + "?A=AD&ID=2"));
         Assert.Equal("", await site.Browser().Get(Ad + "?A=AD&ID=1"));
     }
 

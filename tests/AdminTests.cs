@@ -153,8 +153,12 @@ public class AdminTests(Site site)
         Assert.Contains("权限不够", await g.Get(Adm + $"?A=D4_3_4&B8_ID={id}&B8_4=0"));
         await b.Get(Adm + $"?A=D4_3_4&B8_ID={id}&B8_4=0");
         Assert.DoesNotContain("adm2", await g.Get(ad));
-        await b.Post(Adm, Form("A", "D4_3_3", "B8_ID", id, "Sel", "Del"));
-        Assert.Equal("0", site.Db($"select count(*) from P_QZ_B8 where B8_ID={id}"));
+        site.Db("insert into P_QZ_B8(B8_1,B8_4,B8_5,B8_6) values('3','1','1','img/adm3.gif')");
+        string id2 = site.Db("select B8_ID from P_QZ_B8 where B8_6='img/adm3.gif'");
+        Assert.Contains("img/adm3.gif", await g.Get(User + "?A=D2_3&ID=" + id2));
+        await b.Post(Adm, Form("A", "D4_3_3", "B8_ID", $"{id},{id2}", "Sel", "Del"));
+        Assert.Equal("0", site.Db($"select count(*) from P_QZ_B8 where B8_ID in({id},{id2})"));
+        Assert.DoesNotContain("adm3", await g.Get(User + "?A=D2_3&ID=" + id2));
     }
 
     [Fact]
@@ -195,8 +199,10 @@ public class AdminTests(Site site)
         Assert.Contains("http://example.test/adm", (await site.Browser().Send("/index.aspx", host: "admdom.test")).Where());
         await b.Get(Adm + $"?A=D5_1_4&B7_ID={id}&B7_3=0");
         Assert.DoesNotContain("example.test/adm", (await site.Browser().Send("/index.aspx", host: "admdom.test")).Where());
-        await b.Post(Adm, Form("A", "D5_1_3", "B7_ID", id, "Sel", "Del"));
-        Assert.Equal("0", site.Db("select count(*) from P_QZ_B7 where B7_1='admdom.test'"));
+        await b.Post(Adm, Form("A", "D5_1_2", "B7_1", "admdom2.test", "B7_2", "http://example.test/adm2", "B7_3", "1"));
+        await b.Post(Adm, Form("A", "D5_1_3", "B7_ID", id + "," + site.Db("select B7_ID from P_QZ_B7 where B7_1='admdom2.test'"), "Sel", "Del"));
+        Assert.Equal("0", site.Db("select count(*) from P_QZ_B7 where B7_1 like 'admdom%'"));
+        Assert.DoesNotContain("example.test/adm2", (await site.Browser().Send("/index.aspx", host: "admdom2.test")).Where());
     }
 
     [Fact]

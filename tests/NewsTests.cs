@@ -54,6 +54,7 @@ public class NewsTests(Site site)
         foreach (string i in new[] { "index_1", "index_2", "index_3" })
             Assert.Contains("class=an1 href=LanlaDex.aspx?A=D1_2&T=5>站内新闻", await b.Get(Page + "?A=" + i));
         Assert.Contains(">首页新闻</a>", await b.Get(Page + "?A=index_1"));
+        Assert.Contains("<input type=hidden name=\"A\" value=\"index_1\">", await b.Get(Page + "?A=index_1"));
     }
 
     [Fact]
@@ -200,9 +201,12 @@ public class NewsTests(Site site)
         await Do("2", m1);
         Assert.Equal("1", site.Db($"select N1_5 from P_QZ_N1 where N1_ID={m1}"));
         await a.Get($"{Page}?A=D1_3_3_4&N1_ID={m1}&N5_ID={m5}&N5_TB=0&N5_3=1");
+        await a.Send(Page, Form("A", "D1_3_4_1", "N1_ID", m1, "N2_ID", "0", "B1_ID", "5", "N1_8", "1", "N5_1", "待审节", "story", "待审"));
         await Do("3", m1);
         Assert.Equal("1|1|1", site.Db($"select N1_9+'|'+N1_6+'|'+(select N5_6 from P_QZ_N5_0 where N5_ID={m5}) from P_QZ_N1 where N1_ID={m1}"));
-        Assert.True(File.Exists(dir + $"0_{m5}.htm"));
+        string page = await a.Get($"/{Dir}0_{m5}.htm");
+        Assert.Contains($"PageDB=\"{m5}\";", page);
+        Assert.Contains("<a href=/LanlaDex.aspx?A=index>", page);
         File.Delete(dir + $"0_{m5}.htm");
         await Do("3", m1);
         Assert.False(File.Exists(dir + $"0_{m5}.htm"));

@@ -74,6 +74,8 @@ public class RatingTests(Site site)
         Assert.DoesNotContain("页贴13", page2);
         Assert.Contains("name=Sel value='4'", await (await Admin()).Get(PB + "?A=D1_2&T=7"));
         Assert.Contains("您还没有登陆", await site.Browser().Get(PB + "?A=D1_2&T=7"));
+        site.Db("insert into P_QZ_PB1(U1_1,B1_ID,PB1_1,PB1_2,PB1_3,PB1_4) values('admin',9,'未评贴',0,'2026-01-01 00:00:00','1')");
+        Assert.Contains("未评贴</b></a></td><td>admin</td><td>2026-01-01 00:00:00</td><td>0.00</td><td>0.00</td>", await b.Get(PB + "?A=D1_2&T=9"));
     }
 
     [Fact]

@@ -740,6 +740,7 @@ namespace TelvoNo
 
             SQL = "update P_QZ_AD1 set AD1_13='" + SqlText(AD1_13) + "' where AD1_ID=" + SqlNum(AD1_ID);
             belrinia.WriteDB(SQL);
+            AD1_Del(AD1_ID);
 
             belrinia.GoTo("TelvoNo.aspx?A=D1_4");
         }
@@ -775,6 +776,7 @@ namespace TelvoNo
                     SQL = "update P_QZ_AD1 set AD1_1='" + SqlText(AD1_13) + "' where AD1_ID=" + SqlNum(AD1_ID);
                     belrinia.WriteDB(SQL);
                     AD1_Ref();
+                    AD1_Del(AD1_ID);
                     belrinia.GoTo("TelvoNo.aspx?A=D1_4");
                     break;
                 default:
@@ -910,6 +912,7 @@ namespace TelvoNo
 
             SQL = "update P_QZ_AD1 set AD1_9='" + SqlText(AD1_9) + "',AD1_10='" + SqlText(AD1_10) + "' where AD1_ID=" + SqlNum(AD1_ID);
             belrinia.WriteDB(SQL);
+            AD1_Del(AD1_ID);
 
             belrinia.GoTo("TelvoNo.aspx?A=D1_4");
         }
@@ -1111,6 +1114,7 @@ namespace TelvoNo
 
             SQL = "update P_QZ_AD1 set AD1_4=" + Int_X + " where AD1_ID=" + SqlNum(AD1_ID);
             belrinia.WriteDB(SQL);
+            AD1_Del(AD1_ID);
 
             AD1_16_ = AD1_16_ - AD1_4_ * AD2_1_;
             belrinia.User_Up(LoginName, "U1_16", AD1_16_);
@@ -1131,6 +1135,7 @@ namespace TelvoNo
             SQL = "update P_QZ_AD1 set AD1_6='" + SqlText(AD1_6) + "' where AD1_ID=" + SqlNum(AD1_ID);
             belrinia.WriteDB(SQL);
             AD1_Ref();
+            AD1_Del(AD1_ID);
 
             belrinia.GoTo("TelvoNo.aspx?A=D1_4");
         }
@@ -1210,7 +1215,7 @@ namespace TelvoNo
                             AD1_UP(D1_4_2);
                         }
 
-                        if (AD1_1 == "1" && AD1_11 == "0" && Int_4 > Int_5 || AD1_7 == "1")
+                        if (AD1_1 == "1" && AD1_11 == "0" && (Int_4 > Int_5 || AD1_7 == "1"))
                         {
                             YX.Append(D1_4_2).Append(",");
                         }
@@ -1316,6 +1321,7 @@ namespace TelvoNo
             string User_IP = belrinia.User_IP();
 
             AD1_Add(AD1_ID, User_IP);
+            belrinia.GoTo(Read_AD1(AD1_ID, "AD1_10"));
         }
         //用户点击广告后，增加广告投放数，并写入用户IP
         private void AD1_Add(string AD1_ID, string IP)

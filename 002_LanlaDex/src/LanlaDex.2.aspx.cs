@@ -437,7 +437,7 @@ namespace LanlaDex
             //--
             ADD_N5_ID.Append("PageDB=\"");
             //--
-            strSQL = "select N5_ID from P_QZ_N5_"+N5_TB+" where N1_ID=" + N1_ID + " order by N5_2";
+            strSQL = "select N5_ID from P_QZ_N5_"+N5_TB+" where N5_3='1' and N1_ID=" + N1_ID + " order by N5_2";
             //--
             using (SqlConnection Conn1 = new SqlConnection(pnx.MySQL()))
             {
@@ -468,7 +468,7 @@ namespace LanlaDex
             //--
             ADD_N5_ID.Append("PageDB=\"");
             //--
-            strSQL = "select N5_ID from P_QZ_N5_" + N5_TB + " where N1_ID=" + N1_ID + " order by N5_2";
+            strSQL = "select N5_ID from P_QZ_N5_" + N5_TB + " where N5_3='1' and N1_ID=" + N1_ID + " order by N5_2";
             //--
             using (OleDbConnection Conn1 = new OleDbConnection(pnx.MyMDB()))
             {

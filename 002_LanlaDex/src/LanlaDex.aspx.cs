@@ -725,8 +725,8 @@ namespace LanlaDex
 			//循环处理生成list 列表
 			HTM=Temps[1].ToString() ;//取出稿件列表HTM,重复循环使用。
 			// Template 1 lists type "1" rows through List_N1, while template 2 uses type "2"; both
-			// pass "index_2" as FileName.
-			string FileName="index_2";
+			// pass their own page as FileName.
+			string FileName="index_1";
 			string N1_8="1";
 			switch(pnx.SelSQL())
 			{

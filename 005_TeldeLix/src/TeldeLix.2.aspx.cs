@@ -272,7 +272,7 @@ namespace TeldeLix
                     pnx.WriteDB(SQL);
                     break;
             }
-            Ref_B7(B7_ID);
+            pnx.Auto_Clear("B7_");
             pnx.GoTo("TeldeLix.aspx?A=D5_1");
         }
 

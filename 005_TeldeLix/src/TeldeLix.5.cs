@@ -393,7 +393,7 @@ namespace TeldeLix
 					break;
 			}
 
-			Ref_B8(B8_ID);
+			foreach (string ID in B8_ID.Split(',')) { Ref_B8(ID.Trim()); }
 			pnx.GoTo("TeldeLix.aspx?A=D4_3");
 		}
 

@@ -1260,7 +1260,7 @@ namespace AspxOS_PB
 				Cmd.Connection.Close(); 	
 				DBConn.Close(); 
 			}
-			Sum1=Sum1/I1;
+			if (I1>0) Sum1=Sum1/I1;
 			return Sum1;		
 		}
 
@@ -1290,7 +1290,7 @@ namespace AspxOS_PB
 				Cmd.Connection.Close(); 	
 				DBConn.Close(); 
 			}
-			Sum1=Sum1/I1;
+			if (I1>0) Sum1=Sum1/I1;
 			return Sum1;		
 		}		
 		//取得此贴的平均分

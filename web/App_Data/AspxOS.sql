@@ -422,7 +422,7 @@ GO
 
 -- ===== seed rows and templates of the news (N) =====
 -- N/18, N/19: the static section page and title index that PassN5 writes under news/<Y>_<M>/ (002_LanlaDex/src/LanlaDex.6.cs)
-INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'N', N'02', N'新闻菜单', N'Y', N'<div><a href=LanlaDex.aspx?A=index>新闻首页</a> | <a href=LanlaDex.aspx?A=D1_3>发表</a> | <a href=LanlaDex.aspx?A=D1_3_2>我的标题</a> | <a href=LanlaDex.aspx?A=D1_3_3>管理</a></div>', N'mb/9k8/mb1/1')
+INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'N', N'02', N'新闻菜单', N'Y', N'<div><a href=/LanlaDex.aspx?A=index>新闻首页</a> | <a href=/LanlaDex.aspx?A=D1_3>发表</a> | <a href=/LanlaDex.aspx?A=D1_3_2>我的标题</a> | <a href=/LanlaDex.aspx?A=D1_3_3>管理</a></div>', N'mb/9k8/mb1/1')
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'N', N'1', N'新闻目录', N'Y', N'<!--目录树-->', N'mb/9k8/mb1/1')
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'N', N'3', N'新闻分隔', N'Y', N'<img id=OC src=bbs/img/turn_left.gif onclick=shiftwindow()><script>showpic()</script>', N'mb/9k8/mb1/1')
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'N', N'4', N'新闻首页', N'Y', N'<!--区公用代码--><table><!--分类列表--><tr><td><!--父类名称--></td><td><!--分类名称--></td></tr><!--分类列表--></table><table><!--最新列表--><tr><td><a href=<!--书名URL-->><!--书名--></a></td><td><a href=<!--章节URL-->><!--发布章节--></a></td><td><!--作者--></td><td><!--发布日期--></td></tr><!--最新列表--></table>', N'mb/9k8/mb1/1')
