@@ -48,7 +48,6 @@ namespace MelreLix
             string B6_24=null;string B6_25=null;
             string ColorNo="1";
             string LC2="";
-            string B1_ID2="";
             string U1_1_ZZ="";
             string B1_ID="";
             string upx1;
@@ -289,7 +288,6 @@ namespace MelreLix
             string B6_24=null;string B6_25=null;
             string ColorNo="1";
             string LC2="";
-            string B1_ID2="";
             string U1_1_ZZ="";
             string B1_ID="";
             string upx1;
