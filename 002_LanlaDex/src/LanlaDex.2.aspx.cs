@@ -364,11 +364,11 @@ namespace LanlaDex
             //--
             strSQL = "select * from P_QZ_N2 where N1_ID=" + N1_ID + " order by N2_3,N2_2";
             //--
-            using (SqlConnection Conn1 = new SqlConnection(pnx.MySQL()))
+            using (OleDbConnection Conn1 = new OleDbConnection(pnx.MyMDB()))
             {
-                SqlCommand cmd1;
-                SqlDataReader dr;
-                cmd1 = new SqlCommand(strSQL);
+                OleDbCommand cmd1;
+                OleDbDataReader dr;
+                cmd1 = new OleDbCommand(strSQL);
                 cmd1.Connection = Conn1;
                 cmd1.Connection.Open();
                 dr = cmd1.ExecuteReader();
@@ -379,7 +379,7 @@ namespace LanlaDex
                     N2_1 = dr["N2_1"].ToString();
                     if (SubID == "0")
                     {
-                        ADD_N2_1.Append(D_1_3_3_9_SQL_Sub(N1_ID, N2_ID, N5_TB)).Append(",");
+                        ADD_N2_1.Append(D_1_3_3_9_MDB_Sub(N1_ID, N2_ID, N5_TB)).Append(",");
                     }
                 }
                 cmd1.Connection.Close();
@@ -397,11 +397,11 @@ namespace LanlaDex
             //--
             strSQL = "select * from P_QZ_N2 where SubID=" + N2_ID + " order by N2_3,N2_2";
             //--
-            using (SqlConnection Conn1 = new SqlConnection(pnx.MySQL()))
+            using (OleDbConnection Conn1 = new OleDbConnection(pnx.MyMDB()))
             {
-                SqlCommand cmd1;
-                SqlDataReader dr;
-                cmd1 = new SqlCommand(strSQL);
+                OleDbCommand cmd1;
+                OleDbDataReader dr;
+                cmd1 = new OleDbCommand(strSQL);
                 cmd1.Connection = Conn1;
                 cmd1.Connection.Open();
                 dr = cmd1.ExecuteReader();
@@ -417,7 +417,7 @@ namespace LanlaDex
                     }
                     //--
                     strSQL = "select * from P_QZ_N2 where SubID=" + N2_ID;
-                    if (pnx.CkSql(strSQL) == "Y")
+                    if (pnx.CkDB(strSQL) == "Y")
                     {
                         ADD_N2_1.Append(D_1_3_3_9_MDB_Sub(N1_ID, N2_ID, N5_TB)).Append(",");
                     }
