@@ -109,6 +109,11 @@ public partial class LanlaDex:Page
 			{
 			pnx.GoTo("LanlaDex.aspx?A=D1_3_5&N1_ID="+N1_ID,"权限不足！");
 			}
+		sql="select N2_ID from P_QZ_N2 where N2_ID="+N2_ID+" and N1_ID="+N1_ID;
+		if(N2_ID!="0" && pnx.CkDB(sql)=="N")
+			{
+			pnx.GoTo("LanlaDex.aspx?A=D1_3_5&N1_ID="+N1_ID,"权限不足！");
+			}
 		sql="insert into P_QZ_N2(N1_ID,N2_1,N2_2,N2_3,SubID) values("+N1_ID+",'"+SqlQuote(M_1)+"','"+System.DateTime.Now+"',"+M_3+","+N2_ID+")";
 		pnx.WriteDB(sql);
 		pnx.GoTo("LanlaDex.aspx?A=D1_3_5&N1_ID="+N1_ID);
@@ -184,7 +189,7 @@ public partial class LanlaDex:Page
 		String N2_ID=SqlNum(pnx.cfw2("N2_ID"));
 		String N2_1=pnx.cfw2("N2_1");
 		String N2_3=SqlNum(pnx.cfw2("N2_3"));
-		sql="select U1_1 from P_QZ_N1 where N1_ID="+N1_ID;
+		sql="select U1_1 from P_QZ_N1 where N1_ID=(select N1_ID from P_QZ_N2 where N2_ID="+N2_ID+")";
 		String U1_1=pnx.GetDB(sql,"U1_1");
 		if(U1_1!=LoginName)
 			{
@@ -603,6 +608,11 @@ public partial class LanlaDex:Page
 		sql="select U1_1 from P_QZ_N1 where N1_ID="+M_3;
 		String U1_1=pnx.GetDB(sql,"U1_1");
 		if(U1_1!=LoginName)
+			{
+			pnx.GoTo("LanlaDex.aspx?A=D1_3_5&N1_ID="+M_3,"权限不足！");
+			}
+		sql="select N2_ID from P_QZ_N2 where N2_ID="+N2_ID+" and N1_ID="+M_3;
+		if(N2_ID!="0" && pnx.CkDB(sql)=="N")
 			{
 			pnx.GoTo("LanlaDex.aspx?A=D1_3_5&N1_ID="+M_3,"权限不足！");
 			}
