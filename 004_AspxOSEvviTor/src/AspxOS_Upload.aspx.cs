@@ -119,7 +119,7 @@ namespace AspxOS_EvviTor
 
                     IsJpg = "N";
 					Num="select U1_ID from P_QZ_U1 where U1_1='"+SqlText(LoginName)+"'";
-                    SaveName = belrinia.GetDB(Num,"U1_ID") + nowTime.ToString().Replace(":", "").Replace("-", "").Replace(" ", "");
+                    SaveName = belrinia.GetDB(Num,"U1_ID") + nowTime.ToString().Replace(":", "").Replace("-", "").Replace(" ", "").Replace("/", "");
                     UpFileSize = File.ContentLength / 1024 + 1;
 
 					//论坛上传
@@ -150,7 +150,7 @@ namespace AspxOS_EvviTor
 
                     IsJpg = "N";
 					Num="select U1_ID from P_QZ_U1 where U1_1='"+SqlText(LoginName)+"'";
-                    SaveName = belrinia.GetDB(Num,"U1_ID") + nowTime.ToString().Replace(":", "").Replace("-", "").Replace(" ", "");
+                    SaveName = belrinia.GetDB(Num,"U1_ID") + nowTime.ToString().Replace(":", "").Replace("-", "").Replace(" ", "").Replace("/", "");
                     UpFileSize = File.ContentLength / 1024 + 1;
                     break;
                 case "AD"://广告自己上传
@@ -169,7 +169,7 @@ namespace AspxOS_EvviTor
 
                     IsJpg = "N";
 					Num="select U1_ID from P_QZ_U1 where U1_1='"+SqlText(LoginName)+"'";
-                    SaveName = belrinia.GetDB(Num,"U1_ID") + nowTime.ToString().Replace(":", "").Replace("-", "").Replace(" ", "");
+                    SaveName = belrinia.GetDB(Num,"U1_ID") + nowTime.ToString().Replace(":", "").Replace("-", "").Replace(" ", "").Replace("/", "");
                     UpFileSize = File.ContentLength / 1024 + 1;
                     break;
             }
