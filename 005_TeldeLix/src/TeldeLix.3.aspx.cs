@@ -166,7 +166,7 @@ namespace TeldeLix
 			int MaxPageNum = 0;
 			SQL = "select count(*) as c from P_QZ_MB";
 			Str7 = " * from P_QZ_MB order by M1_1 DESC,M1_2 DESC";
-			MaxPageNum = Convert.ToInt32(pnx.GetMdbMax(SQL));
+			MaxPageNum = Convert.ToInt32(pnx.GetMaxDB(SQL));
 			int NumS, NextPage;
 			string P1 = pnx.ck("NextPage");
 			string P2 = pnx.ck("NextPage8");
