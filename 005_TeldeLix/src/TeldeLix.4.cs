@@ -213,7 +213,7 @@ namespace TeldeLix
             string MxSF = "N";//是否移动合格
             string RS = "";
             int RX = 0;
-            while (ToID != "0" && RX < 1)//开始节点 箭头指向父节点ID 父节点是0表示到顶了
+            while (ToID != "0" && !string.IsNullOrEmpty(ToID) && RX < 1)//开始节点 箭头指向父节点ID 父节点是0表示到顶了
             {
                 GetSubID2(ToID, ref RS);//取父节点的父节点
                 ToID = RS;
