@@ -26,6 +26,13 @@ namespace TeldeLix
 		return value==null ? "" : value.Replace("'", "''");
 		}
 
+		private static string JsName(string value)
+		{
+		StringBuilder sb=new StringBuilder();
+		if(value!=null){foreach(char c in value){if(char.IsLetterOrDigit(c)||c=='_'){sb.Append(c);}}}
+		return sb.ToString();
+		}
+
 		private void D3_1_SQL(string strSQL,string LookSub,string B1_5)
 		  {
 		    string   AA;
@@ -346,10 +353,10 @@ private void D3_1_Move(string B1_ID,string B1_5)
   Response.Write("<script>function X(j){x='if('+j+'.style.display==\"none\"){'+j+'.style.display=\"\";document.images.P'+j+'.src=\"admin/img/line_0.gif\";}else{'+j+'.style.display=\"none\";document.images.P'+j+'.src=\"admin/img/line_2.gif\";}';eval(x);}</script>");
   Response.Write("<script>function NBC(ID2)");
   Response.Write("{");
-  Response.Write("NB_ID_"+B1_5+"=new Array(" + belrinia.NB_All_ID(B1_5).ToString().TrimEnd(',') + ");");
-  Response.Write("for(i=0;i<NB_ID_"+B1_5+".length;i++)");
+  Response.Write("NB_ID_"+JsName(B1_5)+"=new Array(" + belrinia.NB_All_ID(B1_5).ToString().TrimEnd(',') + ");");
+  Response.Write("for(i=0;i<NB_ID_"+JsName(B1_5)+".length;i++)");
   Response.Write("{");
-  Response.Write("ID=NB_ID_" + B1_5 + "[i];");
+  Response.Write("ID=NB_ID_" + JsName(B1_5) + "[i];");
   Response.Write("try{if(ID!=ID2){T='T'+ID+'.style.display=\"none\";document.images.PT'+ID+'.src=\"bbs/img/line_2.gif\"';eval(T);}}catch(e){}");
   Response.Write("}");
   Response.Write("}");
@@ -396,7 +403,7 @@ private void D3_1_Move(string B1_ID,string B1_5)
 	break;
     }
   
- 				Response.Write("<div><hr><input type=hidden name=B1_5 value='"+B1_5+"'><input type=hidden name=ToB1_ID value='"+NB_ID+"'><input type=submit value=' 移 动 '></div>");
+ 				Response.Write("<div><hr><input type=hidden name=B1_5 value='"+HttpUtility.HtmlEncode(B1_5)+"'><input type=hidden name=ToB1_ID value='"+HttpUtility.HtmlEncode(NB_ID)+"'><input type=submit value=' 移 动 '></div>");
  				Response.Write("</form>");
   Response.Write("<script>");
               Response.Write("function Ck2()");
