@@ -141,7 +141,7 @@ namespace MelreLix
         
         string TreeID ;
         string Remark;
-        int MyPoint = 1000;
+        int MyPoint = 100;
 
         TreeID = belrinia.ck("T");   //类别编号
         
@@ -438,7 +438,7 @@ namespace MelreLix
         }
 
        
-            MyUpdate = "delete from P_QZ_B11 where B11_ID=" + SqlNum(MyUpdate);
+            MyUpdate = "delete from P_QZ_B11 where B11_ID=" + SqlNum(MyUpdate) + " and B1_ID=" + SqlNum(TreeID);
 
             belrinia.WriteDB(MyUpdate);
              
