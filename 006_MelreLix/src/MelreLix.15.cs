@@ -279,7 +279,7 @@ namespace MelreLix
 			//-----------
 			System.Text.StringBuilder Rec=new System.Text.StringBuilder();
 			Response.Write("<form name=Lg method=post action=MelreLix.aspx target=_self><input type=hidden name=A value='D2_3'><input type=hidden name=T value='"+TreeID+"'>");
-			string URL="D1_2&T="+TreeID;
+			string URL="D2_0&T="+TreeID;
 			string MyPageSize;
 			int PageSize=18;
 			int AllRecord=0;
