@@ -181,7 +181,7 @@ namespace MelreLix
             System.Text.RegularExpressions.Regex HTM2R;
             HTM2R = new System.Text.RegularExpressions.Regex("<!--主题列表-->");
             HTM3 = HTM2R.Split(HTM.ToString());
-            if (HTM3.Length < 2)
+            if (HTM3.Length < 3)
             {
                 Response.Write(@"<center><table width=100%><td align=center height=600 style=color:#f00;font-size=16;font-weight:900>");
                 Response.Write(@"没有发现可用模版！");
@@ -195,7 +195,7 @@ namespace MelreLix
             Response.Write(HTM3[2]);
             #region 过滤条件选择初始化和JS窗体
             Response.Write(@"<script>");
-            Response.Write(@"Sel='" + ST + @"';SH.T.value='" + TreeID + @"';SH_1.Search.value='" + Search + @"';SH_1.TT.value='" + TT + @"';");
+            Response.Write(@"Sel='" + HttpUtility.JavaScriptStringEncode(ST) + @"';SH.T.value='" + HttpUtility.JavaScriptStringEncode(TreeID) + @"';SH_1.Search.value='" + HttpUtility.JavaScriptStringEncode(Search) + @"';SH_1.TT.value='" + HttpUtility.JavaScriptStringEncode(TT) + @"';");
             Response.Write(@"switch(Sel)");
             Response.Write(@"{");
             Response.Write(@"case '1':");
@@ -293,7 +293,7 @@ namespace MelreLix
                     SB.Length = 0;
                     for (int ii = 0; ii <= B5_Number; ii++)
                     {
-                        SB.Append(" select top " + (EndDr + PageNum) + " B6_ID from P_QZ_B5_" + ii + " where B6_7<>'0' and B6_7<>'5' and SubID='1' and U1_1='" + Search + "' and DateDiff(\"d\",B6_1,'" + System.DateTime.Now + "')<90  Order by B6_ID DESC");
+                        SB.Append(" select top @TopN B6_ID from P_QZ_B5_" + ii + " where B6_7<>'0' and B6_7<>'5' and SubID='1' and U1_1='" + Search + "' and DateDiff(\"d\",B6_1,'" + System.DateTime.Now + "')<90  Order by B6_ID DESC");
                         if (ii < B5_Number)
                         {
                             SB.Append(" union ");
@@ -339,7 +339,7 @@ namespace MelreLix
                     SB.Length = 0;
                     for (int ii = 0; ii <= B5_Number; ii++)
                     {
-                        SB.Append(" select top " + (EndDr + PageNum) + " B6_ID from P_QZ_B5_" + ii + " where B6_7<>'0' and B6_7<>'5' and U1_1='" + Search + "' and (B6_7='1' or B6_7='2' ) and DateDiff(\"d\",B6_1,'" + System.DateTime.Now + "')<" + TT2 + "  Order by B6_ID DESC");
+                        SB.Append(" select top @TopN B6_ID from P_QZ_B5_" + ii + " where B6_7<>'0' and B6_7<>'5' and U1_1='" + Search + "' and (B6_7='1' or B6_7='2' ) and DateDiff(\"d\",B6_1,'" + System.DateTime.Now + "')<" + TT2 + "  Order by B6_ID DESC");
                         if (ii < B5_Number)
                         {
                             SB.Append(" union ");
@@ -364,7 +364,7 @@ namespace MelreLix
                     SB.Length = 0;
                     for (int ii = 0; ii <= B5_Number; ii++)
                     {
-                        SB.Append(" select top " + (EndDr + PageNum) + " B6_ID from P_QZ_B5_" + ii + " where B6_7<>'0' and B6_7<>'5' and DateDiff(\"d\",B6_1,'" + System.DateTime.Now + "')<" + TT2 + " and B6_15 like '%" + Search + "%'  Order by B6_ID DESC");
+                        SB.Append(" select top @TopN B6_ID from P_QZ_B5_" + ii + " where B6_7<>'0' and B6_7<>'5' and DateDiff(\"d\",B6_1,'" + System.DateTime.Now + "')<" + TT2 + " and B6_15 like '%" + Search + "%'  Order by B6_ID DESC");
                         if (ii < B5_Number)
                         {
                             SB.Append(" union ");
@@ -440,6 +440,7 @@ namespace MelreLix
             {
                 EndDr = 1;
             }
+            PageSQL = PageSQL.Replace(" select top @TopN B6_ID ", " select top " + (EndDr + PageNum) + " B6_ID ");
     
 
             #endregion
