@@ -145,6 +145,7 @@ namespace MelreLix
                         Builder.Append("'><input type=hidden name=U1_1 value='");
                         Builder.Append(U1_1);
 						Builder.Append("'><input type=submit value=\"这不是问题！我买就是了:D\"></form></center>");
+						OK = "N";
 						break;
 					}
                     else if (MyPower != "Y" && U1_1 != LoginName)
@@ -155,17 +156,17 @@ namespace MelreLix
 					break;
 				case "4"://要求管理权限
 					if (MyPower== "Y" || MyAdminLev>0 || U1_1==LoginName) OK="Y";
-                    else Builder.Append("<center><div style='border:1 solid #eaeaea;background-color:#fafafa;color:#f00;font-size:14px;padding:18'>* * * 只有版主或管理员才能阅读本贴内容 * * *</div></center>");
+                    else { OK = "N"; Builder.Append("<center><div style='border:1 solid #eaeaea;background-color:#fafafa;color:#f00;font-size:14px;padding:18'>* * * 只有版主或管理员才能阅读本贴内容 * * *</div></center>"); }
 					break;
 				case "5"://要求威望
 					if (MyPower != "Y" && MyAdminLev < 1 && U1_1 != LoginName && MyU1_18 < System.Convert.ToInt32(B6_6))
-                        Builder.Append("<center><div style='border:1 solid #eaeaea;background-color:#fafafa;color:#f00;font-size:14px;padding:18'>* * * 只有威望达到 <font color=red><b>" +B6_6+ "</b></font> 级后才能阅读本贴内容 * * *</div></center>");
+                        { OK = "N"; Builder.Append("<center><div style='border:1 solid #eaeaea;background-color:#fafafa;color:#f00;font-size:14px;padding:18'>* * * 只有威望达到 <font color=red><b>" +B6_6+ "</b></font> 级后才能阅读本贴内容 * * *</div></center>"); }
                     else 
                         OK="Y";
 					break;
 				case "6":
 					if (MyPower!="Y" && MyAdminLev<1 && U1_1!=LoginName && MyU1_14<System.Convert.ToInt32(B6_6))
-						Builder.Append("<center><div style='border:1 solid #eaeaea;background-color:#fafafa;color:#f00;font-size:14px;padding:18'>* * * 只有发表文章数达到 <font color=red><b>" +B6_6+ "</b></font> 篇后才能阅读本贴内容 * * *</div></center>");
+						{ OK = "N"; Builder.Append("<center><div style='border:1 solid #eaeaea;background-color:#fafafa;color:#f00;font-size:14px;padding:18'>* * * 只有发表文章数达到 <font color=red><b>" +B6_6+ "</b></font> 篇后才能阅读本贴内容 * * *</div></center>"); }
 					else OK="Y";
 					break;
 				default:
