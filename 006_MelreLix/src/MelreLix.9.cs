@@ -118,7 +118,7 @@ namespace MelreLix
 					// closed (B6_9 "1") and locked (B6_9 "2") states checked.
 					if(TitleLong!="2" && CopyShield!="Y"){
 						if(TopicState=="1"){pnx.GoTo("MelreLix.aspx?A=D1_2&T="+T,"本贴已关闭！");}
-						else if(TopicState=="2" && xuan_q!=LoginName){pnx.GoTo("MelreLix.aspx?A=D1_2&T="+T,"本贴已加锁，只有作者本人能回复！");}
+						else if(TopicState=="2" && B6_3_Read(BSelCZ_T,"U1_1")!=LoginName){pnx.GoTo("MelreLix.aspx?A=D1_2&T="+T,"本贴已加锁，只有作者本人能回复！");}
 						else
 						{
 							BBS_Body.Append("[b]以下是引用 [i]").Append(xuan_q).Append(" 在 ").Append(BBS_GS).Append("[/i] 的发言：[/b][quote]").Append(BSel).Append("[/quote]");
