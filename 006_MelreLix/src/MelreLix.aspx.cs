@@ -533,7 +533,7 @@ namespace MelreLix
                         Ed_B6[0] = "";
                         Ed_B6[1] = "";
                         Ed_B6[2] = "";
-                        string ED_SQL = "select U1_1,B6_1,SubID from P_QZ_B5_" + B5_SendNew + " where B5_ID=" + B6_27_T2;
+                        string ED_SQL = "select U1_1,B6_1,SubID from P_QZ_B5_" + B5_SendNew + " where B5_ID=" + B6_27_T2 + " and B6_ID=" + B6_26;
 
                         belrinia.GetDB2(ED_SQL, "U1_1,B6_1,SubID", ref Ed_B6);
                         string Ed_U1_1 = Ed_B6[0].ToString();
