@@ -112,6 +112,14 @@ public class ForumTests(Site site)
             Assert.Contains($"TD={id}>", await b.Post(F, Form("A", "D1_2", "T", "2", "ST", st, "Search", s, "TT", "30")));
         foreach (var st in new[] { "7", "8" })
             Assert.DoesNotContain($"TD={id}>", await b.Post(F, Form("A", "D1_2", "T", "2", "ST", st, "Search", "", "TT", "30")));
+        // a member's replies in 19 topics: the second page of their reply search holds the 19th
+        await site.NewMember("fpage1");
+        var ids = new List<string>();
+        for (int i = 0; i < 19; i++) ids.Add(await Topic(b, "翻页题" + i));
+        string now = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
+        foreach (var t in ids) site.Db($"insert into P_QZ_B5_0(B6_ID,SubID,U1_1,B6_7,B6_15,B6_1) values({t},'1','fpage1','1','翻页回复','{now}')");
+        string page2 = await b.Post(F, Form("A", "D1_2", "T", "2", "ST", "4", "Search", "fpage1", "TT", "30", "NextPage", "1"));
+        Assert.Contains(ids, t => page2.Contains($"TD={t}>"));
     }
 
     [Fact]
@@ -148,6 +156,11 @@ public class ForumTests(Site site)
         Assert.Contains("会员回复", page);
         Assert.Contains("改过的正文", page);
         Assert.Equal("2", site.Db($"select B6_3_2 from P_QZ_B3 where B6_ID={id}"));
+        // in a locked topic only its author may quote
+        await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "13", "B6_ID", id, "TopTime", "1"));
+        string mine = site.Db($"select B5_ID from P_QZ_B5_0 where B6_ID={id} and U1_1='fpost1'");
+        Assert.Contains("本贴已加锁", await m.Post(F, Form("A", "D1_3", "T", "2", "SelCZ", "YinYong", "SelCZ_T", id, "SelCZ_T2", mine)));
+        Assert.Contains("以下是引用", await a.Post(F, Form("A", "D1_3", "T", "2", "SelCZ", "YinYong", "SelCZ_T", id, "SelCZ_T2", mine)));
         // review mode 2: a post with banned words (setting 6) waits in the queue (status 5)
         site.Db("insert into P_QZ_S1(S1_1,S1_2) values('9_32','2')");
         site.Db("insert into P_QZ_S1(S1_1,S1_2) values('6','违禁词')");
@@ -329,6 +342,9 @@ public class ForumTests(Site site)
         Assert.Contains("成功转出50分", await a.Post(F, Form("A", "D1_6", "Sel", "7", "T", "2", "B6_ID", give, "B5_ID", FirstPost(give), "B5_TB", "0", "B6_6", "50", "U1_1", "fpay1")));
         Assert.Equal(p + 39, Pts("fpay1"));
         Assert.Equal(giver, Pts("admin"));
+        // a paid reply in the giveaway topic stays closed to a member who has not bought it
+        await Send(a, "HuiFu", "2", "", "收费回复内容", selT2: give, more: new[] { "B3", "1", "B4", "50" });
+        Assert.DoesNotContain("收费回复内容", await m.Get(F + "?A=D1_4&TD=" + give));
         // paying nothing twice costs a credit point
         int credit = Pts("fpay1", "U1_19");
         for (int i = 0; i < 2; i++) await m.Post(F, Form("A", "D1_6", "Sel", "1", "T", "2", "B6_ID", paid, "B5_ID", post, "B5_TB", "0", "B6_6", "0", "U1_1", "admin"));
