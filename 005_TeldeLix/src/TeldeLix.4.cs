@@ -64,7 +64,7 @@ namespace TeldeLix
             Response.Write(">关闭</td></tr>");
 
             Response.Write("<tr><td height=16 colspan=8><hr></td></tr>");
-            Response.Write("<tr><td align=center colspan=8><br><input type=hidden name=B1_5 value='" + B1_5 + "'><input type=hidden name=B1_ID value='" + B1_ID + "'><input type=hidden name=A value='D3_1_4'><input type=submit value=' 修 改 '> <br><br></td></tr>");
+            Response.Write("<tr><td align=center colspan=8><br><input type=hidden name=B1_5 value='" + Server.HtmlEncode(B1_5) + "'><input type=hidden name=B1_ID value='" + B1_ID + "'><input type=hidden name=A value='D3_1_4'><input type=submit value=' 修 改 '> <br><br></td></tr>");
             Response.Write("</table>");
             Response.Write("</td></tr></form>");
             Response.Write("</table>");
@@ -213,7 +213,7 @@ namespace TeldeLix
             string MxSF = "N";//是否移动合格
             string RS = "";
             int RX = 0;
-            while (ToID != "0" && RX < 1)//开始节点 箭头指向父节点ID 父节点是0表示到顶了
+            while (ToID != "0" && !string.IsNullOrEmpty(ToID) && RX < 1)//开始节点 箭头指向父节点ID 父节点是0表示到顶了
             {
                 GetSubID2(ToID, ref RS);//取父节点的父节点
                 ToID = RS;
