@@ -323,7 +323,7 @@ INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A4', N'7')
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A5', N'6')
 -- A12/1: rating admin (008_AspxOSPB/src/AspxOS_PB.cs:220)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A12', N'1')
--- A14/1: ad admin: GetPower("A14","1") (005_TeldeLix/src/TeldeLix.7.cs:334; 001_TelvoNo/src/Default_Up.aspx.cs:236)
+-- A14/1: ad admin: GetPower("A14","1") (005_TeldeLix/src/TeldeLix.7.cs:334; TelvoNo/TelvoNo.cs:236)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A14', N'1')
 GO
 
@@ -353,7 +353,7 @@ GO
 -- ===== P_QZ_AD2: ad sizes and prices, as D5_4_1 inserts them (005_TeldeLix/src/TeldeLix.7.cs:655) =====
 -- AD2_ID numeric text (Default_Up checks SqlNum(AD1_7)==AD1_7), AD2_1 width, AD2_2 height,
 -- AD2_3_1..4 display price, AD2_4_1..4 click price for 飘动/左浮/右浮/固定, AD2_5 position note.
--- Prices must not be 0: 001_TelvoNo/src/Default_Up.aspx.cs:336 divides the points of the user by the price.
+-- Prices must not be 0: TelvoNo/TelvoNo.cs:336 divides the points of the user by the price.
 INSERT INTO P_QZ_AD2 (AD2_ID, AD2_1, AD2_2, AD2_3_1, AD2_3_2, AD2_3_3, AD2_3_4, AD2_4_1, AD2_4_2, AD2_4_3, AD2_4_4, AD2_5) VALUES (N'1', 468, 60, 3, 2, 2, 1, 30, 20, 20, 10, N'页面顶部横幅')
 INSERT INTO P_QZ_AD2 (AD2_ID, AD2_1, AD2_2, AD2_3_1, AD2_3_2, AD2_3_3, AD2_3_4, AD2_4_1, AD2_4_2, AD2_4_3, AD2_4_4, AD2_5) VALUES (N'2', 120, 240, 2, 1, 1, 1, 20, 10, 10, 10, N'页面侧边竖幅')
 GO
