@@ -290,7 +290,7 @@ GO
 -- ===== P_QZ_S1: settings (S1_1 key, S1_2 value; read by GetSet(key)) =====
 -- Every other GetSet key used by the pages has an in-code default when the value is ""
 -- (if(x!="") x=Convert...; / if(x=="") x="180"; / switch default / compare / IsIN).
--- 0: site name, written into <title> and <!--网站名称--> (002_LanlaDex/src/LanlaDex.aspx.cs:163,195; 006_MelreLix/src/MelreLix.7.cs:705)
+-- 0: site name, written into <title> and <!--网站名称--> (LanlaDex/LanlaDex.aspx.cs:163,195; 006_MelreLix/src/MelreLix.7.cs:705)
 INSERT INTO P_QZ_S1 (S1_1, S1_2) VALUES (N'0', N'社区门户')
 GO
 
@@ -319,7 +319,7 @@ INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A3', N'2')
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A4', N'5')
 -- A4/7: forum approval (006_MelreLix/src/MelreLix.14.cs:728; MelreLix.15.cs:569)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A4', N'7')
--- A5/6: news admin (002_LanlaDex/src/LanlaDex.2.cs:195)
+-- A5/6: news admin (LanlaDex/LanlaDex.Titles.cs:195)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A5', N'6')
 -- A12/1: rating admin (AspxOS_PB/AspxOS_PB.cs:220)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A12', N'1')
@@ -370,7 +370,7 @@ GO
 
 -- ===== P_QZ_MB: templates of the home page (M1_1 module, M1_2 page, M1_3 name, M1_4 Y = active, =====
 -- M1_5 HTML, M1_6 default style folder (href M1_6/mb.css); mb/9k8/mb1/1 is the built-in default,
--- 002_LanlaDex/src/LanlaDex.aspx.cs:118-122). I/02 is the menu that replaces <!--区公用代码-->.
+-- LanlaDex/LanlaDex.aspx.cs:118-122). I/02 is the menu that replaces <!--区公用代码-->.
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'I', N'02', N'首页公用菜单', N'Y', N'<div><a href=index.aspx>首页</a> | <a href=AspxOS_User.aspx>会员中心</a> | <a href=MelreLix.aspx>论坛</a> | <a href=LanlaDex.aspx>新闻</a> | <a href=AspxOS_PB.aspx>评分</a> | <a href=TelvoNo.aspx>广告</a> | <a href=AspxOS_YH.aspx>积分兑换</a></div>', N'mb/9k8/mb1/1')
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'I', N'1', N'首页', N'Y', N'<!--区公用代码--><h1>欢迎光临</h1>', N'mb/9k8/mb1/1')
 GO
@@ -423,7 +423,7 @@ INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'B', N'6', N'�
 GO
 
 -- ===== seed rows and templates of the news (N) =====
--- N/18, N/19: the static section page and title index that PassN5 writes under news/<Y>_<M>/ (002_LanlaDex/src/LanlaDex.6.cs)
+-- N/18, N/19: the static section page and title index that PassN5 writes under news/<Y>_<M>/ (LanlaDex/LanlaDex.SectionAdmin.cs)
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'N', N'02', N'新闻菜单', N'Y', N'<div><a href=/LanlaDex.aspx?A=index>新闻首页</a> | <a href=/LanlaDex.aspx?A=D1_3>发表</a> | <a href=/LanlaDex.aspx?A=D1_3_2>我的标题</a> | <a href=/LanlaDex.aspx?A=D1_3_3>管理</a></div>', N'mb/9k8/mb1/1')
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'N', N'1', N'新闻目录', N'Y', N'<!--目录树-->', N'mb/9k8/mb1/1')
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'N', N'3', N'新闻分隔', N'Y', N'<img id=OC src=bbs/img/turn_left.gif onclick=shiftwindow()><script>showpic()</script>', N'mb/9k8/mb1/1')
