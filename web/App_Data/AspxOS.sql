@@ -1,6 +1,6 @@
 -- AspxOS.sql: schema and seed data for the AspxOS portal (SQL Server syntax).
 -- Batches are separated by lines holding only GO.
--- Part 1: the tables of TeldeLix D2_2_4 (005_TeldeLix/src/TeldeLix.aspx.cs), one batch per
+-- Part 1: the tables of TeldeLix D2_2_4 (TeldeLix/TeldeLix.CreateTables.cs), one batch per
 -- switch case, statements copied verbatim from its strSQL.Append(...) literals, one per line.
 -- Cases 1-45 exist except 16 and 28, so there are 43 tables (case 42 creates P_QZ_N5_0).
 -- Part 2: the seed rows the jobs need.
@@ -300,20 +300,20 @@ GO
 
 -- ===== P_QZ_U3: powers. One row per (account, power code, level): U1_1 account, U3_1 code, U3_2 level. =====
 -- User_Power(name,code,level) is Y when a row (U1_1=name, U3_1=code, U3_2=level) exists;
--- User_U3_2_Get(name,"A0") gives U3_2 (callers accept 1 or 2, 005_TeldeLix/src/TeldeLix.5.cs:406-416).
+-- User_U3_2_Get(name,"A0") gives U3_2 (callers accept 1 or 2, TeldeLix/TeldeLix.Ads.cs:406-416).
 -- A0/1: 站长 webmaster (006_MelreLix/src/MelreLix.8.cs:357)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A0', N'1')
--- A0/2: 系统事务员 system admin: GetPower("A0","2") on the admin pages (005_TeldeLix/src/TeldeLix.2.aspx.cs:51); MelreLix.8.cs:361
+-- A0/2: 系统事务员 system admin: GetPower("A0","2") on the admin pages (TeldeLix/TeldeLix.Domains.cs:51); MelreLix.8.cs:361
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A0', N'2')
--- A1/2: mail / member details (005_TeldeLix/src/TeldeLix.4.aspx.cs:203; AspxOS_EvviTor/AspxOS_User.cs:470)
+-- A1/2: mail / member details (TeldeLix/TeldeLix.MassMail.cs:203; AspxOS_EvviTor/AspxOS_User.cs:470)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A1', N'2')
--- A1/3: custom web pages (005_TeldeLix/src/TeldeLix.4.cs:260)
+-- A1/3: custom web pages (TeldeLix/TeldeLix.CategoryEditPagesBackup.cs:260)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A1', N'3')
 -- A1/4: 社区总管 community manager (006_MelreLix/src/MelreLix.8.cs:221,365; MelreLix.14.cs:728)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A1', N'4')
--- A2/2: mail / online-user details (005_TeldeLix/src/TeldeLix.4.aspx.cs:203; AspxOS_EvviTor/AspxOS_User.cs:3237)
+-- A2/2: mail / online-user details (TeldeLix/TeldeLix.MassMail.cs:203; AspxOS_EvviTor/AspxOS_User.cs:3237)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A2', N'2')
--- A3/2: custom web pages (005_TeldeLix/src/TeldeLix.4.cs:260)
+-- A3/2: custom web pages (TeldeLix/TeldeLix.CategoryEditPagesBackup.cs:260)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A3', N'2')
 -- A4/5: 论坛管理员 forum admin (006_MelreLix/src/MelreLix.8.cs:369; AspxOS_EvviTor/AspxOS_Upload.cs:30)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A4', N'5')
@@ -323,12 +323,12 @@ INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A4', N'7')
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A5', N'6')
 -- A12/1: rating admin (AspxOS_PB/AspxOS_PB.cs:220)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A12', N'1')
--- A14/1: ad admin: GetPower("A14","1") (005_TeldeLix/src/TeldeLix.7.cs:334; TelvoNo/TelvoNo.cs:236)
+-- A14/1: ad admin: GetPower("A14","1") (TeldeLix/TeldeLix.AdPrices.cs:334; TelvoNo/TelvoNo.cs:236)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A14', N'1')
 GO
 
 -- ===== P_QZ_B1: category tree, rows as D3_1_1 (root, SubID=0) and D3_1_7 (child) insert them =====
--- (005_TeldeLix/src/TeldeLix.cs:445, TeldeLix.4.cs:143). SubID parent B1_ID (0 = root), B1_1 name,
+-- (TeldeLix/TeldeLix.Categories.cs:445, TeldeLix.CategoryEditPagesBackup.cs:143). SubID parent B1_ID (0 = root), B1_1 name,
 -- B1_2 order (smaller first), B1_3 Y = shown, B1_4 Y = open, B1_5 module code (B forum, N news, PB rating),
 -- B1_6..B1_8 empty (last post title/author/id), B1_9 time, B1_10..B1_13 0 (topics/posts/new/pending).
 -- B1_ID is the identity: on the empty database these rows get 1..8 in this order, and SubID refers to them.
@@ -350,7 +350,7 @@ INSERT INTO P_QZ_B1 (SubID, B1_1, B1_2, B1_3, B1_4, B1_5, B1_6, B1_7, B1_8, B1_9
 INSERT INTO P_QZ_B1 (SubID, B1_1, B1_2, B1_3, B1_4, B1_5, B1_6, B1_7, B1_8, B1_9, B1_10, B1_11, B1_12, B1_13) VALUES (7, N'作品评分', 1, N'Y', N'Y', N'PB', N'', N'', N'', '2026-01-01 00:00:00', 0, 0, 0, 0)
 GO
 
--- ===== P_QZ_AD2: ad sizes and prices, as D5_4_1 inserts them (005_TeldeLix/src/TeldeLix.7.cs:655) =====
+-- ===== P_QZ_AD2: ad sizes and prices, as D5_4_1 inserts them (TeldeLix/TeldeLix.AdPrices.cs:655) =====
 -- AD2_ID numeric text (Default_Up checks SqlNum(AD1_7)==AD1_7), AD2_1 width, AD2_2 height,
 -- AD2_3_1..4 display price, AD2_4_1..4 click price for 飘动/左浮/右浮/固定, AD2_5 position note.
 -- Prices must not be 0: TelvoNo/TelvoNo.cs:336 divides the points of the user by the price.
@@ -359,8 +359,8 @@ INSERT INTO P_QZ_AD2 (AD2_ID, AD2_1, AD2_2, AD2_3_1, AD2_3_2, AD2_3_3, AD2_3_4, 
 GO
 
 -- ===== P_QZ_PB3 / P_QZ_PB4: one rating template with three items, as D5_3_1 / D5_3_4 insert them =====
--- (005_TeldeLix/src/TeldeLix.3.aspx.cs:594, TeldeLix.7.cs:176). PB4_2 scale value,label|... (the form
--- default, TeldeLix.3.aspx.cs:656), PB4_3 weights account,factor|... (empty = every voter counts 1).
+-- (TeldeLix/TeldeLix.RatingTemplates.cs:594, TeldeLix.AdPrices.cs:176). PB4_2 scale value,label|... (the form
+-- default, TeldeLix.RatingTemplates.cs:656), PB4_3 weights account,factor|... (empty = every voter counts 1).
 -- PB3_ID is the identity: this template gets 1 on the empty database.
 INSERT INTO P_QZ_PB3 (PB3_1) VALUES (N'综合评分')
 INSERT INTO P_QZ_PB4 (PB3_ID, PB4_1, PB4_2, PB4_3) VALUES (1, N'内容', N'1,极差|2,差|3,一般|4,良|5,优', N'')
