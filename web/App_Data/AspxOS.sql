@@ -290,7 +290,7 @@ GO
 -- ===== P_QZ_S1: settings (S1_1 key, S1_2 value; read by GetSet(key)) =====
 -- Every other GetSet key used by the pages has an in-code default when the value is ""
 -- (if(x!="") x=Convert...; / if(x=="") x="180"; / switch default / compare / IsIN).
--- 0: site name, written into <title> and <!--网站名称--> (LanlaDex/LanlaDex.aspx.cs:163,195; 006_MelreLix/src/MelreLix.7.cs:705)
+-- 0: site name, written into <title> and <!--网站名称--> (LanlaDex/LanlaDex.aspx.cs:163,195; MelreLix/MelreLix.TopicPosts.cs:705)
 INSERT INTO P_QZ_S1 (S1_1, S1_2) VALUES (N'0', N'社区门户')
 GO
 
@@ -301,23 +301,23 @@ GO
 -- ===== P_QZ_U3: powers. One row per (account, power code, level): U1_1 account, U3_1 code, U3_2 level. =====
 -- User_Power(name,code,level) is Y when a row (U1_1=name, U3_1=code, U3_2=level) exists;
 -- User_U3_2_Get(name,"A0") gives U3_2 (callers accept 1 or 2, TeldeLix/TeldeLix.Ads.cs:406-416).
--- A0/1: 站长 webmaster (006_MelreLix/src/MelreLix.8.cs:357)
+-- A0/1: 站长 webmaster (MelreLix/MelreLix.ReadRights.cs:357)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A0', N'1')
--- A0/2: 系统事务员 system admin: GetPower("A0","2") on the admin pages (TeldeLix/TeldeLix.Domains.cs:51); MelreLix.8.cs:361
+-- A0/2: 系统事务员 system admin: GetPower("A0","2") on the admin pages (TeldeLix/TeldeLix.Domains.cs:51); MelreLix.ReadRights.cs:361
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A0', N'2')
 -- A1/2: mail / member details (TeldeLix/TeldeLix.MassMail.cs:203; AspxOS_EvviTor/AspxOS_User.cs:470)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A1', N'2')
 -- A1/3: custom web pages (TeldeLix/TeldeLix.CategoryEditPagesBackup.cs:260)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A1', N'3')
--- A1/4: 社区总管 community manager (006_MelreLix/src/MelreLix.8.cs:221,365; MelreLix.14.cs:728)
+-- A1/4: 社区总管 community manager (MelreLix/MelreLix.ReadRights.cs:221,365; MelreLix.Uploads.cs:728)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A1', N'4')
 -- A2/2: mail / online-user details (TeldeLix/TeldeLix.MassMail.cs:203; AspxOS_EvviTor/AspxOS_User.cs:3237)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A2', N'2')
 -- A3/2: custom web pages (TeldeLix/TeldeLix.CategoryEditPagesBackup.cs:260)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A3', N'2')
--- A4/5: 论坛管理员 forum admin (006_MelreLix/src/MelreLix.8.cs:369; AspxOS_EvviTor/AspxOS_Upload.cs:30)
+-- A4/5: 论坛管理员 forum admin (MelreLix/MelreLix.ReadRights.cs:369; AspxOS_EvviTor/AspxOS_Upload.cs:30)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A4', N'5')
--- A4/7: forum approval (006_MelreLix/src/MelreLix.14.cs:728; MelreLix.15.cs:569)
+-- A4/7: forum approval (MelreLix/MelreLix.Uploads.cs:728; MelreLix.Moderation.cs:569)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A4', N'7')
 -- A5/6: news admin (LanlaDex/LanlaDex.Titles.cs:195)
 INSERT INTO P_QZ_U3 (U1_1, U3_1, U3_2) VALUES (N'admin', N'A5', N'6')
@@ -399,9 +399,9 @@ INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'U', N'22', N'
 GO
 
 -- ===== seed rows and templates of the forum (B) =====
--- 12_8: 0 = the forum opens as frames (tree, splitter, main) (006_MelreLix/src/MelreLix.cs:173)
+-- 12_8: 0 = the forum opens as frames (tree, splitter, main) (MelreLix/MelreLix.cs:173)
 INSERT INTO P_QZ_S1 (S1_1, S1_2) VALUES (N'12_8', N'0')
--- 9_17: points one small poster costs, as its form (D1_5) states (006_MelreLix/src/MelreLix.13.cs:31, :144)
+-- 9_17: points one small poster costs, as its form (D1_5) states (MelreLix/MelreLix.PostersAndPoints.cs:31, :144)
 INSERT INTO P_QZ_S1 (S1_1, S1_2) VALUES (N'9_17', N'100')
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'B', N'02', N'论坛公用菜单', N'Y', N'<div><a href=MelreLix.aspx?A=index>论坛首页</a> | <a href=MelreLix.aspx?A=D1_1_5>我的版块</a> | <a href=MelreLix.aspx?A=D1_9>我的上传</a> | <a href=AspxOS_User.aspx>会员中心</a></div>', N'mb/9k8/mb1/1')
 INSERT INTO P_QZ_MB (M1_1, M1_2, M1_3, M1_4, M1_5, M1_6) VALUES (N'B', N'1', N'用户面板', N'Y', N'<div id=User>帐号：<!--帐号--> 等级：<!--等级--> <!--等级称号--> 发贴：<!--发贴总数--> 精华：<!--精华总数--> 积分：<!--积分--> 专家分：<!--专家分--> 信用值：<!--信用值--> <!--头像--> <!--时间距离--></div><!--我感兴趣的--><div id=Tree><!--目录树--></div>', N'mb/9k8/mb1/1')
