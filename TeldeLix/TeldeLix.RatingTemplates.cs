@@ -220,26 +220,26 @@ namespace TeldeLix
 				MaxPage = 1;
 			}
 			Str2 = "select top " + MaxPage.ToString() + Str7;
-			SqlConnection myOleDbConnection = new SqlConnection(pnx.MySQL());
+			SqlConnection myConnection = new SqlConnection(pnx.MySQL());
 			try
 			{
-				SqlCommand myOleDbCommand = new SqlCommand(Str2);
-				myOleDbCommand.Connection = myOleDbConnection;
-				myOleDbCommand.Connection.Open();
-				SqlDataReader myOleDbDataReader1 = myOleDbCommand.ExecuteReader();
+				SqlCommand myCommand = new SqlCommand(Str2);
+				myCommand.Connection = myConnection;
+				myCommand.Connection.Open();
+				SqlDataReader myRead = myCommand.ExecuteReader();
 				for (int I1 = 0; I1 < MinPage; I1++)
 				{
-					myOleDbDataReader1.Read();
+					myRead.Read();
 				}
 				for (int I1 = MinPage; I1 < MaxPage; I1++)//主循环开始
 				{
-					if (myOleDbDataReader1.Read())
+					if (myRead.Read())
 					{
-						MB_ID = myOleDbDataReader1["MB_ID"].ToString();
-						M1_1 = myOleDbDataReader1["M1_1"].ToString();
-						M1_2 = myOleDbDataReader1["M1_2"].ToString();
-						M1_3 = myOleDbDataReader1["M1_3"].ToString();
-						M1_6 = myOleDbDataReader1["M1_6"].ToString();
+						MB_ID = myRead["MB_ID"].ToString();
+						M1_1 = myRead["M1_1"].ToString();
+						M1_2 = myRead["M1_2"].ToString();
+						M1_3 = myRead["M1_3"].ToString();
+						M1_6 = myRead["M1_6"].ToString();
 						X1 = X1 + 1;
 						Response.Write("<tr class=bg" + X1 + ">");
 						Response.Write("<td><input type=checkbox name=SelID value='" + MB_ID + "'></td>");
@@ -251,13 +251,13 @@ namespace TeldeLix
 						if (X1 > 1) { X1 = 0; }
 					}
 				}
-				myOleDbCommand.Connection.Close();
-				myOleDbConnection.Close();
+				myCommand.Connection.Close();
+				myConnection.Close();
 			}
 			finally
 			{
-				if (myOleDbConnection != null)
-					((IDisposable)myOleDbConnection).Dispose();
+				if (myConnection != null)
+					((IDisposable)myConnection).Dispose();
 			}
 
 			Response.Write("<tr bgcolor=#ffffff>");
