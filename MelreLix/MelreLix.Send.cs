@@ -548,9 +548,9 @@ namespace MelreLix
 
                             B6_27_22 = Ed_B6_1;
                             TimeSpan ts = DateTime.Now - Convert.ToDateTime(B6_27_22);
-                            int HocaieiName = (int)(ts.TotalMinutes);
+                            int PostMinutes = (int)(ts.TotalMinutes);
 
-                            if (HocaieiName > sbtime) { belrinia.GoTo("MelreLix.aspx?A=D1_2&T=" + T, "从发贴到现在已经太长时间了，不允许编辑了！"); }
+                            if (PostMinutes > sbtime) { belrinia.GoTo("MelreLix.aspx?A=D1_2&T=" + T, "从发贴到现在已经太长时间了，不允许编辑了！"); }
                             if (Ed_U1_1 != LoginName) { belrinia.GoTo("MelreLix.aspx?A=D1_2&T=" + T, "只能编辑自已发的贴子！"); }
                         }
                         if (Ed_SubID == "0")//只有编辑楼主时才会变化
