@@ -1231,7 +1231,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 			return B.ToString();
         }
@@ -1257,7 +1257,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 			return B.ToString();
         }
@@ -1432,7 +1432,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 			switch(ThisUrl)
 			{
@@ -1541,7 +1541,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 			switch(ThisUrl)
 			{
@@ -2036,7 +2036,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 			Session["UrlNB_ID_"+U1_1]=S1.ToString().TrimEnd(',');
         }
@@ -2064,7 +2064,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 			Session["UrlNB_ID_"+U1_1]=S1.ToString().TrimEnd(',');
         }
@@ -2196,7 +2196,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 
 			D1_5T(U1_1);
@@ -2302,7 +2302,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 
 			D1_5T(U1_1);
@@ -2553,7 +2553,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 
 			D1_6T();
@@ -2633,7 +2633,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 
 			D1_6T();
@@ -2900,7 +2900,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 
 			D1_7T();
@@ -2979,7 +2979,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 
 			D1_7T();
@@ -3497,7 +3497,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 			B.Append("</table>");
 			B.Replace("\"","\\\"");
@@ -3538,7 +3538,7 @@ namespace AspxOS_EvviTor
 			finally
 			{
 				if(Conn != null)
-				((IDisposable)Conn).Dispose();
+				Conn.Dispose();
 			}
 			B.Append("</table>");
 			B.Replace("\"","\\\"");

@@ -373,7 +373,7 @@ public partial class LanlaDex:Page
  			{
  			if(Cn!=null)
  				{
- 				((IDisposable)Cn).Dispose();
+ 				Cn.Dispose();
  				}
  			}
  		return sbb.ToString();
@@ -437,7 +437,7 @@ public partial class LanlaDex:Page
  			{
  			if(Cn!=null)
  				{
- 				((IDisposable)Cn).Dispose();
+ 				Cn.Dispose();
  				}
  			}
   		return sbb.ToString();
@@ -503,7 +503,7 @@ public partial class LanlaDex:Page
  			{
  			if(Cn!=null)
  				{
- 				((IDisposable)Cn).Dispose();
+ 				Cn.Dispose();
  				}
  			}
   		return sbb.ToString();
@@ -569,7 +569,7 @@ public partial class LanlaDex:Page
  			{
  			if(Cn!=null)
  				{
- 				((IDisposable)Cn).Dispose();
+ 				Cn.Dispose();
  				}
  			}
   		return sbb.ToString();
@@ -700,7 +700,7 @@ public partial class LanlaDex:Page
  			{
  			if(Cn!=null)
  				{
- 				((IDisposable)Cn).Dispose();
+ 				Cn.Dispose();
  				}
  			}
  		if(Ix>0)
@@ -776,7 +776,7 @@ public partial class LanlaDex:Page
  			{
  			if(Cn!=null)
  				{
- 				((IDisposable)Cn).Dispose();
+ 				Cn.Dispose();
  				}
  			}
  		if(Ix>0)
@@ -855,7 +855,7 @@ public partial class LanlaDex:Page
  			{
  			if(Cn!=null)
  				{
- 				((IDisposable)Cn).Dispose();
+ 				Cn.Dispose();
  				}
  			}
  		sb.Append("</table>");

@@ -284,7 +284,7 @@ public partial class MelreLix : System.Web.UI.Page
         {
             // Dispose runs in finally, so the connection is released even if the query or row
             // formatting throws.
-            if (myConnection != null) ((IDisposable)myConnection).Dispose();
+            if (myConnection != null) myConnection.Dispose();
 		
         }//Stop正常显示贴子
 
@@ -365,7 +365,7 @@ public partial class MelreLix : System.Web.UI.Page
         {
             // Dispose runs in finally, so the connection is released even if the query or row
             // formatting throws.
-            if (myConnection != null) ((IDisposable)myConnection).Dispose();
+            if (myConnection != null) myConnection.Dispose();
 		
         }//Stop正常显示贴子
 

@@ -129,7 +129,7 @@ namespace MelreLix
             {
                 if (SqlConn != null)
                 {
-                    ((IDisposable)SqlConn).Dispose();
+                    SqlConn.Dispose();
                 }
             }
 
@@ -253,7 +253,7 @@ namespace MelreLix
             {
                 if (SqlConn != null)
                 {
-                    ((IDisposable)SqlConn).Dispose();
+                    SqlConn.Dispose();
                 }
             }
 
@@ -475,7 +475,7 @@ namespace MelreLix
             {
                 if (objConnection != null)
                 {
-                    ((IDisposable)objConnection).Dispose();
+                    objConnection.Dispose();
                 }
             }
             Response.Write(strOS);
@@ -643,7 +643,7 @@ namespace MelreLix
             {
                 if (objConnection != null)
                 {
-                    ((IDisposable)objConnection).Dispose();
+                    objConnection.Dispose();
                 }
             }
             Response.Write(strOS);

@@ -144,7 +144,7 @@ namespace TeldeLix
             }
             finally
             {
-                if (cn != null) { ((IDisposable)cn).Dispose(); }
+                if (cn != null) { cn.Dispose(); }
             }
 
             Response.Write("<tr bgcolor=#ffffff>");
@@ -516,7 +516,7 @@ namespace TeldeLix
             }
             finally
             {
-                if (cn != null) { ((IDisposable)cn).Dispose(); }
+                if (cn != null) { cn.Dispose(); }
             }
         }
         void D5_4_1_MDB()
@@ -587,7 +587,7 @@ namespace TeldeLix
             }
             finally
             {
-                if (cn != null) { ((IDisposable)cn).Dispose(); }
+                if (cn != null) { cn.Dispose(); }
             }
         }
 

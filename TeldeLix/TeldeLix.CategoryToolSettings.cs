@@ -85,7 +85,7 @@ namespace TeldeLix
             {
                 if (myConn != null)
                 {
-                    ((IDisposable)myConn).Dispose();
+                    myConn.Dispose();
                 }
 
             }
@@ -154,7 +154,7 @@ namespace TeldeLix
             {
                 if (myConn != null)
                 {
-                    ((IDisposable)myConn).Dispose();
+                    myConn.Dispose();
                 }
 
             }

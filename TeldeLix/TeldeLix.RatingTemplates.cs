@@ -120,7 +120,7 @@ namespace TeldeLix
 			finally
 			{
 				if (myOleDbConnection != null)
-					((IDisposable)myOleDbConnection).Dispose();
+					myOleDbConnection.Dispose();
 			}
 			Response.Write("<tr bgcolor=#ffffff>");
 			Response.Write("<td><input type=checkbox name=All onclick=SelA() > 全选</td><td colspan=3>");
@@ -257,7 +257,7 @@ namespace TeldeLix
 			finally
 			{
 				if (myConnection != null)
-					((IDisposable)myConnection).Dispose();
+					myConnection.Dispose();
 			}
 
 			Response.Write("<tr bgcolor=#ffffff>");
@@ -337,7 +337,7 @@ namespace TeldeLix
 						finally
 						{
 							if (myOleDbConnection != null)
-								((IDisposable)myOleDbConnection).Dispose();
+								myOleDbConnection.Dispose();
 						}
 					}
 					break;
@@ -482,7 +482,7 @@ namespace TeldeLix
 			finally
 			{
 				if (myConnection != null)
-					((IDisposable)myConnection).Dispose();
+					myConnection.Dispose();
 			}
 			Response.Write(pnx.PageEnd("", "", MaxPageNum, PageSize, NextN, NumS, Url));
 		}
@@ -579,7 +579,7 @@ namespace TeldeLix
 			finally
 			{
 				if (myConnection != null)
-					((IDisposable)myConnection).Dispose();
+					myConnection.Dispose();
 			}
 			Response.Write(pnx.PageEnd("", "", MaxPageNum, PageSize, NextN, NumS, Url));
 		}
@@ -819,7 +819,7 @@ namespace TeldeLix
 			finally
 			{
 				if (myConnection != null)
-					((IDisposable)myConnection).Dispose();
+					myConnection.Dispose();
 			}
 			Response.Write("<tr bgcolor=#ffffff>");
 			Response.Write("<td colspan=3>");
