@@ -18,7 +18,7 @@ public partial class LanlaDex:Page
 	*/
 	private void D1_3_5_4(String N2_ID)
 		{
-		String sql,M_3,M_4,N1_3,N9_HTML,Ix_TOP,Ix_BOTTOM;
+		String sql,M_3,M_4,N1_1,N5_TB,U1_1,B1_ID;
 		N2_ID=SqlNum(N2_ID);
 		StringBuilder sb=new StringBuilder();
 		pnx.JsCk();
@@ -36,13 +36,13 @@ public partial class LanlaDex:Page
 		//读取文章信息
 		sql="select * from P_QZ_N1 where N1_ID="+M_4;
 		pnx.GetDB2(sql,"N5_TB,N1_1,N1_2,N1_3,N1_4,N1_5,N1_6,N1_7,N1_8,N1_9,B1_ID,U1_1",ref Arr);
-		N9_HTML=Arr[0];
-		N1_3=Arr[1];
-		Ix_BOTTOM=Arr[10];
-		Ix_TOP=Arr[11];
+		N5_TB=Arr[0];
+		N1_1=Arr[1];
+		B1_ID=Arr[10];
+		U1_1=Arr[11];
 		//判断该目录是否已有内容
 
-		sql="select N5_ID from P_QZ_N5_"+N9_HTML+" where N2_ID="+N2_ID;
+		sql="select N5_ID from P_QZ_N5_"+N5_TB+" where N2_ID="+N2_ID;
 		if(pnx.CkDB(sql)=="Y")
 			{
 			Response.Write("<script>alert('不能在本身已有文章内容的情况下建子目录!');window.history.go(-1)</script>");
@@ -61,14 +61,14 @@ public partial class LanlaDex:Page
 		sb.Append(pnx.ReadMB(M1_1,"11","M1_5"));
 		//写入选项
 		sb.Replace("<!--区公用代码-->",MB_Menu);
-		sb.Replace("<!--本类名称-->",pnx.NB_Get(M1_1,Ix_BOTTOM,"B1_1"));
-		sb.Replace("<!--类别编号-->",Ix_BOTTOM);
+		sb.Replace("<!--本类名称-->",pnx.NB_Get(M1_1,B1_ID,"B1_1"));
+		sb.Replace("<!--类别编号-->",B1_ID);
 
 		sb.Replace("<!--上级目录-->",M_3);
-		sb.Replace("<!--标题-->",N1_3);
+		sb.Replace("<!--标题-->",N1_1);
 		sb.Replace("<!--目录编号-->",N2_ID);
 		sb.Replace("<!--标题编号-->",M_4);
-		sb.Replace("<!--类别号-->",Ix_BOTTOM);
+		sb.Replace("<!--类别号-->",B1_ID);
 
 		//写入文章HTML尾部
 		sb.Append(web_end());
@@ -124,7 +124,7 @@ public partial class LanlaDex:Page
 	*/
 	private void D1_3_5_6(String N2_ID)
 		{
-		String sql,M_A,M_3,M_1,M_3T,N1_M_1,N1_3,Ix_TOP,Ix_BOTTOM,s;
+		String sql,M_A,M_3,M_1,M_3T,N5_TB,N1_1,U1_1,B1_ID,s;
 		N2_ID=SqlNum(N2_ID);
 		StringBuilder sb=new StringBuilder();
 		pnx.JsCk();
@@ -148,10 +148,10 @@ public partial class LanlaDex:Page
 		//读取文章信息
 		sql="select * from P_QZ_N1 where N1_ID="+s;
 		pnx.GetDB2(sql,"N5_TB,N1_1,N1_2,N1_3,N1_4,N1_5,N1_6,N1_7,N1_8,N1_9,B1_ID,U1_1",ref Arr);
-		N1_M_1=Arr[0];
-		N1_3=Arr[1];
-		Ix_BOTTOM=Arr[10];
-		Ix_TOP=Arr[11];
+		N5_TB=Arr[0];
+		N1_1=Arr[1];
+		B1_ID=Arr[10];
+		U1_1=Arr[11];
 
 
 		Response.Write("<script>function ck()");
@@ -164,16 +164,16 @@ public partial class LanlaDex:Page
 		sb.Append(pnx.ReadMB(M1_1,"12","M1_5"));
 
 		sb.Replace("<!--区公用代码-->",MB_Menu);
-		sb.Replace("<!--本类名称-->",pnx.NB_Get(M1_1,Ix_BOTTOM,"B1_1"));
-		sb.Replace("<!--类别编号-->",Ix_BOTTOM);
+		sb.Replace("<!--本类名称-->",pnx.NB_Get(M1_1,B1_ID,"B1_1"));
+		sb.Replace("<!--类别编号-->",B1_ID);
 
 		sb.Replace("<!--上级目录-->",M_3T);
 		sb.Replace("<!--目录名称-->",M_1);
 		sb.Replace("<!--目录排队-->",M_3);
-		sb.Replace("<!--标题-->",N1_3);
+		sb.Replace("<!--标题-->",N1_1);
 		sb.Replace("<!--目录编号-->",N2_ID);
 		sb.Replace("<!--标题编号-->",s);
-		sb.Replace("<!--类别号-->",Ix_BOTTOM);
+		sb.Replace("<!--类别号-->",B1_ID);
 
 		sb.Append(web_end());
 		Response.Write(sb);
