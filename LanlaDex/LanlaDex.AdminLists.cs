@@ -9,7 +9,7 @@ namespace LanlaDex {
 public partial class LanlaDex:System.Web.UI.Page {
 
 	string D1_3_3_SQL(string HTM,string ThisUrl) {
-		string 文章ID,表达式1,表达式3,表达式4,表达式5,表达式8,表达式9,表达式10,原作者,栏目刷新,栏目类别,NB,N2_1;
+		string 文章ID,N1_1,N1_3,N1_5,N1_6,N1_8,N1_9,显示,发表人,N5_TB,B1_ID,原作者,N2_1;
 		StringBuilder Dc=new StringBuilder();
 		StringBuilder SB3=new StringBuilder();
 		SB3.Append("<form name=L method=post action='LanlaDex.aspx' onsubmit=return(ck()) >");
@@ -72,87 +72,87 @@ public partial class LanlaDex:System.Web.UI.Page {
 				if(dr.Read()){
 	//取得字段内容
 	颜色位=颜色位+1;
-	栏目刷新=dr["N5_TB"].ToString();
+	N5_TB=dr["N5_TB"].ToString();
 	文章ID=dr["N1_ID"].ToString();
-	栏目类别=dr["B1_ID"].ToString();
+	B1_ID=dr["B1_ID"].ToString();
 	// Author, title and original author are HTML-encoded because they are inserted as text into
 	// the row markup.
-	原作者=Server.HtmlEncode(dr["U1_1"].ToString());
-	表达式1=Server.HtmlEncode(dr["N1_1"].ToString());
-	NB=Server.HtmlEncode(dr["N1_2"].ToString());
-	表达式3=Convert.ToDateTime(dr["N1_3"].ToString()).ToShortDateString().ToString(); 
-	表达式4=dr["N1_5"].ToString();
-	表达式5=dr["N1_6"].ToString();
-	表达式8=dr["N1_8"].ToString();
-	表达式9=dr["N1_9"].ToString();
+	发表人=Server.HtmlEncode(dr["U1_1"].ToString());
+	N1_1=Server.HtmlEncode(dr["N1_1"].ToString());
+	原作者=Server.HtmlEncode(dr["N1_2"].ToString());
+	N1_3=Convert.ToDateTime(dr["N1_3"].ToString()).ToShortDateString().ToString(); 
+	N1_5=dr["N1_5"].ToString();
+	N1_6=dr["N1_6"].ToString();
+	N1_8=dr["N1_8"].ToString();
+	N1_9=dr["N1_9"].ToString();
 	if(颜色位>2){颜色位=1;}
 	// HTM is the row template. Dc is cleared and refilled for every row so that the previous row's
 	// replacements do not carry over.
 	Dc.Length=0;Dc.Append(HTM);
-	//表达式9
-	表达式10="";
+	//N1_9
+	显示="";
 	// Only statuses 1, 2 and 3 produce output, and any other value leaves the status cell empty.
 	// Each link sets the opposite status: 3 links to 1 and 1 links to 3.
-	switch(表达式9) {//表达式9状态判断
+	switch(N1_9) {//N1_9状态判断
 		case "3":
-			表达式10="<a href=LanlaDex.aspx?A=D1_3_3_6_1&N1_ID="+文章ID+"&N1_9=1>待审</a>";
+			显示="<a href=LanlaDex.aspx?A=D1_3_3_6_1&N1_ID="+文章ID+"&N1_9=1>待审</a>";
 			break;
 		case "1":
-			表达式10="<a href=LanlaDex.aspx?A=D1_3_3_6_1&N1_ID="+文章ID+"&N1_9=3>通过</a>";
+			显示="<a href=LanlaDex.aspx?A=D1_3_3_6_1&N1_ID="+文章ID+"&N1_9=3>通过</a>";
 			break;
 		case "2":
-			表达式10="无贴";
+			显示="无贴";
 			break;
 	}
-	Dc.Replace("<!--状态-->",表达式10);
+	Dc.Replace("<!--状态-->",显示);
 	//发表人
-	Dc.Replace("<!--发表人-->",原作者);
+	Dc.Replace("<!--发表人-->",发表人);
 	//对原作者 
-	Dc.Replace("<!--原作者-->",NB);
-	//表达式3
-	Dc.Replace("<!--日期时间-->",表达式3);
+	Dc.Replace("<!--原作者-->",原作者);
+	//N1_3
+	Dc.Replace("<!--日期时间-->",N1_3);
 	//推荐功能
-	表达式10="";
-	if(表达式4=="2") {表达式10="<font color=red>荐</font>";}
-	Dc.Replace("<!--推荐-->",表达式10);
+	显示="";
+	if(N1_5=="2") {显示="<font color=red>荐</font>";}
+	Dc.Replace("<!--推荐-->",显示);
 	//对外开放
-	表达式10="";
+	显示="";
 	// Each visibility link sends the opposite N1_6 value, so clicking it toggles the article.
-	switch(表达式5) {//表达式5对外开放状态判断		
+	switch(N1_6) {//N1_6对外开放状态判断		
 		case "0":
-			表达式10="<a href=LanlaDex.aspx?A=D1_3_3_3&N1_ID="+文章ID+"&N1_6=1><font color=red>关闭</font></a>";
+			显示="<a href=LanlaDex.aspx?A=D1_3_3_3&N1_ID="+文章ID+"&N1_6=1><font color=red>关闭</font></a>";
 			break;
 		case "1":
-			表达式10="<a href=LanlaDex.aspx?A=D1_3_3_3&N1_ID="+文章ID+"&N1_6=0>开放</a>";
+			显示="<a href=LanlaDex.aspx?A=D1_3_3_3&N1_ID="+文章ID+"&N1_6=0>开放</a>";
 			break;
 	}
-	Dc.Replace("<!--对外开放-->",表达式10);
+	Dc.Replace("<!--对外开放-->",显示);
 	//文章类型
-	string 表达式11="";
+	string 标题链接="";
 	// The SelID checkbox is emitted only for types 1 to 3, so rows of any other type cannot be
-	// picked for bulk actions. An unknown type also leaves 表达式10 holding the visibility link from
+	// picked for bulk actions. An unknown type also leaves 显示 holding the visibility link from
 	// the step above.
-	switch(表达式8) {//文章类型判断
+	switch(N1_8) {//文章类型判断
 		case "1":
-			表达式10="新闻";
-			表达式11="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+栏目刷新+">"+表达式1+"</a>";
+			显示="新闻";
+			标题链接="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+N5_TB+">"+N1_1+"</a>";
 			break;
 		case "2":
-			表达式10="文章";
-			表达式11="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+栏目刷新+">"+表达式1+"</a>";
+			显示="文章";
+			标题链接="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+N5_TB+">"+N1_1+"</a>";
 			break;
 		case "3":
-			表达式10="小说";
-			表达式11="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+栏目刷新+">"+表达式1+"</a>";
+			显示="小说";
+			标题链接="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+N5_TB+">"+N1_1+"</a>";
 			break;
 	}
-	Dc.Replace("<!--类型-->",表达式10);
-	Dc.Replace("<!--标题-->",表达式11);
+	Dc.Replace("<!--类型-->",显示);
+	Dc.Replace("<!--标题-->",标题链接);
 	//删除本篇
-	表达式10="<a href=javascript:IS(\"location.href='LanlaDex.aspx?A=D1_3_Del&N1_ID="+文章ID+"'\",'你真的确定要删除？') >删除</a>";
-	Dc.Replace("<!--操作-->",表达式10);
+	显示="<a href=javascript:IS(\"location.href='LanlaDex.aspx?A=D1_3_Del&N1_ID="+文章ID+"'\",'你真的确定要删除？') >删除</a>";
+	Dc.Replace("<!--操作-->",显示);
 	//所属类别
-	N2_1=pnx.NB_Get(M1_1,栏目类别,"B1_1");
+	N2_1=pnx.NB_Get(M1_1,B1_ID,"B1_1");
 	Dc.Replace("<!--所属类别-->",N2_1);
 	//输出表格散件
 	SB3.Append(Dc);
@@ -186,7 +186,7 @@ public partial class LanlaDex:System.Web.UI.Page {
 	}
 
 	string D1_3_3_MDB(string HTM,string ThisUrl) {
-		string 文章ID,表达式1,表达式3,表达式4,表达式5,表达式8,表达式9,表达式10,原作者,栏目刷新,栏目类别,NB,N2_1;
+		string 文章ID,N1_1,N1_3,N1_5,N1_6,N1_8,N1_9,显示,发表人,N5_TB,B1_ID,原作者,N2_1;
 		StringBuilder Dc=new StringBuilder();
 		StringBuilder SB3=new StringBuilder();
 		SB3.Append("<form name=L method=post action='LanlaDex.aspx' onsubmit=return(ck()) >");
@@ -237,77 +237,77 @@ public partial class LanlaDex:System.Web.UI.Page {
 				if(dr.Read()){
 	//取得字段内容
 	颜色位=颜色位+1;
-	栏目刷新=dr["N5_TB"].ToString();
+	N5_TB=dr["N5_TB"].ToString();
 	文章ID=dr["N1_ID"].ToString();
-	栏目类别=dr["B1_ID"].ToString();
-	原作者=Server.HtmlEncode(dr["U1_1"].ToString());
-	表达式1=Server.HtmlEncode(dr["N1_1"].ToString());
-	NB=Server.HtmlEncode(dr["N1_2"].ToString());
-	表达式3=Convert.ToDateTime(dr["N1_3"].ToString()).ToShortDateString().ToString(); 
-	表达式4=dr["N1_5"].ToString();
-	表达式5=dr["N1_6"].ToString();
-	表达式8=dr["N1_8"].ToString();
-	表达式9=dr["N1_9"].ToString();
+	B1_ID=dr["B1_ID"].ToString();
+	发表人=Server.HtmlEncode(dr["U1_1"].ToString());
+	N1_1=Server.HtmlEncode(dr["N1_1"].ToString());
+	原作者=Server.HtmlEncode(dr["N1_2"].ToString());
+	N1_3=Convert.ToDateTime(dr["N1_3"].ToString()).ToShortDateString().ToString(); 
+	N1_5=dr["N1_5"].ToString();
+	N1_6=dr["N1_6"].ToString();
+	N1_8=dr["N1_8"].ToString();
+	N1_9=dr["N1_9"].ToString();
 	if(颜色位>2){颜色位=1;}
 	Dc.Length=0;Dc.Append(HTM);
-	//表达式9
-	表达式10="";
-	switch(表达式9) {//表达式9状态判断
+	//N1_9
+	显示="";
+	switch(N1_9) {//N1_9状态判断
 		case "3":
-			表达式10="<a href=LanlaDex.aspx?A=D1_3_3_6_1&N1_ID="+文章ID+"&N1_9=1>待审</a>";
+			显示="<a href=LanlaDex.aspx?A=D1_3_3_6_1&N1_ID="+文章ID+"&N1_9=1>待审</a>";
 			break;
 		case "1":
-			表达式10="<a href=LanlaDex.aspx?A=D1_3_3_6_1&N1_ID="+文章ID+"&N1_9=3>通过</a>";
+			显示="<a href=LanlaDex.aspx?A=D1_3_3_6_1&N1_ID="+文章ID+"&N1_9=3>通过</a>";
 			break;
 		case "2":
-			表达式10="无贴";
+			显示="无贴";
 			break;
 	}
-	Dc.Replace("<!--状态-->",表达式10);
+	Dc.Replace("<!--状态-->",显示);
 	//发表人
-	Dc.Replace("<!--发表人-->",原作者);
+	Dc.Replace("<!--发表人-->",发表人);
 	//对原作者 
-	Dc.Replace("<!--原作者-->",NB);
-	//表达式3
-	Dc.Replace("<!--日期时间-->",表达式3);
+	Dc.Replace("<!--原作者-->",原作者);
+	//N1_3
+	Dc.Replace("<!--日期时间-->",N1_3);
 	//推荐功能
-	表达式10="";
-	if(表达式4=="2") {表达式10="<font color=red>荐</font>";}
-	Dc.Replace("<!--推荐-->",表达式10);
+	显示="";
+	if(N1_5=="2") {显示="<font color=red>荐</font>";}
+	Dc.Replace("<!--推荐-->",显示);
 	//对外开放
-	表达式10="";
-	switch(表达式5) {//表达式5对外开放状态判断		
+	显示="";
+	switch(N1_6) {//N1_6对外开放状态判断		
 		case "0":
-			表达式10="<a href=LanlaDex.aspx?A=D1_3_3_3&N1_ID="+文章ID+"&N1_6=1><font color=red>关闭</font></a>";
+			显示="<a href=LanlaDex.aspx?A=D1_3_3_3&N1_ID="+文章ID+"&N1_6=1><font color=red>关闭</font></a>";
 			break;
 		case "1":
-			表达式10="<a href=LanlaDex.aspx?A=D1_3_3_3&N1_ID="+文章ID+"&N1_6=0>开放</a>";
+			显示="<a href=LanlaDex.aspx?A=D1_3_3_3&N1_ID="+文章ID+"&N1_6=0>开放</a>";
 			break;
 	}
-	Dc.Replace("<!--对外开放-->",表达式10);
+	Dc.Replace("<!--对外开放-->",显示);
 	//文章类型
-	string 表达式11="";
-	switch(表达式8) {//文章类型判断
+	string 标题链接="";
+	switch(N1_8) {//文章类型判断
 		case "1":
-			表达式10="新闻";
-			表达式11="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+栏目刷新+">"+表达式1+"</a>";
+			显示="新闻";
+			标题链接="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+N5_TB+">"+N1_1+"</a>";
 			break;
 		case "2":
-			表达式10="文章";
-			表达式11="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+栏目刷新+">"+表达式1+"</a>";
+			显示="文章";
+			标题链接="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+N5_TB+">"+N1_1+"</a>";
 			break;
 		case "3":
-			表达式10="小说";
-			表达式11="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+栏目刷新+">"+表达式1+"</a>";
+			显示="小说";
+			标题链接="<input type=checkbox name=SelID value='"+文章ID+"'><a href=LanlaDex.aspx?A=D1_3_3_1&N1_ID="+文章ID+"&N5_TB="+N5_TB+">"+N1_1+"</a>";
 			break;
 	}
-	Dc.Replace("<!--类型-->",表达式10);
-	Dc.Replace("<!--标题-->",表达式11);
+	Dc.Replace("<!--类型-->",显示);
+	Dc.Replace("<!--标题-->",标题链接);
 	//删除本篇
-	表达式10="<a href=javascript:IS(\"location.href='LanlaDex.aspx?A=D1_3_Del&N1_ID="+文章ID+"'\",'你真的确定要删除？') >删除</a>";
-	Dc.Replace("<!--操作-->",表达式10);
+	显示="<a href=javascript:IS(\"location.href='LanlaDex.aspx?A=D1_3_Del&N1_ID="+文章ID+"'\",'你真的确定要删除？') >删除</a>";
+	Dc.Replace("<!--操作-->",显示);
 	//所属类别
-	N2_1=pnx.NB_Get(M1_1,栏目类别,"B1_1");
+	N2_1=pnx.NB_Get(M1_1,B1_ID,"B1_1");
 	Dc.Replace("<!--所属类别-->",N2_1);
 	//输出表格散件
 	SB3.Append(Dc);
@@ -393,7 +393,7 @@ public partial class LanlaDex:System.Web.UI.Page {
 	}
 
 	string D1_3_3_1_SQL(string N1_ID,string N1_3,string N5_TB,string HTM,string ThisUrl) {
-		string 文章ID,表达式1,表达式2,表达式3,WenZhang,表达式8,表达式9,BuFen,表达式10,标题内容,UserID,三级类别,三级类别ID,文章标题;
+		string 文章ID,N5_1,N5_2,N5_3,WenZhang,N5_6,N1_8,BuFen,显示,标题内容,UserID,三级类别,三级类别ID,文章标题;
 		string sql;
 		StringBuilder Dc=new StringBuilder();
 		StringBuilder SB5=new StringBuilder();
@@ -408,7 +408,7 @@ public partial class LanlaDex:System.Web.UI.Page {
 		B1_Str[0]="";B1_Str[1]="";
 		sql="select N1_8,N1_1 from P_QZ_N1 where N1_ID="+N1_ID;
 		pnx.GetDB2(sql,"N1_8,N1_1",ref B1_Str);
-		表达式9=B1_Str[0].ToString();
+		N1_8=B1_Str[0].ToString();
 		文章标题=B1_Str[1].ToString();
 		int 颜色位=0;
 		BuFen="";
@@ -419,7 +419,7 @@ public partial class LanlaDex:System.Web.UI.Page {
 		
 		// Novel-type articles (N1_8 = 3) join P_QZ_N2 to read the chapter grouping. Other types
 		// count and list sections directly.
-		if(表达式9=="3"){
+		if(N1_8=="3"){
 		//记录总数sql语句
 		BuFen="select count(N5_ID) as c from P_QZ_N5_"+N5_TB+",P_QZ_N2 where P_QZ_N5_"+N5_TB+".N1_ID="+N1_ID+" and P_QZ_N2.N2_ID=P_QZ_N5_"+N5_TB+".N2_ID";
 		WenZhang=" N5_ID,N5_1,N5_2,N5_3,N5_6,N2_1,U1_1,P_QZ_N5_"+N5_TB+".N2_ID from P_QZ_N5_"+N5_TB+",P_QZ_N2 where P_QZ_N5_"+N5_TB+".N1_ID="+N1_ID+" and P_QZ_N2.N2_ID=P_QZ_N5_"+N5_TB+".N2_ID order by N5_3 DESC,N5_ID DESC";
@@ -469,11 +469,11 @@ public partial class LanlaDex:System.Web.UI.Page {
 	WenZhang=dr["N2_ID"].ToString();
 	文章ID=dr["N5_ID"].ToString();
 	UserID=dr["U1_1"].ToString();
-	表达式1=dr["N5_1"].ToString();
-	表达式2=dr["N5_2"].ToString();
-	表达式3=dr["N5_3"].ToString(); 
-	表达式8=dr["N5_6"].ToString();
-		if(表达式9=="3"){
+	N5_1=dr["N5_1"].ToString();
+	N5_2=dr["N5_2"].ToString();
+	N5_3=dr["N5_3"].ToString(); 
+	N5_6=dr["N5_6"].ToString();
+		if(N1_8=="3"){
 			BuFen="select SubID,N2_1 from P_QZ_N2 where N2_ID="+WenZhang+"";
 			// B1_Str is reused as the output buffer. The article type and title were copied out
 			// earlier, so overwriting it here is harmless.
@@ -488,66 +488,66 @@ public partial class LanlaDex:System.Web.UI.Page {
 		}
 	if(颜色位>2){颜色位=1;}
 	Dc.Length=0;Dc.Append(HTM);
-	//表达式3
-	表达式10="";
+	//N5_3
+	显示="";
 	// Statuses other than 0, 1 and 5 leave the status cell empty. Both 0 and 5 link to status 1.
-	switch(表达式3) {//表达式3状态判断
+	switch(N5_3) {//N5_3状态判断
 		case "0": 
-			表达式10="<a href=LanlaDex.aspx?A=D1_3_3_4&N1_ID="+N1_ID+"&N5_ID="+文章ID+"&N5_TB="+N5_TB+"&N5_3=1>废弃</a>"; 
+			显示="<a href=LanlaDex.aspx?A=D1_3_3_4&N1_ID="+N1_ID+"&N5_ID="+文章ID+"&N5_TB="+N5_TB+"&N5_3=1>废弃</a>"; 
 			break;
 		case "1": 
-			表达式10="<a href=LanlaDex.aspx?A=D1_3_3_4&N1_ID="+N1_ID+"&N5_ID="+文章ID+"&N5_TB="+N5_TB+"&N5_3=0>通过</a>";
+			显示="<a href=LanlaDex.aspx?A=D1_3_3_4&N1_ID="+N1_ID+"&N5_ID="+文章ID+"&N5_TB="+N5_TB+"&N5_3=0>通过</a>";
 			break;
 		case "5": 
-			表达式10="<a href=LanlaDex.aspx?A=D1_3_3_4&N1_ID="+N1_ID+"&N5_ID="+文章ID+"&N5_TB="+N5_TB+"&N5_3=1>待审</a>";
+			显示="<a href=LanlaDex.aspx?A=D1_3_3_4&N1_ID="+N1_ID+"&N5_ID="+文章ID+"&N5_TB="+N5_TB+"&N5_3=1>待审</a>";
 			break;
 	}
-	Dc.Replace("<!--状态-->",表达式10);
-	//表达式8
-	表达式10="无";
-	switch(表达式8) {//表达式8文件是否存在判断
-		case "0": 表达式10="无"; break;
+	Dc.Replace("<!--状态-->",显示);
+	//N5_6
+	显示="无";
+	switch(N5_6) {//N5_6文件是否存在判断
+		case "0": 显示="无"; break;
 		case "1": 
-			表达式10="";
+			显示="";
 			// A browse link is shown only when the static file flag is 1 and the section status is
 			// 1. With flag 1 and any other status the cell is blank rather than showing 无.
-			if(表达式3=="1") {表达式10="<a href="+HTM路径+文章ID+".htm target=_blank>浏览</a>";}
+			if(N5_3=="1") {显示="<a href="+HTM路径+文章ID+".htm target=_blank>浏览</a>";}
 			break;
 	}
-	Dc.Replace("<!--HTM文件-->",表达式10);
+	Dc.Replace("<!--HTM文件-->",显示);
 	//生成HTM
-	表达式10="";
+	显示="";
 	// Static generation is offered only for sections with status 1.
-	if(表达式3=="1") {表达式10="<a href=LanlaDex.aspx?A=D1_3_3_5&N1_ID="+N1_ID+"&N5_ID="+文章ID+"&N5_TB="+N5_TB+">生成</a>";}
-	Dc.Replace("<!--生成HTM-->",表达式10);
+	if(N5_3=="1") {显示="<a href=LanlaDex.aspx?A=D1_3_3_5&N1_ID="+N1_ID+"&N5_ID="+文章ID+"&N5_TB="+N5_TB+">生成</a>";}
+	Dc.Replace("<!--生成HTM-->",显示);
 	//发表人
 	Dc.Replace("<!--发表人-->",Server.HtmlEncode(UserID));
-	//表达式2
-	Dc.Replace("<!--日期时间-->",表达式2);
+	//N5_2
+	Dc.Replace("<!--日期时间-->",N5_2);
 	//标题
 	if(三级类别==""){
-	if(表达式1!=""){
-		标题内容=文章标题+" > "+表达式1;
+	if(N5_1!=""){
+		标题内容=文章标题+" > "+N5_1;
 	}else{
 		标题内容=文章标题;
 	}
-	}else if(表达式1!=""){
-		标题内容=文章标题+" > "+三级类别+" > "+表达式1;
+	}else if(N5_1!=""){
+		标题内容=文章标题+" > "+三级类别+" > "+N5_1;
 	}else{
 		标题内容=文章标题+" > "+三级类别;
 	}
 	// The combined title is URL-encoded for the BT query value and HTML-encoded for the link text.
-	表达式10="<a href=LanlaDex.aspx?A=D1_3_3_2&N5_ID="+文章ID+"&N5_TB="+N5_TB+"&BT="+Server.UrlEncode(标题内容)+" target=_blank>"+Server.HtmlEncode(标题内容)+"</a>";
-	Dc.Replace("<!--标题-->",表达式10);
+	显示="<a href=LanlaDex.aspx?A=D1_3_3_2&N5_ID="+文章ID+"&N5_TB="+N5_TB+"&BT="+Server.UrlEncode(标题内容)+" target=_blank>"+Server.HtmlEncode(标题内容)+"</a>";
+	Dc.Replace("<!--标题-->",显示);
 	//删除本篇
 	//判断是否是用户删除
-	表达式10="";
+	显示="";
 	// The delete link appears only on sections whose author matches the logged-in user.
 	if(LoginName==UserID) {
-	表达式10="<a href=javascript:IS(\"location.href='LanlaDex.aspx?A=D1_3_3_Del&N1_ID="+N1_ID+"&N5_ID="+文章ID+"&N5_TB="+N5_TB+"'\",'你真的确定要删除？') >删除</a>";
+	显示="<a href=javascript:IS(\"location.href='LanlaDex.aspx?A=D1_3_3_Del&N1_ID="+N1_ID+"&N5_ID="+文章ID+"&N5_TB="+N5_TB+"'\",'你真的确定要删除？') >删除</a>";
 	}
 	
-	Dc.Replace("<!--操作-->",表达式10);
+	Dc.Replace("<!--操作-->",显示);
 	//输出表格散件
 	SB5.Append(Dc);
 				}
