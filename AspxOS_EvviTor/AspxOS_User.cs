@@ -946,7 +946,7 @@ namespace AspxOS_EvviTor
             string sql;
 			string Face=pnx.cfw2("Face");
 			
-			string U1_2,U1_8,U1_11,U1_12,U1_13,U1_16;
+			string U1_2,U1_8,U1_11,U1_12,U1_13,U1_22;
 			U1_2=pnx.cfw2("U1_2");
 			
 			string Email=pnx.cfw2("Email");
@@ -955,7 +955,7 @@ namespace AspxOS_EvviTor
 			U1_11=pnx.cfw2("U1_11");
 			U1_12=pnx.cfw2("U1_12");
 			U1_13=pnx.cfw2("U1_13");
-			U1_16=pnx.cfw2("U1_22");
+			U1_22=pnx.cfw2("U1_22");
 			U1_11=pnx.GL_Set6(U1_11);
 			string U1_32;
 			U1_32=pnx.cfw2("U1_32");
@@ -985,11 +985,11 @@ namespace AspxOS_EvviTor
 			pnx.User_U1_11ubb_Up(LoginName);
 			pnx.User_Up2(LoginName,"U1_12",U1_12);
 			pnx.User_Up2(LoginName,"U1_13",U1_13);
-			pnx.User_Up2(LoginName,"U1_22",U1_16);
+			pnx.User_Up2(LoginName,"U1_22",U1_22);
 			pnx.User_Up2(LoginName,"U1_32",U1_32);
 			pnx.User_Up2(LoginName,"U1_10",Face);
 			
-			sql="update P_QZ_U1 set U1_2='"+U1_2+"',U1_5='"+Email+"',U1_11='"+U1_11+"',U1_12='"+U1_12+"',U1_13='"+U1_13+"',U1_22='"+U1_16+"',U1_32='"+U1_32+"',U1_10='"+Face+"' where U1_1='"+LoginName+"'";
+			sql="update P_QZ_U1 set U1_2='"+U1_2+"',U1_5='"+Email+"',U1_11='"+U1_11+"',U1_12='"+U1_12+"',U1_13='"+U1_13+"',U1_22='"+U1_22+"',U1_32='"+U1_32+"',U1_10='"+Face+"' where U1_1='"+LoginName+"'";
 			pnx.WriteDB(sql);
 			
 			pnx.GoTo("AspxOS_User.aspx?A=D1_1_3");
@@ -3249,14 +3249,14 @@ namespace AspxOS_EvviTor
 			{
 				HTM2.Append(HTM1);
 				H_1++;if(H_1>2){H_1=1;}
-				string U_ZX,U_ZX_time="",U_ZX_UB="",U_ZX_G="",U_ZX_X="",U_ZX_M1_1="",U_ZX_M1_2="",U_ZX_PlugIn="",U_ZX_From="",U_ZX_ToUrl="";
+				string U_ZX,U_ZX_time="",U_ZX_UB="",U_ZX_G="",U_ZX_X="",U_ZX_M1_1="",U_ZX_M1_2="",U_ZX_XinYong="",U_ZX_From="",U_ZX_ToUrl="";
 				
 				U_ZX=Zx[i].ToString();
 				U_ZX_time=pnx.User_Read(U_ZX,"U1_6");
 				U_ZX_UB=pnx.User_Read(U_ZX,"U1_14");
 				U_ZX_G=pnx.User_Read(U_ZX,"U1_16");
 				U_ZX_X=pnx.User_Read(U_ZX,"U1_18");
-				U_ZX_PlugIn=pnx.User_Read(U_ZX,"U1_19");
+				U_ZX_XinYong=pnx.User_Read(U_ZX,"U1_19");
 				if(System.Web.HttpContext.Current.Application["OL_User_"+U_ZX+"_M1_1"]!=null)
 				{
 					U_ZX_M1_1=System.Web.HttpContext.Current.Application["OL_User_"+U_ZX+"_M1_1"].ToString();
@@ -3280,7 +3280,7 @@ namespace AspxOS_EvviTor
 					U_ZX_From="";
 					U_ZX_ToUrl="";
 				}
-				Response.Write(HTM2.Replace("<!--CSS变换号-->",H_1.ToString()).Replace("<!--在线帐号-->",U_ZX).Replace("<!--上次位置-->",HTM).Replace("<!--上次活动时间-->",U_ZX_time).Replace("<!--发表贴子-->",U_ZX_UB).Replace("<!--可用积分-->",U_ZX_G).Replace("<!--等级-->",U_ZX_X).Replace("<!--信用-->",U_ZX_PlugIn).Replace("<!--来路-->",U_ZX_From).Replace("<!--访问-->",U_ZX_ToUrl));
+				Response.Write(HTM2.Replace("<!--CSS变换号-->",H_1.ToString()).Replace("<!--在线帐号-->",U_ZX).Replace("<!--上次位置-->",HTM).Replace("<!--上次活动时间-->",U_ZX_time).Replace("<!--发表贴子-->",U_ZX_UB).Replace("<!--可用积分-->",U_ZX_G).Replace("<!--等级-->",U_ZX_X).Replace("<!--信用-->",U_ZX_XinYong).Replace("<!--来路-->",U_ZX_From).Replace("<!--访问-->",U_ZX_ToUrl));
 				HTM2.Length=0;
 			}
         }
