@@ -260,8 +260,8 @@ public partial class MelreLix : System.Web.UI.Page
             S16=B6_3_Read(S11,"B1_ID");			//分类编号
             S2=B6_3_Read(S11,"B6_1");			//发帖时间
             S3=B6_3_Read(S11,"B6_2");			//回帖时间
-            S4=B6_3_Read(S11,"B6_3");			//回帖数
-            S5=B6_3_Read(S11,"B6_3_2");			//浏览数
+            S4=B6_3_Read(S11,"B6_3");			//浏览数
+            S5=B6_3_Read(S11,"B6_3_2");			//回帖数
             S6=B6_3_Read(S11,"B6_4");			//投票数量
             S7=B6_3_Read(S11,"B6_5");			//有效期
             S8=B6_3_Read(S11,"B6_6");			//投票类型
@@ -341,8 +341,8 @@ public partial class MelreLix : System.Web.UI.Page
             S16=B6_3_Read(S11,"B1_ID");			//分类编号
             S2=B6_3_Read(S11,"B6_1");			//发帖时间
             S3=B6_3_Read(S11,"B6_2");			//回帖时间
-            S4=B6_3_Read(S11,"B6_3");			//回帖数
-            S5=B6_3_Read(S11,"B6_3_2");			//浏览数
+            S4=B6_3_Read(S11,"B6_3");			//浏览数
+            S5=B6_3_Read(S11,"B6_3_2");			//回帖数
             S6=B6_3_Read(S11,"B6_4");			//投票数量
             S7=B6_3_Read(S11,"B6_5");			//有效期
             S8=B6_3_Read(S11,"B6_6");			//投票类型
@@ -382,8 +382,8 @@ public partial class MelreLix : System.Web.UI.Page
 		string B6_ID,				//ID
 		string B6_1,				//发贴日
 		string B6_2,				//回贴日
-		string B6_3,				//回贴
-		string B6_3_2,				//浏览
+		string B6_3,				//浏览
+		string B6_3_2,				//回贴
 		string B6_4,				//投票项数
 		string B6_5,				//有效期
 		string B6_6,				//贴子性质
@@ -408,7 +408,7 @@ public partial class MelreLix : System.Web.UI.Page
 		int    a5=0;			//翻页计数器
 
 		ReturnExt=U1_1_2;		//回复人帐号
-		// B6_3_2 (views) must be numeric, or Convert.ToInt32 throws and the whole list build
+		// B6_3_2 (replies) must be numeric, or Convert.ToInt32 throws and the whole list build
 		// fails.
 		a1=System.Convert.ToInt32(B6_3_2);	//转换回复数
 		K1=pnx.NB_Get(M1_1, B1_ID, "B1_1");		//取区名
@@ -467,7 +467,7 @@ public partial class MelreLix : System.Web.UI.Page
 
 		TempBBS7.Replace("<!--贴子类型-->", GetTypeBBS(B6_5 ,B6_6 ,B6_4));
 
-		// Vote topics ("1") show the vote figure K5. Others show views/replies.
+		// Vote topics ("1") show the vote figure K5. Others show replies/views.
 		if(B6_4=="1")
 		{
 			TempBBS7.Replace("<!--回复点击-->", "<b><font color=red>" + K5 + "</font></b> " + "票");
