@@ -1151,15 +1151,15 @@ namespace TelvoNo
             string AD1_1;
             string AD1_2;
             string AD1_3;
+            string AD1_4;
             string AD1_5;
             string AD1_6;
-            string AD1_7;
             string AD1_8;
-            string AD1_9;
-            string AD1_10;
             string AD1_11;
+            string AD1_10;
+            string AD1_13;
             string AD1_12;
-            string AD1_14;
+            string AD1_7;
 
             string D1_4_2;
             string AD_HTM;
@@ -1194,20 +1194,20 @@ namespace TelvoNo
                 D1_4_2 = ID;
                 if (D1_4_2 != "")
                 {
-                    AD1_14 = Read_AD1(D1_4_2, "AD1_7");
-                    if (AD1_14 == AD1_ID)
+                    AD1_7 = Read_AD1(D1_4_2, "AD1_7");
+                    if (AD1_7 == AD1_ID)
                     {
                         AD1_1 = Read_AD1(D1_4_2, "AD1_1");
-                        AD1_5 = Read_AD1(D1_4_2, "AD1_4");
-                        AD1_6 = Read_AD1(D1_4_2, "AD1_5");
-                        AD1_7 = Read_AD1(D1_4_2, "AD1_6");
-                        AD1_9 = Read_AD1(D1_4_2, "AD1_11");
-                        AD1_11 = Read_AD1(D1_4_2, "AD1_13");
+                        AD1_4 = Read_AD1(D1_4_2, "AD1_4");
+                        AD1_5 = Read_AD1(D1_4_2, "AD1_5");
+                        AD1_6 = Read_AD1(D1_4_2, "AD1_6");
+                        AD1_11 = Read_AD1(D1_4_2, "AD1_11");
+                        AD1_13 = Read_AD1(D1_4_2, "AD1_13");
 
-                        int Int_4 = Convert.ToInt32(AD1_5);
-                        int Int_5 = Convert.ToInt32(AD1_6);
+                        int Int_4 = Convert.ToInt32(AD1_4);
+                        int Int_5 = Convert.ToInt32(AD1_5);
 
-                        DateTime Date_2 = Convert.ToDateTime(AD1_9);
+                        DateTime Date_2 = Convert.ToDateTime(AD1_11);
                         TimeSpan ValueX = Date_1 - Date_2;
                         int Int_3 = (int)ValueX.TotalDays;
                         if (Int_3 > 0)
@@ -1215,7 +1215,7 @@ namespace TelvoNo
                             AD1_UP(D1_4_2);
                         }
 
-                        if (AD1_1 == "1" && AD1_11 == "0" && (Int_4 > Int_5 || AD1_7 == "1"))
+                        if (AD1_1 == "1" && AD1_13 == "0" && (Int_4 > Int_5 || AD1_6 == "1"))
                         {
                             YX.Append(D1_4_2).Append(",");
                         }
@@ -1231,12 +1231,12 @@ namespace TelvoNo
             D1_4_2 = ReadXML[ADS_Int].ToString();
             AD1_2 = Read_AD1(D1_4_2, "AD1_2");
             AD1_3 = Read_AD1(D1_4_2, "AD1_3");
-            AD1_14 = Read_AD1(D1_4_2, "AD1_7");
+            AD1_7 = Read_AD1(D1_4_2, "AD1_7");
             AD1_8 = Read_AD1(D1_4_2, "AD1_8");
             XML_RADK = NewURL + Read_AD1(D1_4_2, "AD1_9");
             AD1_10 = Read_AD1(D1_4_2, "AD1_10");
             AD1_12 = Read_AD1(D1_4_2, "AD1_12");
-            Read_AD2(AD1_14, ref AD2_1, ref AD2_2);
+            Read_AD2(AD1_7, ref AD2_1, ref AD2_2);
             XML_Width = AD2_1;
             XML_Height = AD2_2;
 
