@@ -233,7 +233,7 @@ namespace TelvoNo
             string AD2_;            //广告位单价
             string AD1_4;           //用户拥有积分
 
-            string AD2_1 = belrinia.User_Power(LoginName, "A14", "1");
+            string MyPower = belrinia.User_Power(LoginName, "A14", "1");
 
             belrinia.JsCk();
             web_head("2");
@@ -271,7 +271,7 @@ namespace TelvoNo
             Response.Write("function ck()");
             Response.Write("{");
             Response.Write("if(CkTxt2(document.L.AD1_4.value,'广告次数')==0) {return false;}");
-            if (AD2_1 == "N")
+            if (MyPower == "N")
             {
                 Response.Write("AD_T=parseInt(document.L.AD1_4.value);");
                 Response.Write("if(AD_T>AD_G) {alert('你的积分最多只能投放'+AD_G+'次广告！');return false;}");
@@ -319,9 +319,9 @@ namespace TelvoNo
             if (GetAD1_2(AD1_2) == "" || GetAD1_3(AD1_3) == "" || GetAD1_8(AD1_8) == "" || SqlNum(AD1_7) != AD1_7) { belrinia.GoTo("TelvoNo.ASPX", "请选择完整！"); }
             if (belrinia.User_HY(LoginName, "") == "N") { belrinia.GoTo("TelvoNo.aspx", "很抱歉！您还没有登陆。"); }
 
-            string AD2_1;
+            string MyPower;
 
-            AD2_1 = belrinia.User_Power(LoginName, "A14", "1");
+            MyPower = belrinia.User_Power(LoginName, "A14", "1");
 
             SQL = "select * from P_QZ_AD2 where AD2_ID='" + SqlText(AD1_7) + "'";
             AD2_ = belrinia.GetDB(SQL, "AD2_" + AD1_3 + "_" + AD1_2);
@@ -334,12 +334,12 @@ namespace TelvoNo
 
             int s;
             s = AD1_16_ / AD2_1_;
-            if (s < AD1_4_ && AD2_1 == "N")
+            if (s < AD1_4_ && MyPower == "N")
             {
                 Response.Write("<script>alert('您最多能投放广告" + s + "次。');window.history.go(-1)</script>");
                 Response.End();
             }
-            if (AD1_4_ < 100 && AD2_1 == "N")
+            if (AD1_4_ < 100 && MyPower == "N")
             {
                 Response.Write("<script>alert('最少要投放广告100次。');window.history.go(-1)</script>");
                 Response.End();
@@ -351,7 +351,7 @@ namespace TelvoNo
             belrinia.WriteDB(SQL);
             AD1_Ref();
 
-            if (AD2_1 == "N")
+            if (MyPower == "N")
             {
                 AD1_16_ = AD1_16_ - AD1_4_ * AD2_1_;
                 belrinia.User_Up(LoginName, "U1_16", AD1_16_);
