@@ -863,25 +863,25 @@ namespace TelvoNo
             HTM1.Replace("<!--区公用代码-->", MB_Menu);
             HTM1.Replace("<!--AD1_ID-->", AD1_ID);
 
-            string XML_ReadAD = "";
+            string AD_HTM = "";
             switch (AD1_8)
             {
                 case "1":
-                    XML_ReadAD = "<a href=" + AD1_10 + " target=_blank><img src=" + AD1_9 + " border=0 width=100 height=30></a>";
+                    AD_HTM = "<a href=" + AD1_10 + " target=_blank><img src=" + AD1_9 + " border=0 width=100 height=30></a>";
                     break;
                 case "2":
-                    XML_ReadAD = "<a href=" + AD1_10 + " target=_blank>" + belrinia.strLen(AD1_9, 50) + "</a>";
+                    AD_HTM = "<a href=" + AD1_10 + " target=_blank>" + belrinia.strLen(AD1_9, 50) + "</a>";
                     break;
                 case "3":
-                    XML_ReadAD = "<a href=" + AD1_10 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=100 height=30><PARAM NAME=SRC VALUE=" + AD1_9 + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=30 id=video2 width=100><PARAM NAME=SRC VALUE=" + AD1_9 + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
+                    AD_HTM = "<a href=" + AD1_10 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=100 height=30><PARAM NAME=SRC VALUE=" + AD1_9 + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=30 id=video2 width=100><PARAM NAME=SRC VALUE=" + AD1_9 + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
                     break;
                 case "4":
-                    XML_ReadAD = "<a href=" + AD1_10 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=100 height=30><param name=movie value=" + AD1_9 + "><param name=quality value=high><embed src=" + AD1_9 + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=100 height=30></embed></object></a>";
+                    AD_HTM = "<a href=" + AD1_10 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=100 height=30><param name=movie value=" + AD1_9 + "><param name=quality value=high><embed src=" + AD1_9 + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=100 height=30></embed></object></a>";
                     break;
                 default:
                     break;
             }
-            HTM1.Replace("<!--读取广告-->", XML_ReadAD);
+            HTM1.Replace("<!--读取广告-->", AD_HTM);
 
             Response.Write(HTM1);
 
@@ -1164,10 +1164,10 @@ namespace TelvoNo
             string D1_4_2;
             string AD_HTM;
 
-            string XML_Width;
-            string XML_Height;
+            string AD_Width;
+            string AD_Height;
 
-            string XML_RADK;
+            string AD_File;
 
             string Random1 = "";
             string Random2 = "";
@@ -1223,22 +1223,22 @@ namespace TelvoNo
                 }
             }
             D1_4_2 = YX.ToString().TrimEnd(',');
-            string[] ReadXML = D1_4_2.TrimEnd(',').Split(',');
-            int ADS = ReadXML.Length;
+            string[] AD_List = D1_4_2.TrimEnd(',').Split(',');
+            int ADS = AD_List.Length;
             System.Random R = new System.Random();
             int ADS_Int = R.Next(ADS);
 
-            D1_4_2 = ReadXML[ADS_Int].ToString();
+            D1_4_2 = AD_List[ADS_Int].ToString();
             AD1_2 = Read_AD1(D1_4_2, "AD1_2");
             AD1_3 = Read_AD1(D1_4_2, "AD1_3");
             AD1_7 = Read_AD1(D1_4_2, "AD1_7");
             AD1_8 = Read_AD1(D1_4_2, "AD1_8");
-            XML_RADK = NewURL + Read_AD1(D1_4_2, "AD1_9");
+            AD_File = NewURL + Read_AD1(D1_4_2, "AD1_9");
             AD1_10 = Read_AD1(D1_4_2, "AD1_10");
             AD1_12 = Read_AD1(D1_4_2, "AD1_12");
             Read_AD2(AD1_7, ref AD2_1, ref AD2_2);
-            XML_Width = AD2_1;
-            XML_Height = AD2_2;
+            AD_Width = AD2_1;
+            AD_Height = AD2_2;
 
             AD_HTM = "";
             switch (AD1_3)
@@ -1247,16 +1247,16 @@ namespace TelvoNo
                     switch (AD1_8)
                     {
                         case "1": //图片
-                            AD_HTM = "<a href=" + AD1_10 + " target=_blank><img src=" + XML_RADK + " border=0 width=" + XML_Width + " height=" + XML_Height + "></a>";
+                            AD_HTM = "<a href=" + AD1_10 + " target=_blank><img src=" + AD_File + " border=0 width=" + AD_Width + " height=" + AD_Height + "></a>";
                             break;
                         case "2": //文字
-                            AD_HTM = "<a href=" + AD1_10 + " target=_blank>" + XML_RADK + "</a>";
+                            AD_HTM = "<a href=" + AD1_10 + " target=_blank>" + AD_File + "</a>";
                             break;
                         case "3": //媒体
-                            AD_HTM = "<a href=" + AD1_10 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=" + XML_Width + " height=" + XML_Height + "><PARAM NAME=SRC VALUE=" + XML_RADK + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=" + XML_Height + " id=video2 width=" + XML_Width + "><PARAM NAME=SRC VALUE=" + XML_RADK + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
+                            AD_HTM = "<a href=" + AD1_10 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=" + AD_Width + " height=" + AD_Height + "><PARAM NAME=SRC VALUE=" + AD_File + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=" + AD_Height + " id=video2 width=" + AD_Width + "><PARAM NAME=SRC VALUE=" + AD_File + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
                             break;
                         case "4": //Flash
-                            AD_HTM = "<a href=" + AD1_10 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=" + XML_Width + " height=" + XML_Height + "><param name=movie value=" + XML_RADK + "><param name=quality value=high><embed src=" + XML_RADK + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=" + XML_Width + " height=" + XML_Height + "></embed></object></a>";
+                            AD_HTM = "<a href=" + AD1_10 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=" + AD_Width + " height=" + AD_Height + "><param name=movie value=" + AD_File + "><param name=quality value=high><embed src=" + AD_File + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=" + AD_Width + " height=" + AD_Height + "></embed></object></a>";
                             break;
                         default:
                             break;
@@ -1269,16 +1269,16 @@ namespace TelvoNo
                     switch (AD1_8)
                     {
                         case "1": //图片
-                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><img src=" + XML_RADK + " border=0 width=" + XML_Width + " height=" + XML_Height + "></a>";
+                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><img src=" + AD_File + " border=0 width=" + AD_Width + " height=" + AD_Height + "></a>";
                             break;
                         case "2": //文字
-                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank>" + XML_RADK + "</a>";
+                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank>" + AD_File + "</a>";
                             break;
                         case "3": //媒体
-                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=" + XML_Width + " height=" + XML_Height + "><PARAM NAME=SRC VALUE=" + XML_RADK + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=" + XML_Height + " id=video2 width=" + XML_Width + "><PARAM NAME=SRC VALUE=" + XML_RADK + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
+                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=" + AD_Width + " height=" + AD_Height + "><PARAM NAME=SRC VALUE=" + AD_File + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=" + AD_Height + " id=video2 width=" + AD_Width + "><PARAM NAME=SRC VALUE=" + AD_File + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
                             break;
                         case "4": //Flash
-                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=" + XML_Width + " height=" + XML_Height + "><param name=movie value=" + XML_RADK + "><param name=quality value=high><embed src=" + XML_RADK + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=" + XML_Width + " height=" + XML_Height + "></embed></object></a>";
+                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=" + AD_Width + " height=" + AD_Height + "><param name=movie value=" + AD_File + "><param name=quality value=high><embed src=" + AD_File + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=" + AD_Width + " height=" + AD_Height + "></embed></object></a>";
                             break;
                         default:
                             break;
@@ -1293,13 +1293,13 @@ namespace TelvoNo
             switch (AD1_2)
             {
                 case "1":
-                    belrinia.JsFly2(ID_RN, AD_HTM, Random2, Random1, "Fly", XML_Width);
+                    belrinia.JsFly2(ID_RN, AD_HTM, Random2, Random1, "Fly", AD_Width);
                     break;
                 case "2":
-                    belrinia.JsFly2(ID_RN, AD_HTM, Random2, Random1, "Left", XML_Width);
+                    belrinia.JsFly2(ID_RN, AD_HTM, Random2, Random1, "Left", AD_Width);
                     break;
                 case "3":
-                    belrinia.JsFly2(ID_RN, AD_HTM, Random2, Random1, "Right", XML_Width);
+                    belrinia.JsFly2(ID_RN, AD_HTM, Random2, Random1, "Right", AD_Width);
                     break;
                 case "4":
                     Response.Write("document.write('" + AD_HTM + "')");
