@@ -224,7 +224,7 @@ namespace LanlaDex
 				pnx.GoTo("LanlaDex.aspx?A=D1_3_4&N1_ID="+N1_ID+"&N2_ID="+N2_ID,"权限不足！");
 			}
 
-			string B1_ID;
+			string N5_TB;
 			string DateID;
 			string HTM;
 
@@ -239,7 +239,7 @@ namespace LanlaDex
 			pnx.GetDB2(CK_SQL,"N1_3,N5_TB",ref(wArray));
 
 			DateID=wArray[0].ToString ();
-			B1_ID=wArray[1].ToString ();
+			N5_TB=wArray[1].ToString ();
 
 			DateTime d;
 			d=Convert.ToDateTime(DateID);
@@ -248,13 +248,13 @@ namespace LanlaDex
 
 			string FilePath="/news/"+yDate+"_"+mDate;
 
-			HTM=FilePath+"/"+B1_ID+"_"+N5_ID+".htm";
+			HTM=FilePath+"/"+N5_TB+"_"+N5_ID+".htm";
 			//删除静态页面
 			pnx.File_Del(HTM);
 
-			Del_N9(B1_ID,N5_ID);
+			Del_N9(N5_TB,N5_ID);
 
-			CK_SQL="delete from P_QZ_N5_"+B1_ID+"  where N5_ID="+N5_ID;
+			CK_SQL="delete from P_QZ_N5_"+N5_TB+"  where N5_ID="+N5_ID;
 			pnx.WriteDB(CK_SQL);
 
 			pnx.GoTo("LanlaDex.aspx?A=D1_3_4&N1_ID="+N1_ID+"&N2_ID="+N2_ID);
