@@ -52,13 +52,13 @@ namespace TeldeLix
 			{
 				pnx.GoTo("TeldeLix.aspx?A=D4_3");
 			}
-			//判断该自定义代码是否在能管理的栏目
+			//判断是否能管理该广告（B8_9 管理者名单）
 			SQL="select B8_9 from P_QZ_B8 where B8_ID="+ID;
-			string M1_2=pnx.GetDB(SQL,"B8_9");
+			string B8_9T=pnx.GetDB(SQL,"B8_9");
 			string admin=pnx.User_U3_2_Get(LoginName,"A0");
 			if (admin!="1" && admin!="2")
 			{
-				if (pnx.IsIN(LoginName,M1_2)=="N")
+				if (pnx.IsIN(LoginName,B8_9T)=="N")
 				{
 					pnx.GoTo("TeldeLix.aspx?A=D4_3","权限不够！");
 				}
