@@ -403,7 +403,7 @@ private void D3_1_Move(string B1_ID,string B1_5)
 	break;
     }
   
- 				Response.Write("<div><hr><input type=hidden name=B1_5 value='"+HttpUtility.HtmlEncode(B1_5)+"'><input type=hidden name=ToB1_ID value='"+HttpUtility.HtmlEncode(NB_ID)+"'><input type=submit value=' 移 动 '></div>");
+ 				Response.Write("<div><hr><input type=hidden name=B1_5 value='"+HtmlAttr(B1_5)+"'><input type=hidden name=ToB1_ID value='"+HtmlAttr(NB_ID)+"'><input type=submit value=' 移 动 '></div>");
  				Response.Write("</form>");
   Response.Write("<script>");
               Response.Write("function Ck2()");

@@ -64,7 +64,7 @@ namespace TeldeLix
             Response.Write(">关闭</td></tr>");
 
             Response.Write("<tr><td height=16 colspan=8><hr></td></tr>");
-            Response.Write("<tr><td align=center colspan=8><br><input type=hidden name=B1_5 value='" + Server.HtmlEncode(B1_5) + "'><input type=hidden name=B1_ID value='" + B1_ID + "'><input type=hidden name=A value='D3_1_4'><input type=submit value=' 修 改 '> <br><br></td></tr>");
+            Response.Write("<tr><td align=center colspan=8><br><input type=hidden name=B1_5 value='" + HtmlAttr(B1_5) + "'><input type=hidden name=B1_ID value='" + B1_ID + "'><input type=hidden name=A value='D3_1_4'><input type=submit value=' 修 改 '> <br><br></td></tr>");
             Response.Write("</table>");
             Response.Write("</td></tr></form>");
             Response.Write("</table>");

@@ -192,7 +192,7 @@ namespace TeldeLix
             Response.Write(sCode);
             Response.Write("<tr bgcolor=#ffffff><td colspan=68><br><font color=red>功能说明：</font><br> " + sReTxt + "</td></tr>");
             Response.Write("<tr><td height=16 colspan=68><hr></td></tr>");
-            Response.Write("<input type=hidden name=B1_ID value='" + B1_ID + "'><input type=hidden name=BT1_1 value='" + BT1_1 + "'><input type=hidden name=B1_5 value='" + HttpUtility.HtmlEncode(B1_5) + "'><input type=hidden name=A value='D3_1_2_2'>");
+            Response.Write("<input type=hidden name=B1_ID value='" + B1_ID + "'><input type=hidden name=BT1_1 value='" + BT1_1 + "'><input type=hidden name=B1_5 value='" + HtmlAttr(B1_5) + "'><input type=hidden name=A value='D3_1_2_2'>");
             Response.Write("<tr bgcolor=#ffffff><td align=center colspan=68><br><input type=submit value=' 添 加 '> <br><br></td></tr>");
             Response.Write("</table>");
             Response.Write("</td></tr>");
@@ -502,7 +502,7 @@ namespace TeldeLix
             Response.Write(sCode);
             Response.Write("<tr bgcolor=#ffffff><td colspan=68><br><font color=red>功能说明：</font><br> " + sReTxt + "</td></tr>");
             Response.Write("<tr><td height=16 colspan=68><hr></td></tr>");
-            Response.Write("<input type=hidden name=B1_ID value='" + B1_ID + "'><input type=hidden name=BT1_ID value='" + BT1_ID + "'><input type=hidden name=BT1_1 value='" + BT1_1 + "'><input type=hidden name=B1_5 value='" + HttpUtility.HtmlEncode(B1_5) + "'><input type=hidden name=A value='D3_1_2_4'>");
+            Response.Write("<input type=hidden name=B1_ID value='" + B1_ID + "'><input type=hidden name=BT1_ID value='" + BT1_ID + "'><input type=hidden name=BT1_1 value='" + BT1_1 + "'><input type=hidden name=B1_5 value='" + HtmlAttr(B1_5) + "'><input type=hidden name=A value='D3_1_2_4'>");
             Response.Write("<tr bgcolor=#ffffff><td align=center colspan=68><br><input type=button value=' 返 回 ' onclick=window.history.go(-1)>&nbsp;&nbsp;&nbsp;&nbsp;<input type=submit value=' 确 定 '> <br><br></td></tr>");
             Response.Write("</table>");
             Response.Write("</td></tr>");

@@ -354,7 +354,7 @@ namespace TeldeLix
 					GetTools_Name(Tools_Name,ref Tools_Name1,ref Tools_Help,ref HtmlCode,"","");
 					Response.Write("<td>");
 						Response.Write("<table width=100% cellspacing=0 cellpadding=0>");
-						Response.Write("<td width=20><input type=radio name=BT1_1 value='"+HttpUtility.HtmlEncode(Tools_Name)+"'></td>");
+						Response.Write("<td width=20><input type=radio name=BT1_1 value='"+HtmlAttr(Tools_Name)+"'></td>");
 						Response.Write("<td>"+Tools_i+"."+Tools_Name1+"</td>");
 						Response.Write("</table>");
 					Response.Write("</td>");
@@ -363,7 +363,7 @@ namespace TeldeLix
 				}
 				Response.Write("<tr bgcolor=#ffffff><td colspan=68><br><font color=red>功能说明：</font><br> "+Tools_Help+"</td></tr>");
 				Response.Write("<tr><td height=16 colspan=68><hr></td></tr>");
-				Response.Write("<input type=hidden name=B1_ID value='"+B1_ID+"'><input type=hidden name=B1_5 value='"+HttpUtility.HtmlEncode(B1_5)+"'><input type=hidden name=A value='D3_1_2_1'>");
+				Response.Write("<input type=hidden name=B1_ID value='"+B1_ID+"'><input type=hidden name=B1_5 value='"+HtmlAttr(B1_5)+"'><input type=hidden name=A value='D3_1_2_1'>");
 				Response.Write("<tr bgcolor=#ffffff><td align=center colspan=68><br><input type=submit value=' 确 定 '> <br><br></td></tr>");
 				Response.Write("</table>");
 				
@@ -391,8 +391,8 @@ namespace TeldeLix
 			Response.Write("<tr>");
 			Response.Write("<td align=center colspan=8 height=38>--== <b>[ <font color=red>"+B1_1+"</font> ]高级功能／设置列表</b>  ==--</td>");
 			Response.Write("</tr>");
-			Response.Write("<form name=R method=post action='TeldeLix.aspx'><input type=hidden name=B1_5 value='"+HttpUtility.HtmlEncode(B1_5)+"'><input type=hidden name=A value='D3_1_Look'><input type=hidden name=Sel value=''></form>");
-			Response.Write("<form name=RR method=post action='TeldeLix.aspx'><input type=hidden name=B1_5 value='"+HttpUtility.HtmlEncode(B1_5)+"'><input type=hidden name=B1_ID value=''><input type=hidden name=A value=''><input type=hidden name=Sel value=''><input type=hidden name=DB value=''></form>");
+			Response.Write("<form name=R method=post action='TeldeLix.aspx'><input type=hidden name=B1_5 value='"+HtmlAttr(B1_5)+"'><input type=hidden name=A value='D3_1_Look'><input type=hidden name=Sel value=''></form>");
+			Response.Write("<form name=RR method=post action='TeldeLix.aspx'><input type=hidden name=B1_5 value='"+HtmlAttr(B1_5)+"'><input type=hidden name=B1_ID value=''><input type=hidden name=A value=''><input type=hidden name=Sel value=''><input type=hidden name=DB value=''></form>");
 			Response.Write("<form name=Reg method=post action='TeldeLix.aspx' onsubmit=return(Ck2())><input type=hidden name=A value='D3_1_2_T_1'>");
 			Response.Write("<tr><td>"); 
 			Response.Write("<table width=100% cellspacing=1 cellpadding=0>");
@@ -409,7 +409,7 @@ namespace TeldeLix
 			}
 			Response.Write("<tr><td colspan=18><hr><input type=radio name=Sel value='Del'>删除&nbsp;&nbsp;&nbsp;&nbsp;");
 			Response.Write("<input type=radio name=Sel value='Edit'>修改&nbsp;&nbsp;&nbsp;&nbsp;");
-			Response.Write("<input type=hidden name=B1_5 value='"+HttpUtility.HtmlEncode(B1_5)+"'><input type=hidden name=B1_ID value='"+B1_ID+"'><input type=button value=' 返 回 ' onclick=window.history.go(-1)>&nbsp;&nbsp;&nbsp;&nbsp;<input type=submit value=' 执 行 '></form>");
+			Response.Write("<input type=hidden name=B1_5 value='"+HtmlAttr(B1_5)+"'><input type=hidden name=B1_ID value='"+B1_ID+"'><input type=button value=' 返 回 ' onclick=window.history.go(-1)>&nbsp;&nbsp;&nbsp;&nbsp;<input type=submit value=' 执 行 '></form>");
 			Response.Write("<br><font color=red>说明：</font>锁定功能是方便管理员对分类进行管理用的。比如当网站建有很多的分类时，通过锁定要操作的分类就能只显示要修改的分类系，方便管理和加快速度。");
 			Response.Write("</td></tr></table></td></tr>");
 			Response.Write("<script>");

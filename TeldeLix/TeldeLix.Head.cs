@@ -253,7 +253,7 @@ namespace TeldeLix
 			Response.Write("<tr><td align=right>分类排序：</td><td><input name=B1_2 value=1 size=4> ( 值越小排列越前。 )</td></tr>");
 			Response.Write("<tr><td align=right>首页显示：</td><td><input type=radio name=B1_3 value='Y' checked>显示 <input type=radio name=B1_3 value='N'>隐藏</td></tr>");
 			Response.Write("<tr><td align=right>开/关：</td><td><input type=radio name=B1_4 value='Y' checked>开放 <input type=radio name=B1_4 value='N'>关闭</td></tr>");
-			Response.Write("<tr><td colspan=2 align=center><input type=hidden name=B1_5 value='" + HttpUtility.HtmlEncode(B1_5) + "'><input type=hidden name=B1_ID value='" + SqlId(B1_ID) + "'><input type=hidden name=A value='D3_1_7'><input type=submit value=' 添 加 '></td></tr></table></form>");
+			Response.Write("<tr><td colspan=2 align=center><input type=hidden name=B1_5 value='" + HtmlAttr(B1_5) + "'><input type=hidden name=B1_ID value='" + SqlId(B1_ID) + "'><input type=hidden name=A value='D3_1_7'><input type=submit value=' 添 加 '></td></tr></table></form>");
 			Response.Write("<script>function ck(){if(CkTxt2(document.L.B1_1.value,'分类名称')==0){return false;}if(CkNum(document.L.B1_2.value,'分类排序')==0){return false;}}</script>");
 		}
 	}

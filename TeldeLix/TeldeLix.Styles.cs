@@ -121,7 +121,7 @@ namespace TeldeLix
 			Response.Write("</tr>");
 			//添加按钮
 			Response.Write("<tr><td height=16 colspan=8><hr></td></tr>");
-			Response.Write("<tr><td align=center colspan=8><br><input type=hidden name=M1_1 value='"+HttpUtility.HtmlEncode(M1_1)+"'><input type=hidden name=A value='D4_6_3'><input type=submit value=' 添 加 '> <br><br></td></tr>");
+			Response.Write("<tr><td align=center colspan=8><br><input type=hidden name=M1_1 value='"+HtmlAttr(M1_1)+"'><input type=hidden name=A value='D4_6_3'><input type=submit value=' 添 加 '> <br><br></td></tr>");
 			Response.Write("</form></table>");
 			//检查表单
 			Response.Write("<script>");
@@ -536,7 +536,7 @@ namespace TeldeLix
 			Response.Write("<table width=100%><tr><td class=F1>&nbsp;操作："+M1_1+"风格管理</td></tr></table>");
 			Response.Write("<table width=100% bgcolor=#ffffff ><tr height=50 bgcolor=#f0f0f0><td align=center colspan=8 class=F3 onclick=window.history.go(-1) style=cursor:hand >&nbsp;欢迎使用AspxOS.Com系统</td></tr>");
 			Response.Write("<form name=L method=post action='TeldeLix.aspx' onsubmit=return(ck())>");
-			Response.Write("<tr><td align=right width=100>名称：</td><td><input type=text name=B12_1 value='"+HttpUtility.HtmlEncode(B12_1)+"' maxlength=50 size=50></td></tr>");
+			Response.Write("<tr><td align=right width=100>名称：</td><td><input type=text name=B12_1 value='"+HtmlAttr(B12_1)+"' maxlength=50 size=50></td></tr>");
 			Response.Write("<tr>");
 			Response.Write("<td align=right>"+M1_1+"：</td><td>");
 			D4_6_8(M1,B12_4);
