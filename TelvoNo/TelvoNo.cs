@@ -515,13 +515,13 @@ namespace TelvoNo
                     switch (AD1_8)
                     {
                         case "1":
-                            D1_4_2 = "<a href=" + AD1_10 + " target=_blank><img src=" + AD1_9 + " border=0 width=100 height=30></a>"; break;
+                            D1_4_2 = "<a href=" + Attr(AD1_10) + " target=_blank><img src=" + Attr(AD1_9) + " border=0 width=100 height=30></a>"; break;
                         case "2":
-                            D1_4_2 = "<a href=" + AD1_10 + " target=_blank>" + belrinia.strLen(AD1_9, 50) + "</a>"; break;
+                            D1_4_2 = "<a href=" + Attr(AD1_10) + " target=_blank>" + belrinia.strLen(AD1_9, 50) + "</a>"; break;
                         case "3":
-                            D1_4_2 = "<a href=" + AD1_10 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=100 height=30><PARAM NAME=SRC VALUE=" + AD1_9 + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=30 id=video2 width=100><PARAM NAME=SRC VALUE=" + AD1_9 + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>"; break;
+                            D1_4_2 = "<a href=" + Attr(AD1_10) + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=100 height=30><PARAM NAME=SRC VALUE=" + Attr(AD1_9) + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=30 id=video2 width=100><PARAM NAME=SRC VALUE=" + Attr(AD1_9) + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>"; break;
                         case "4":
-                            D1_4_2 = "<a href=" + AD1_10 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=100 height=30><param name=movie value=" + AD1_9 + "><param name=quality value=high><embed src=" + AD1_9 + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=100 height=30></embed></object></a>"; break;
+                            D1_4_2 = "<a href=" + Attr(AD1_10) + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=100 height=30><param name=movie value=" + Attr(AD1_9) + "><param name=quality value=high><embed src=" + Attr(AD1_9) + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=100 height=30></embed></object></a>"; break;
                         default: break;
                     }
                     HTM2.Replace("<!--预览广告-->", D1_4_2);
@@ -680,13 +680,13 @@ namespace TelvoNo
                     switch (AD1_8)
                     {
                         case "1":
-                            D1_4_2 = "<a href=" + AD1_10 + " target=_blank><img src=" + AD1_9 + " border=0 width=100 height=30></a>"; break;
+                            D1_4_2 = "<a href=" + Attr(AD1_10) + " target=_blank><img src=" + Attr(AD1_9) + " border=0 width=100 height=30></a>"; break;
                         case "2":
-                            D1_4_2 = "<a href=" + AD1_10 + " target=_blank>" + belrinia.strLen(AD1_9, 50) + "</a>"; break;
+                            D1_4_2 = "<a href=" + Attr(AD1_10) + " target=_blank>" + belrinia.strLen(AD1_9, 50) + "</a>"; break;
                         case "3":
-                            D1_4_2 = "<a href=" + AD1_10 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=100 height=30><PARAM NAME=SRC VALUE=" + AD1_9 + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=30 id=video2 width=100><PARAM NAME=SRC VALUE=" + AD1_9 + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>"; break;
+                            D1_4_2 = "<a href=" + Attr(AD1_10) + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=100 height=30><PARAM NAME=SRC VALUE=" + Attr(AD1_9) + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=30 id=video2 width=100><PARAM NAME=SRC VALUE=" + Attr(AD1_9) + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>"; break;
                         case "4":
-                            D1_4_2 = "<a href=" + AD1_10 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=100 height=30><param name=movie value=" + AD1_9 + "><param name=quality value=high><embed src=" + AD1_9 + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=100 height=30></embed></object></a>"; break;
+                            D1_4_2 = "<a href=" + Attr(AD1_10) + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=100 height=30><param name=movie value=" + Attr(AD1_9) + "><param name=quality value=high><embed src=" + Attr(AD1_9) + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=100 height=30></embed></object></a>"; break;
                         default: break;
                     }
                     HTM2.Replace("<!--预览广告-->", D1_4_2);
@@ -867,16 +867,16 @@ namespace TelvoNo
             switch (AD1_8)
             {
                 case "1":
-                    AD_HTM = "<a href=" + AD1_10 + " target=_blank><img src=" + AD1_9 + " border=0 width=100 height=30></a>";
+                    AD_HTM = "<a href=" + Attr(AD1_10) + " target=_blank><img src=" + Attr(AD1_9) + " border=0 width=100 height=30></a>";
                     break;
                 case "2":
-                    AD_HTM = "<a href=" + AD1_10 + " target=_blank>" + belrinia.strLen(AD1_9, 50) + "</a>";
+                    AD_HTM = "<a href=" + Attr(AD1_10) + " target=_blank>" + belrinia.strLen(AD1_9, 50) + "</a>";
                     break;
                 case "3":
-                    AD_HTM = "<a href=" + AD1_10 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=100 height=30><PARAM NAME=SRC VALUE=" + AD1_9 + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=30 id=video2 width=100><PARAM NAME=SRC VALUE=" + AD1_9 + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
+                    AD_HTM = "<a href=" + Attr(AD1_10) + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=100 height=30><PARAM NAME=SRC VALUE=" + Attr(AD1_9) + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=30 id=video2 width=100><PARAM NAME=SRC VALUE=" + Attr(AD1_9) + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
                     break;
                 case "4":
-                    AD_HTM = "<a href=" + AD1_10 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=100 height=30><param name=movie value=" + AD1_9 + "><param name=quality value=high><embed src=" + AD1_9 + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=100 height=30></embed></object></a>";
+                    AD_HTM = "<a href=" + Attr(AD1_10) + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=100 height=30><param name=movie value=" + Attr(AD1_9) + "><param name=quality value=high><embed src=" + Attr(AD1_9) + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=100 height=30></embed></object></a>";
                     break;
                 default:
                     break;
@@ -1247,16 +1247,16 @@ namespace TelvoNo
                     switch (AD1_8)
                     {
                         case "1": //图片
-                            AD_HTM = "<a href=" + AD1_10 + " target=_blank><img src=" + AD_File + " border=0 width=" + AD_Width + " height=" + AD_Height + "></a>";
+                            AD_HTM = "<a href=" + Attr(AD1_10) + " target=_blank><img src=" + Attr(AD_File) + " border=0 width=" + AD_Width + " height=" + AD_Height + "></a>";
                             break;
                         case "2": //文字
-                            AD_HTM = "<a href=" + AD1_10 + " target=_blank>" + AD_File + "</a>";
+                            AD_HTM = "<a href=" + Attr(AD1_10) + " target=_blank>" + AD_File + "</a>";
                             break;
                         case "3": //媒体
-                            AD_HTM = "<a href=" + AD1_10 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=" + AD_Width + " height=" + AD_Height + "><PARAM NAME=SRC VALUE=" + AD_File + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=" + AD_Height + " id=video2 width=" + AD_Width + "><PARAM NAME=SRC VALUE=" + AD_File + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
+                            AD_HTM = "<a href=" + Attr(AD1_10) + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=" + AD_Width + " height=" + AD_Height + "><PARAM NAME=SRC VALUE=" + Attr(AD_File) + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=" + AD_Height + " id=video2 width=" + AD_Width + "><PARAM NAME=SRC VALUE=" + Attr(AD_File) + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
                             break;
                         case "4": //Flash
-                            AD_HTM = "<a href=" + AD1_10 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=" + AD_Width + " height=" + AD_Height + "><param name=movie value=" + AD_File + "><param name=quality value=high><embed src=" + AD_File + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=" + AD_Width + " height=" + AD_Height + "></embed></object></a>";
+                            AD_HTM = "<a href=" + Attr(AD1_10) + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=" + AD_Width + " height=" + AD_Height + "><param name=movie value=" + Attr(AD_File) + "><param name=quality value=high><embed src=" + Attr(AD_File) + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=" + AD_Width + " height=" + AD_Height + "></embed></object></a>";
                             break;
                         default:
                             break;
@@ -1269,16 +1269,16 @@ namespace TelvoNo
                     switch (AD1_8)
                     {
                         case "1": //图片
-                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><img src=" + AD_File + " border=0 width=" + AD_Width + " height=" + AD_Height + "></a>";
+                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><img src=" + Attr(AD_File) + " border=0 width=" + AD_Width + " height=" + AD_Height + "></a>";
                             break;
                         case "2": //文字
                             AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank>" + AD_File + "</a>";
                             break;
                         case "3": //媒体
-                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=" + AD_Width + " height=" + AD_Height + "><PARAM NAME=SRC VALUE=" + AD_File + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=" + AD_Height + " id=video2 width=" + AD_Width + "><PARAM NAME=SRC VALUE=" + AD_File + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
+                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><OBJECT classid=clsid:CFCDAA03-8BE4-11cf-B84B-0020AFBBCCFA class=OBJECT id=RAOCX width=" + AD_Width + " height=" + AD_Height + "><PARAM NAME=SRC VALUE=" + Attr(AD_File) + "><PARAM NAME=CONSOLE VALUE=Clip1><PARAM NAME=CONTROLS VALUE=imagewindow><PARAM NAME=AUTOSTART VALUE=true></OBJECT><br><OBJECT classid=CLSID:CFCDAA03-8BE4-11CF-B84B-0020AFBBCCFA height=" + AD_Height + " id=video2 width=" + AD_Width + "><PARAM NAME=SRC VALUE=" + Attr(AD_File) + "><PARAM NAME=AUTOSTART VALUE=-1><PARAM NAME=CONTROLS VALUE=controlpanel><PARAM NAME=CONSOLE VALUE=Clip1></OBJECT></a>";
                             break;
                         case "4": //Flash
-                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=" + AD_Width + " height=" + AD_Height + "><param name=movie value=" + AD_File + "><param name=quality value=high><embed src=" + AD_File + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=" + AD_Width + " height=" + AD_Height + "></embed></object></a>";
+                            AD_HTM = "<a href=TelvoNo.aspx?A=ADH&ID=" + D1_4_2 + " target=_blank><object classid=clsid:D27CDB6E-AE6D-11cf-96B8-444553540000 codebase=http://download.macromedia.com/pub/shockwave/cabs/flash/swflash.cab#version=6,0,29,0 width=" + AD_Width + " height=" + AD_Height + "><param name=movie value=" + Attr(AD_File) + "><param name=quality value=high><embed src=" + Attr(AD_File) + " quality=high pluginspage=http://www.macromedia.com/go/getflashplayer type=application/x-shockwave-flash width=" + AD_Width + " height=" + AD_Height + "></embed></object></a>";
                             break;
                         default:
                             break;
@@ -1667,6 +1667,11 @@ namespace TelvoNo
         {
             if (s == null) { return ""; }
             return s.Replace("'", "''");
+        }
+        //HTML属性值：加双引号并转义
+        private string Attr(string s)
+        {
+            return "\"" + System.Web.HttpUtility.HtmlAttributeEncode(s) + "\"";
         }
         //SQL数字校验
         private string SqlNum(string s)

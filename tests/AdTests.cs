@@ -68,7 +68,7 @@ public class AdTests(Site site)
         Assert.Equal("1", site.Db($"select AD1_1 {row}"));
         Assert.Contains("<input type=hidden name=AD1_ID value=" + id + ">文字<input name=AD1_9>", await owner.Get(Ad + $"?A=D1_4_3&AD1_ID={id}"));
         await owner.Post(Ad + "?A=D1_4_4", Form("AD1_ID", id, "AD1_9", "Buy now", "AD1_10", "http://shop.test/"));
-        Assert.Contains("<a href=http://shop.test/ target=_blank>Buy now</a>", await owner.Get(Ad + $"?A=D1_4_3&AD1_ID={id}"));
+        Assert.Contains("<a href=\"http://shop.test/\" target=_blank>Buy now</a>", await owner.Get(Ad + $"?A=D1_4_3&AD1_ID={id}"));
         Assert.Contains("权限不够", await (await Rich("adother", 0)).Get(Ad + $"?A=D1_4_3&AD1_ID={id}"));
         site.Db("update P_QZ_U1 set U1_16=100 where U1_1='adowner'");
         await owner.Login("adowner");
@@ -98,12 +98,12 @@ public class AdTests(Site site)
         await admin.Get(Ad + $"?A=D1_4_1&AD1_ID={id}&Sel=0");
         await b.Get(Ad + $"?A=D1_4_2&AD1_ID={id}&Sel=1");
         string js = await site.Browser().Get(Ad + "?A=AD&ID=2&NewURL=http://cdn.test/");
-        Assert.Equal($"document.write('<a href=TelvoNo.aspx?A=ADH&ID={id} target=_blank><img src=http://cdn.test/pic/ad.gif border=0 width=120 height=240></a>')", js);
+        Assert.Equal($"document.write('<a href=TelvoNo.aspx?A=ADH&ID={id} target=_blank><img src=\"http://cdn.test/pic/ad.gif\" border=0 width=120 height=240></a>')", js);
         Assert.Contains("location.href='http://shop.test/'", (await site.Browser().Send(Ad + $"?A=ADH&ID={id}")).Where());
         await site.Browser().Get(Ad + $"?A=ADH&ID={id}");
         Assert.Equal("2", site.Db($"select AD1_5 from P_QZ_AD1 where AD1_ID={id}"));
-        await b.Post(Ad + "?A=D1_4_4", Form("AD1_ID", id, "AD1_9", "pic/ad2.gif", "AD1_10", "http://shop.test/"));
-        Assert.Contains("src=pic/ad2.gif", await site.Browser().Get(Ad + "?A=AD&ID=2"));
+        await b.Post(Ad + "?A=D1_4_4", Form("AD1_ID", id, "AD1_9", "pic/my ad.gif", "AD1_10", "http://shop.test/"));
+        Assert.Contains("src=\"pic/my ad.gif\" border=0", await site.Browser().Get(Ad + "?A=AD&ID=2"));
         Assert.Equal("", await site.Browser().Get(Ad + "?A=AD&ID=1"));
     }
 
