@@ -196,6 +196,10 @@ namespace LanlaDex
 			if (U1_1!=LoginName) {
 				pnx.GoTo("LanlaDex.aspx?A=D1_3_4&N1_ID="+N1_ID+"&N2_ID="+N2_ID,"权限不足！");
 			}
+			CK_SQL="select count(N5_ID) from P_QZ_N5_"+N5_TB+" where N5_ID=@p0 and N1_ID=@p1";
+			if (pnx.GetMaxDB(CK_SQL,N5_ID,N1_ID)=="0") {
+				pnx.GoTo("LanlaDex.aspx?A=D1_3_4&N1_ID="+N1_ID+"&N2_ID="+N2_ID,"权限不足！");
+			}
 
 			BodyID=pnx.ubb_news(N5_4);
 			N5_5="5";
@@ -240,6 +244,10 @@ namespace LanlaDex
 
 			DateID=wArray[0].ToString ();
 			N5_TB=wArray[1].ToString ();
+			CK_SQL="select count(N5_ID) from P_QZ_N5_"+N5_TB+" where N5_ID=@p0 and N1_ID=@p1";
+			if (pnx.GetMaxDB(CK_SQL,N5_ID,N1_ID)=="0") {
+				pnx.GoTo("LanlaDex.aspx?A=D1_3_4&N1_ID="+N1_ID+"&N2_ID="+N2_ID,"权限不足！");
+			}
 
 			DateTime d;
 			d=Convert.ToDateTime(DateID);

@@ -120,6 +120,12 @@ public class NewsTests(Site site)
         Assert.Contains("name=N5_TB value=0", await b.Get($"{Page}?A=D1_3_4_2&N1_ID={n1}&N2_ID=0&N5_ID={n5}"));
         await b.Send(Page, Form("A", "D1_3_4_3", "N1_ID", n1, "N2_ID", "0", "N5_ID", n5, "N5_TB", "0", "N5_1", "改过", "story", "[i]新内容[/i]"));
         Assert.Contains("<i>新内容</i>", await b.Get($"{Page}?A=D1_3_4&N1_ID={n1}"));
+        // a member's own title does not reach another title's section
+        var o = await site.NewMember("news2c");
+        string on1 = (await NewTitle(o, "他人文章", "2")).n1;
+        Assert.Contains("权限不足", (await o.Send(Page, Form("A", "D1_3_4_3", "N1_ID", on1, "N2_ID", "0", "N5_ID", n5, "N5_TB", "0", "N5_1", "改写", "story", "改写内容"))).Where());
+        Assert.Contains("权限不足", (await o.Send($"{Page}?A=D1_3_4_4&N1_ID={on1}&N2_ID=0&N5_ID={n5}")).Where());
+        Assert.Contains("<i>新内容</i>", await b.Get($"{Page}?A=D1_3_4&N1_ID={n1}"));
         Assert.Contains("name=N5_ID value=" + n5, await b.Get($"{Page}?A=D1_3_4_5&N1_ID={n1}&N2_ID=0"));
         string book = Id((await b.Send(Page, Form("A", "D1_3_1", "B1_ID", "5", "N1_1", "另一本书", "N1_8", "3"))).Where(), "N1_ID");
         await b.Send(Page, Form("A", "D1_3_5_2", "N1_ID", book, "N2_1", "卷一", "N2_3", "1"));
