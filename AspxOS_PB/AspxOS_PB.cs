@@ -878,7 +878,7 @@ namespace AspxOS_PB
 								//项目名称、个数通过逗号分割
 								values2=subject.Split(',');
 								subject1 =values2[0].ToString();
-								PB2_2=values2[1].ToString();
+								PB2_2=values2.Length > 1 ? values2[1].ToString() : "";
 								Temp1.Append("<td><input type=radio name=PB2_2 value='" + subject1 + "'>" + PB2_2 + "&nbsp;&nbsp;&nbsp;</td>");														
 							}
 						}
@@ -1055,7 +1055,7 @@ namespace AspxOS_PB
 								//项目名称、个数通过逗号分割
 								values2=subject.Split(',');
 								subject1 =values2[0].ToString();
-								PB2_2=values2[1].ToString();
+								PB2_2=values2.Length > 1 ? values2[1].ToString() : "";
 								Temp1.Append("<td><input type=radio name=PB2_2 value='" + subject1 + "'>" + PB2_2 + "&nbsp;&nbsp;&nbsp;</td>");														
 							}
 						}
@@ -1459,8 +1459,12 @@ namespace AspxOS_PB
 			{
 				subject4=1;
 			}
-			//由新分+原总分之和/总个数
-			subject3=(Convert.ToDouble(subject) * subject2+ Convert.ToDouble(PB2_5))/subject4;		
+			else
+			{
+				subject4=PB2_4.Split('|').Length+1;
+			}
+			//由新分+原平均分×原个数之和/总个数
+			subject3=(Convert.ToDouble(subject) * subject2+ Convert.ToDouble(PB2_5)*(subject4-1))/subject4;		
 			
 			PB2_5=subject3.ToString();		
 			//保存评分人
@@ -1809,7 +1813,7 @@ namespace AspxOS_PB
 
             if (subject6!="")
 			{
-				subject7="<img src=" + subject6 + " border=0 align=absmiddle> ";
+				subject7="<img src='" + HttpUtility.HtmlAttributeEncode(subject6) + "' border=0 align=absmiddle> ";
 			}
 			
 			if (subject3=="1")

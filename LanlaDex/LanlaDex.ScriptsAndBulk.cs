@@ -79,6 +79,8 @@ namespace LanlaDex
             string wherenb = "";
             int i2 = 1, cn = 20;
             
+            //脚本输出：DY_TB、DY_TR、DY_TD 是调用页自定的表格属性，按脚本送出，不作网页显示
+            Response.ContentType = "text/javascript";
             ico = belrinia.ck("ico");
             BAN_ID = belrinia.ck("ban");
             WORD_ID = belrinia.ck("word");
@@ -103,7 +105,7 @@ namespace LanlaDex
             if (NB_Days == "")
             { NB_Days = "31"; }
             if (ico != "")
-            { tlimg = "<img src=" + ico + " border=0 align=absmiddle>"; }
+            { tlimg = "<img src='" + HttpUtility.HtmlAttributeEncode(ico) + "' border=0 align=absmiddle>"; }
             if (Target == "")
             { Target = "_blank"; }
             else { Target = "_self"; }

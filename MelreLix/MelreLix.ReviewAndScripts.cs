@@ -165,7 +165,7 @@ namespace MelreLix
             }
             if (ico != "")
             {
-                ico = "<img src=" + ico + " border=0 align=absmiddle> ";
+                ico = "<img src='" + HttpUtility.HtmlAttributeEncode(ico) + "' border=0 align=absmiddle> ";
             }
             if (YP_Target == "1")
             {
@@ -224,7 +224,7 @@ namespace MelreLix
             }
             if (YP_IMG != "")
             {
-                YP_IMG = "<img src=" + YP_IMG + " border=0 align=absmiddle> ";
+                YP_IMG = "<img src='" + HttpUtility.HtmlAttributeEncode(YP_IMG) + "' border=0 align=absmiddle> ";
             }
             if (YP_Target == "1")
             {
@@ -388,7 +388,7 @@ namespace MelreLix
             strb.Append("<table class=DY_TB  cellspacing=1>");
             if (dy_bt != "")
             {
-                strb.Append("<tr class=DY_TR_BT><td class=DY_TD_BT colspan=108>" + dy_bt + "</td></tr>");
+                strb.Append("<tr class=DY_TR_BT><td class=DY_TD_BT colspan=108>" + HttpUtility.HtmlEncode(dy_bt) + "</td></tr>");
             }
             //数据库处理
             using (SqlConnection conn = new SqlConnection(pnx.MySQL()))
@@ -473,7 +473,7 @@ namespace MelreLix
             strb.Append("<table class=DY_TB  cellspacing=1>");
             if (dy_bt != "")
             {
-                strb.Append("<tr class=DY_TR_BT><td class=DY_TD_BT colspan=108>" + dy_bt + "</td></tr>");
+                strb.Append("<tr class=DY_TR_BT><td class=DY_TD_BT colspan=108>" + HttpUtility.HtmlEncode(dy_bt) + "</td></tr>");
             }
             //数据库处理
             using (OleDbConnection conn = new OleDbConnection(pnx.MyMDB()))
@@ -582,7 +582,7 @@ namespace MelreLix
             }
             if (YP_IMG != "")
             {
-                YP_IMG = "<img src=" + YP_IMG + " border=0 align=absmiddle> ";
+                YP_IMG = "<img src='" + HttpUtility.HtmlAttributeEncode(YP_IMG) + "' border=0 align=absmiddle> ";
             }
             if (YP_Target == "1")
             {
@@ -746,7 +746,7 @@ namespace MelreLix
             strb.Append("<table class=DY_TB  cellspacing=1>");
             if (dy_bt != "")
             {
-                strb.Append("<tr class=DY_TR_BT><td class=DY_TD_BT colspan=108>" + dy_bt + "</td></tr>");
+                strb.Append("<tr class=DY_TR_BT><td class=DY_TD_BT colspan=108>" + HttpUtility.HtmlEncode(dy_bt) + "</td></tr>");
             }
             //数据库处理
             using (SqlConnection conn = new SqlConnection(pnx.MySQL()))
@@ -822,7 +822,7 @@ namespace MelreLix
             strb.Append("<table class=DY_TB cellspacing=1>");
             if (dy_bt != "")
             {
-                strb.Append("<tr class=DY_TR_BT><td class=DY_TD_BT colspan=108>" + dy_bt + "</td></tr>");
+                strb.Append("<tr class=DY_TR_BT><td class=DY_TD_BT colspan=108>" + HttpUtility.HtmlEncode(dy_bt) + "</td></tr>");
             }
             //数据库处理
             using (OleDbConnection conn = new OleDbConnection(pnx.MyMDB()))

@@ -98,6 +98,12 @@ public class RatingTests(Site site)
         await v2.Post(PB, Form("A", "D1_2_6", "PB2_ID", c, "PB2_2", "5"));
         Assert.Equal("4", site.Db($"select PB1_2 from P_QZ_PB1 where PB1_ID={id}"));
         Assert.Contains("<td>2</td>", await v2.Get(PB + $"?A=D1_2_2&TD={id}"));
+        // a third vote is averaged over all three
+        await (await site.NewMember("pbvoter3")).Post(PB, Form("A", "D1_2_6", "PB2_ID", a, "PB2_2", "5"));
+        Assert.Equal(11 / 3.0, double.Parse(site.Db($"select PB2_5 from P_QZ_PB2 where PB2_ID={a}")), 3);
+        // a scoring standard with a value but no name still lists
+        site.Db($"update P_QZ_PB2 set PB2_2='1,差|2' where PB2_ID={c}");
+        Assert.Contains("value='2'>&nbsp;", await v1.Get(PB + $"?A=D1_2_2&TD={id}"));
         // 999 earlier voters: the 1000th vote is refused in the free edition and not saved.
         string b = Item(id, "创意");
         site.Db($"update P_QZ_PB2 set PB2_4='{string.Join("|", Enumerable.Range(1, 999).Select(i => $"x{i},3"))}',PB2_5=3 where PB2_ID={b}");
@@ -139,7 +145,7 @@ public class RatingTests(Site site)
     {
         string js = await site.Browser().Get(PB + "?A=DYBAN&ban=8&td=2&target=1&ico=i.gif&URL=AspxOS_PB.aspx");
         Assert.StartsWith("document.write(\"<table class=DY_TOP_TB>", js);
-        Assert.Contains("<td class=DY_TOP><img src=i.gif border=0 align=absmiddle> <a class=DY_TOP_URL href='AspxOS_PB.aspx?A=D1_2&T=7' target=_blank>评分专区</a></td><td class=DY_TOP>", js);
+        Assert.Contains("<td class=DY_TOP><img src='i.gif' border=0 align=absmiddle> <a class=DY_TOP_URL href='AspxOS_PB.aspx?A=D1_2&T=7' target=_blank>评分专区</a></td><td class=DY_TOP>", js);
         Assert.Contains("T=8' target=_blank>作品评分</a></td></tr></table>\");", js);
     }
 }
