@@ -1577,10 +1577,15 @@ namespace AspxOS_EvviTor
         private void D1_4_1()
         {
 			pnx.IsReg(evvitor());
+			if(pnx.User_HY(LoginName,"")!="Y")//判断用户是否登陆。
+			{
+                // 跳转到登陆
+                pnx.GoTo("AspxOS_User.aspx?A=D1_1_4","很抱歉！您还没有登陆。");
+			}
 			string U7_2T,U7_1T,U7_2,U1_1T,U1_1,sql;
 			U1_1T=pnx.cfw2("U7_1");
 			U1_1=pnx.cfw2("U7_2");
-			U7_2T=pnx.cf("U1_1");
+			U7_2T=LoginName;
 			
 			//判断此用户是否存在
 			U7_2=pnx.GL_Login(pnx.cf("U1_1_2"));
@@ -2080,7 +2085,7 @@ namespace AspxOS_EvviTor
 			
 			U1_1T=pnx.cf("U1_1");
 			if(!IsIdList(U4_1N)) {pnx.GoTo("AspxOS_User.aspx?A=D1_5","请选择一个网站分类！");return;}
-			sql="insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values("+U4_1N+",'"+U1_1T+"','"+U4_1+"','"+U4_2+"')";
+			sql="insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values("+U4_1N+",'"+LoginName+"','"+U4_1+"','"+U4_2+"')";
 			pnx.WriteDB(sql);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_5");
         }
@@ -2092,10 +2097,10 @@ namespace AspxOS_EvviTor
 			string U4_1N,U1_1T;			
 			U1_1T=pnx.cf("U1_1");
 			U4_1N=pnx.cf("U4_1N");
-			sql="insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values(0,'"+U1_1T+"','"+U4_1N+"','100')";
+			sql="insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values(0,'"+LoginName+"','"+U4_1N+"','100')";
 			pnx.WriteDB(sql);
 			//重新读取此用户的网站分类
-			Session.Remove("UrlNB_ID_"+U1_1T);
+			Session.Remove("UrlNB_ID_"+LoginName);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_5");
         }
         private void D1_5_SQL(string U1_1,string U4_1N,string HTM1,string HTM2)
@@ -2657,7 +2662,7 @@ namespace AspxOS_EvviTor
 			int len=U5_3.Length;
 			if(len>250) {U5_3=U5_3.Remove(250,(len-250));}
 		
-			sql="insert into P_QZ_U5(U1_1,U5_1,U5_2,U5_3) values('"+U1_1T+"','"+U5_1+"','"+U5_2+"','"+U5_3+"')";
+			sql="insert into P_QZ_U5(U1_1,U5_1,U5_2,U5_3) values('"+LoginName+"','"+U5_1+"','"+U5_2+"','"+U5_3+"')";
 			pnx.WriteDB(sql);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_6");
         }
@@ -2744,7 +2749,7 @@ namespace AspxOS_EvviTor
 			if(len>250) {U5_3=U5_3.Remove(250,(len-250));}
 		
 			if(!IsIdList(U5_ID)) {U5_ID="0";}
-			sql="update P_QZ_U5 set U5_1='"+U5_1+"',U5_2='"+U5_2+"',U5_3='"+U5_3+"' where U1_1='"+U1_1T+"' and U5_ID="+U5_ID;
+			sql="update P_QZ_U5 set U5_1='"+U5_1+"',U5_2='"+U5_2+"',U5_3='"+U5_3+"' where U1_1='"+LoginName+"' and U5_ID="+U5_ID;
 			pnx.WriteDB(sql);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_6");
 
@@ -3000,7 +3005,7 @@ namespace AspxOS_EvviTor
 			int len=U6_1.Length;
 			if(len>100) {U6_1=U6_1.Remove(100,(len-100));}
 		
-			sql="insert into P_QZ_U6(U1_1,U6_1,U6_2,U6_3) values('"+U1_1+"','"+U6_1+"','"+U6_2+"','"+System.DateTime.Now+"')";
+			sql="insert into P_QZ_U6(U1_1,U6_1,U6_2,U6_3) values('"+LoginName+"','"+U6_1+"','"+U6_2+"','"+System.DateTime.Now+"')";
 			pnx.WriteDB(sql);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_7");
         }
@@ -3126,7 +3131,7 @@ namespace AspxOS_EvviTor
 			if(len>100) {U6_1=U6_1.Remove(100,(len-100));}
 		
 			if(!IsIdList(U6_ID)) {U6_ID="0";}
-			sql="update P_QZ_U6 set U6_1='"+U6_1+"',U6_2='"+U6_2+"' where U1_1='"+U1_1T+"' and U6_ID="+U6_ID;
+			sql="update P_QZ_U6 set U6_1='"+U6_1+"',U6_2='"+U6_2+"' where U1_1='"+LoginName+"' and U6_ID="+U6_ID;
 			pnx.WriteDB(sql);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_7");
 

@@ -108,6 +108,11 @@ public class MemberTests(Site site)
         var b = await site.NewMember("mailto");
         Assert.Contains("没有这个用户", (await a.Send(User, Form("A", "D1_4_1", "U1_1", "mailfrom", "U1_1_2", "nobody", "U7_1", "t", "U7_2", "x"))).Where());
         await a.Post(User, Form("A", "D1_4_1", "U1_1", "mailfrom", "U1_1_2", "mailto", "U7_1", "问候", "U7_2", "[b]你好[/b]"));
+        // the sender is the one logged in, whatever the form says; a guest sends nothing
+        Assert.Contains("没有登陆", (await site.Browser().Send(User, Form("A", "D1_4_1", "U1_1", "mailfrom", "U1_1_2", "mailto", "U7_1", "游客信", "U7_2", "x"))).Where());
+        await b.Post(User, Form("A", "D1_4_1", "U1_1", "admin", "U1_1_2", "mailfrom", "U7_1", "自己信", "U7_2", "x"));
+        Assert.Equal("0", site.Db("select count(*) from P_QZ_U7 where U7_1='游客信'"));
+        Assert.Equal("mailto", site.Db("select U1_1 from P_QZ_U7 where U7_1='自己信'"));
         string inbox = await b.Get(User + "?A=D1_4");
         Assert.Contains("newmail.gif", inbox);
         Assert.Equal("MaxEmail='1';MaxNewEmail='1';", await b.Get(User + "?A=GetEmail"));
@@ -138,6 +143,8 @@ public class MemberTests(Site site)
         var b = await site.NewMember("urls");
         await b.Post(User, Form("A", "D1_5_2", "U1_1", "urls", "U4_1N", "搜索"));
         await b.Post(User, Form("A", "D1_5_2", "U1_1", "urls", "U4_1N", "新闻"));
+        await (await site.NewMember("urls2")).Post(User, Form("A", "D1_5_2", "U1_1", "urls", "U4_1N", "冒名"));
+        Assert.Equal("urls2", site.Db("select U1_1 from P_QZ_U4 where U4_1='冒名'"));
         string page = await b.Get(User + "?A=D1_5");
         string cat1 = Regex.Match(page, "<option value='(\\d+)'[^>]*>搜索").Groups[1].Value, cat2 = Regex.Match(page, "<option value='(\\d+)'[^>]*>新闻").Groups[1].Value;
         await b.Post(User, Form("A", "D1_5_1", "U1_1", "urls", "U4_1", "http://a.test/", "U4_2", "站点甲", "U4_1_2", cat1));
@@ -163,6 +170,12 @@ public class MemberTests(Site site)
         await b.Post(User, Form("A", "D1_6_1", "U1_1", "book", "U5_1", "张三", "U5_2", "123", "U5_3", "北京"));
         string id = Id(await b.Get(User + "?A=D1_6"), "张三");
         Assert.Contains("value=\"北京\"", await b.Post(User, Form("A", "D1_6_4", "SelID", id)));
+        // another member's edit and add naming this owner touch only the poster's own book
+        var c = await site.NewMember("book2");
+        await c.Post(User, Form("A", "D1_6_5", "U1_1", "book", "U5_ID", id, "U5_1", "李四", "U5_2", "0", "U5_3", "广州"));
+        await c.Post(User, Form("A", "D1_6_1", "U1_1", "book", "U5_1", "王五", "U5_2", "1", "U5_3", "x"));
+        Assert.Equal("北京", site.Db($"select U5_3 from P_QZ_U5 where U5_ID={id}"));
+        Assert.Equal("book2", site.Db("select U1_1 from P_QZ_U5 where U5_1='王五'"));
         await b.Post(User, Form("A", "D1_6_5", "U1_1", "book", "U5_ID", id, "U5_1", "张三", "U5_2", "456", "U5_3", "上海"));
         Assert.Contains("上海", await b.Get(User + "?A=D1_6"));
         await b.Post(User, Form("A", "D1_6_3", "SelID", id));
@@ -177,6 +190,11 @@ public class MemberTests(Site site)
         string id = Regex.Match(await b.Get(User + "?A=D1_7"), "D1_7_2&ID=(\\d+)>购物").Groups[1].Value;
         Assert.Contains("<b>牛奶</b>", await b.Get(User + "?A=D1_7_2&ID=" + id));
         Assert.Contains("value=\"购物\"", await b.Post(User, Form("A", "D1_7_4", "SelID", id)));
+        var c = await site.NewMember("notes2");
+        await c.Post(User, Form("A", "D1_7_5", "U1_1", "notes", "U6_ID", id, "U6_1", "改写", "U6_2", "x"));
+        await c.Post(User, Form("A", "D1_7_1", "U1_1", "notes", "U6_1", "冒记", "U6_2", "x"));
+        Assert.Equal("购物", site.Db($"select U6_1 from P_QZ_U6 where U6_ID={id}"));
+        Assert.Equal("notes2", site.Db("select U1_1 from P_QZ_U6 where U6_1='冒记'"));
         await b.Post(User, Form("A", "D1_7_5", "U1_1", "notes", "U6_ID", id, "U6_1", "采购", "U6_2", "面包"));
         Assert.Contains("采购", await b.Get(User + "?A=D1_7"));
         await b.Post(User, Form("A", "D1_7_3", "SelID", id));
