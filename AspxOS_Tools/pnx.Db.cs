@@ -66,10 +66,10 @@ namespace AspxOS_Tools
 			Exec(SQL);
 		}
 
-		/// <summary>第一行的字段 Col，没有记录时为空串。</summary>
-		public string GetDB(string SQL, string Col)
+		/// <summary>第一行的字段 Col，没有记录时为空串（参数写作 @p0…）。</summary>
+		public string GetDB(string SQL, string Col, params object[] vals)
 		{
-			DataTable t = Rows(SQL);
+			DataTable t = Rows(SQL, vals);
 			return t.Rows.Count == 0 ? "" : t.Rows[0][Col].ToString();
 		}
 

@@ -362,7 +362,7 @@ namespace MelreLix
                         continue;
                     }
                     text7 = this.B6_3_Read(strText5, "B6_7");
-                    if (text7 != "4")
+                    if (text7 != "4" && this.B6_3_Read(strText5, "B1_ID") == strText4)
                     {
                         text6 = this.B6_3_Read(strText5, "B5_TB");
                         str9 = "从" + belrinia.NB_Get(this.M1_1, strText4, "B1_1");
@@ -644,16 +644,16 @@ namespace MelreLix
                 {
                     num = Convert.ToInt32(b10);
                 }
-                A_2 = "select U1_1 from P_QZ_B5_" + str4 + "  where B5_ID=" + str2;
-                string str11 = belrinia.GetDB(A_2, "U1_1");
+                A_2 = "select U1_1 from P_QZ_B5_" + str4 + "  where B5_ID=@p0";
+                string str11 = belrinia.GetDB(A_2, "U1_1", str2);
                 belrinia.User_Read2(str11);
                 int integer = Convert.ToInt32(belrinia.User_Read(str11, "U1_16")) + num;
                 belrinia.User_Up(str11, "U1_16", integer);
                 b10 = "获得<font color=red>奖励<b>" + num + "分</b></font>";
-                A_2 = (("insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4,SJ_5) values(" + str2) + ",'2','12','" + this.LoginName + "','") + sJ_5 + "','" + b10 + "')";
-                belrinia.WriteDB(A_2);
-                A_2 = "update P_QZ_B5_" + str4 + " set B6_20='1' where B5_ID=" + str2;
-                belrinia.WriteDB(A_2);
+                A_2 = ("insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4,SJ_5) values(@p0,'2','12','" + this.LoginName + "','") + sJ_5 + "','" + b10 + "')";
+                belrinia.Exec(A_2, str2);
+                A_2 = "update P_QZ_B5_" + str4 + " set B6_20='1' where B5_ID=@p0";
+                belrinia.Exec(A_2, str2);
                 base.Response.Write("<script>alert('操作成功！');parent.location.reload()</script>");
                 base.Response.End();
             }
@@ -668,16 +668,16 @@ namespace MelreLix
                 {
                     num2 = Convert.ToInt32(b10);
                 }
-                A_2 = "select U1_1 from P_QZ_B5_" + str4 + "  where B5_ID=" + str2;
-                string str12 = belrinia.GetDB(A_2, "U1_1");
+                A_2 = "select U1_1 from P_QZ_B5_" + str4 + "  where B5_ID=@p0";
+                string str12 = belrinia.GetDB(A_2, "U1_1", str2);
                 belrinia.User_Read2(str12);
                 int num8 = Convert.ToInt32(belrinia.User_Read(str12, "U1_16")) - num2;
                 belrinia.User_Up(str12, "U1_16", num8);
                 b10 = "得到<font color=green>惩罚<b>" + num2 + "分</b></font>";
-                A_2 = (("insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4,SJ_5) values(" + str2) + ",'2','12','" + this.LoginName + "','") + sJ_5 + "','" + b10 + "')";
-                belrinia.WriteDB(A_2);
-                A_2 = "update P_QZ_B5_" + str4 + " set B6_20='1' where B5_ID=" + str2;
-                belrinia.WriteDB(A_2);
+                A_2 = ("insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4,SJ_5) values(@p0,'2','12','" + this.LoginName + "','") + sJ_5 + "','" + b10 + "')";
+                belrinia.Exec(A_2, str2);
+                A_2 = "update P_QZ_B5_" + str4 + " set B6_20='1' where B5_ID=@p0";
+                belrinia.Exec(A_2, str2);
                 base.Response.Write("<script>alert('操作成功！');parent.location.reload()</script>");
                 base.Response.End();
             }
@@ -696,8 +696,8 @@ namespace MelreLix
                 {
                     num4 = Convert.ToInt32(b10);
                 }
-                A_2 = "select U1_1 from P_QZ_B5_" + str4 + "  where B5_ID=" + str2;
-                string str13 = belrinia.GetDB(A_2, "U1_1");
+                A_2 = "select U1_1 from P_QZ_B5_" + str4 + "  where B5_ID=@p0";
+                string str13 = belrinia.GetDB(A_2, "U1_1", str2);
                 belrinia.User_Read2(str13);
                 int num10 = Convert.ToInt32(belrinia.User_Read(str13, "U1_16")) + num3;
                 int num11 = Convert.ToInt32(belrinia.User_Read(str13, "U1_16")) + num4;
@@ -705,18 +705,18 @@ namespace MelreLix
                 {
                     belrinia.User_Up(str13, "U1_16", num10);
                     b10 = "获得<font color=red>精华奖<b>" + num3 + "分</b></font>";
-                    A_2 = (("insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4,SJ_5) values(" + str2) + ",'2','7','" + this.LoginName + "','") + sJ_5 + "','" + b10 + "')";
-                    belrinia.WriteDB(A_2);
+                    A_2 = ("insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4,SJ_5) values(@p0,'2','7','" + this.LoginName + "','") + sJ_5 + "','" + b10 + "')";
+                    belrinia.Exec(A_2, str2);
                 }
                 else
                 {
                     belrinia.User_Up(str13, "U1_16", num11);
                     b10 = "获得<font color=red>推荐奖<b>" + num4 + "分</b></font>";
-                    A_2 = (("insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4,SJ_5) values(" + str2) + ",'2','8','" + this.LoginName + "','") + sJ_5 + "','" + b10 + "')";
-                    belrinia.WriteDB(A_2);
+                    A_2 = ("insert into P_QZ_SJ(ID,SJ_1,SJ_2,SJ_3,SJ_4,SJ_5) values(@p0,'2','8','" + this.LoginName + "','") + sJ_5 + "','" + b10 + "')";
+                    belrinia.Exec(A_2, str2);
                 }
-                A_2 = "update P_QZ_B5_" + str4 + " set B6_20='1' where B5_ID=" + str2;
-                belrinia.WriteDB(A_2);
+                A_2 = "update P_QZ_B5_" + str4 + " set B6_20='1' where B5_ID=@p0";
+                belrinia.Exec(A_2, str2);
                 base.Response.Write("<script>alert('操作成功！');parent.location.reload()</script>");
                 base.Response.End();
             }
@@ -727,8 +727,8 @@ namespace MelreLix
                     base.Response.Write("<script>alert('权限不够！');</script>");
                     base.Response.End();
                 }
-                A_2 = "update P_QZ_B5_" + str4 + " set B6_19='1' where B5_ID=" + str2;
-                belrinia.WriteDB(A_2);
+                A_2 = "update P_QZ_B5_" + str4 + " set B6_19='1' where B5_ID=@p0";
+                belrinia.Exec(A_2, str2);
                 base.Response.Write("<script>alert('操作成功！');parent.location.reload()</script>");
                 base.Response.End();
             }
@@ -739,8 +739,8 @@ namespace MelreLix
                     base.Response.Write("<script>alert('权限不够！');</script>");
                     base.Response.End();
                 }
-                A_2 = "update P_QZ_B5_" + str4 + " set B6_19='2' where B5_ID=" + str2;
-                belrinia.WriteDB(A_2);
+                A_2 = "update P_QZ_B5_" + str4 + " set B6_19='2' where B5_ID=@p0";
+                belrinia.Exec(A_2, str2);
                 base.Response.Write("<script>alert('操作成功！');parent.location.reload()</script>");
                 base.Response.End();
             }
@@ -751,8 +751,8 @@ namespace MelreLix
                     base.Response.Write("<script>alert('权限不够！');</script>");
                     base.Response.End();
                 }
-                A_2 = "update P_QZ_B5_" + str4 + " set B6_19='' where B5_ID=" + str2;
-                belrinia.WriteDB(A_2);
+                A_2 = "update P_QZ_B5_" + str4 + " set B6_19='' where B5_ID=@p0";
+                belrinia.Exec(A_2, str2);
                 base.Response.Write("<script>alert('操作成功！');parent.location.reload()</script>");
                 base.Response.End();
             }

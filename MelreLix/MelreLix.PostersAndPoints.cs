@@ -713,6 +713,11 @@ namespace MelreLix
 
         strB6_6 = B6_3_Read(strB6_ID,"B6_6") ;
         if(strB6_6 == ""){strB6_6 = "0";}
+        if(B6_3_Read(strB6_ID,"U1_1") != LoginName)
+        {
+            Response.Write("<script>alert('权限不够！')</script>");
+            Response.End();
+        }
 
         int A_U8_7 = Convert.ToInt32(strB6_6) ; 
         if(A_U8_7 < iPoint)
@@ -797,6 +802,11 @@ namespace MelreLix
     case "7":
         strB6_6 = B6_3_Read(strB6_ID,"B6_6") ;
         if(strB6_6 == ""){strB6_6 = "0";}
+        if(B6_3_Read(strB6_ID,"U1_1") != LoginName)
+        {
+            Response.Write("<script>alert('权限不够！')</script>");
+            Response.End();
+        }
 
         int A_U8_6 = Convert.ToInt32(strB6_6) ; 
         int A_U8_9 = (int)(iPoint *0.8 - 0.5);

@@ -53,6 +53,10 @@ namespace MelreLix
                 TxtM = "";
             }
             double TOPDT = Convert.ToDouble(belrinia.cf("TopTime"));
+            if (TOPDT <= 0)
+            {
+                belrinia.GoTo("MelreLix.aspx?A=D1_2&T=" + V1_9, "请选择置顶时间！");
+            }
             if (Guanli == "")
             {
                 belrinia.GoTo("MelreLix.aspx?A=D1_2&T=" + V1_9, "请选择要操作的贴子！");
@@ -907,6 +911,10 @@ namespace MelreLix
                     belrinia.GoTo("MelreLix.aspx?A=D1_2&T=" + V1_9 + "", "你顶贴花费了" + longTempI.ToString() + "分！");
                     break;
                 case "21":    //21.还原：将贴子还原到关闭的状态B6_9<>""
+                    if (Power == "N" && U1_34_m < 1 && belrinia.B15_Power(LoginName, strU1_34, "11") == "N")  //总版
+                    {
+                        belrinia.GoTo("MelreLix.aspx?A=D1_2&T=" + V1_9, "权限不够！");
+                    }
                     A321s = "0";
                     for (nn = 0; nn < strArrGuanli.Length; nn++)
                     {

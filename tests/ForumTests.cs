@@ -249,6 +249,19 @@ public class ForumTests(Site site)
         Assert.Equal("0", site.Db($"select count(*) from P_QZ_B3 where B6_ID={id3}"));
         Assert.Equal("9", site.Db("select U1_19 from P_QZ_U1 where U1_1='ftool1'"));
         Assert.Contains("没有登陆", (await site.Browser().Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "2", "B6_ID", id, "TopTime", "1"))).Where());
+        // a member pins for no less than the times offered and moves no topic to the parent board
+        string id4 = await Topic(a, "成员操作题");
+        int own = int.Parse(site.Db("select U1_16 from P_QZ_U1 where U1_1='ftool1'"));
+        Assert.Contains("请选择置顶时间", (await m.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "4", "B6_ID", id4, "TopTime", "-1"))).Where());
+        Assert.Contains("权限不够", (await m.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "21", "B6_ID", id4, "TopTime", "1"))).Where());
+        Assert.Equal(own.ToString(), site.Db("select U1_16 from P_QZ_U1 where U1_1='ftool1'"));
+        Assert.Equal("1|2", site.Db($"select B6_7+'|'+cast(B1_ID as nvarchar) from P_QZ_B3 where B6_ID={id4}"));
+        // a moderator of one board moves only that board's topics
+        var mod = await site.NewMember("fmvmod");
+        site.Db("insert into P_QZ_BT1(B1_ID,BT1_1,BT1_2,BT1_3) values(3,'B_12','','fmvmod')");
+        await mod.Send(F, Form("A", "D1_3_3_3", "T", "3", "B6_ID", id4, "ID", "1"));
+        site.Db("delete from P_QZ_BT1 where B1_ID=3 and BT1_3='fmvmod'");
+        Assert.Equal("2", site.Db($"select B1_ID from P_QZ_B3 where B6_ID={id4}"));
     }
 
     [Fact]
@@ -334,11 +347,13 @@ public class ForumTests(Site site)
         await Send(m, "HuiFu", "2", "", "答案", selT2: ask);
         string reply = site.Db($"select B5_ID from P_QZ_B5_0 where B6_ID={ask} and SubID='1'");
         int expert = Pts("fpay1", "U1_17");
+        Assert.Contains("权限不够", await m.Post(F, Form("A", "D1_6", "Sel", "2", "T", "2", "B6_ID", ask, "B5_ID", reply, "B5_TB", "0", "B6_6", "20", "U1_1", "fpay1")));
         Assert.Contains("成功送出20分给fpay1", await a.Post(F, Form("A", "D1_6", "Sel", "2", "T", "2", "B6_ID", ask, "B5_ID", reply, "B5_TB", "0", "B6_6", "20", "U1_1", "fpay1")));
         Assert.Equal(expert + 20, Pts("fpay1", "U1_17"));
         // giveaway: 80% reaches the receiver
         string give = await Topic(a, "散分主题", "2", "B3", "7", "B4", "100");
         int p = Pts("fpay1"), giver = Pts("admin");
+        Assert.Contains("权限不够", await m.Post(F, Form("A", "D1_6", "Sel", "7", "T", "2", "B6_ID", give, "B5_ID", FirstPost(give), "B5_TB", "0", "B6_6", "50", "U1_1", "fpay1")));
         Assert.Contains("成功转出50分", await a.Post(F, Form("A", "D1_6", "Sel", "7", "T", "2", "B6_ID", give, "B5_ID", FirstPost(give), "B5_TB", "0", "B6_6", "50", "U1_1", "fpay1")));
         Assert.Equal(p + 39, Pts("fpay1"));
         Assert.Equal(giver, Pts("admin"));
