@@ -123,7 +123,7 @@ namespace TeldeLix
                                 aa2 = aax2.Split(',');
 
                                 aa[0] = aa2[0].ToString();
-                                aa[1] = aa2[1].ToString();
+                                aa[1] = aa2.Length > 1 ? aa2[1].ToString() : "";
                                 BP.Append("<input type=radio name=PB4_2 value='" + aa[0] + "'>").Append(aa[0]).Append(".").Append(aa[1]).Append("&nbsp;&nbsp;");
                             }
                         }

@@ -297,6 +297,9 @@ namespace TeldeLix
 					case "0" : Em = D5_5_3_SQL(Mail_Max);break;
 					case "1" : Em = D5_5_3_MDB(Mail_Max);break;
 			}
+			if (Em == null) {
+				Page.Response.Write("邮件已全部发送完毕！");Page.Response.End();
+			}
 			Maxnum = Maxnum + 1;
 			Application.Lock();
 			Application["Mail_Max"] = Maxnum; 
@@ -313,7 +316,7 @@ namespace TeldeLix
 		private string D5_5_3_SQL(string Max)
 		{
 			string SqlStr;
-			string UN="";
+			string UN=null;
 			int iMax =Convert.ToInt32(Max);
 			SqlStr =  "select top " + Max + " U1_5 from P_QZ_U1";
 			using (SqlConnection cnn = new SqlConnection(pnx.MySQL()))
@@ -341,7 +344,7 @@ namespace TeldeLix
 		private string D5_5_3_MDB(string Max)
 		{
 			string SqlStr;
-			string UN="";
+			string UN=null;
 			int iMax =Convert.ToInt32(Max);
 			if (iMax<1) {iMax = 1;}
 			SqlStr =  "select top " + Max + " U1_5 from P_QZ_U1";

@@ -796,7 +796,7 @@ namespace TeldeLix
 							{
 								Radio2 = s1.Split(',');
 								s2 = Radio2[0].ToString();
-								s3 = Radio2[1].ToString();
+								s3 = Radio2.Length > 1 ? Radio2[1].ToString() : "";
 								sb.Append("<input type=radio name=PB4_2 value='" + s2 + "'>").Append(s2).Append(".").Append(s3).Append("&nbsp;&nbsp;");
 							}
 						}

@@ -220,6 +220,8 @@ public class AdminTests(Site site)
         Assert.Contains("value='itemA'", await b.Get(Adm + $"?A=D5_3_8&PB3_ID={id}&PB4_ID={item}"));
         await b.Post(Adm, Form("A", "D5_3_9", "PB3_ID", id, "PB4_ID", item, "PB4_1", "itemB", "PB4_2", "1,差|2,好", "PB4_3", ""));
         Assert.Equal("admtpl2|itemB", site.Db($"select PB3_1+'|'+PB4_1 from P_QZ_PB3 a,P_QZ_PB4 b where a.PB3_ID=b.PB3_ID and a.PB3_ID={id}"));
+        await b.Post(Adm, Form("A", "D5_3_9", "PB3_ID", id, "PB4_ID", item, "PB4_1", "itemB", "PB4_2", "1,差|2", "PB4_3", ""));
+        Assert.Contains("value='2'>2.", await b.Get(Adm + "?A=D5_3_3&PB3_ID=" + id));
         await b.Get(Adm + $"?A=D5_3_5&PB3_ID={id}&PB4_ID={item}");
         Assert.Equal("0", site.Db($"select count(*) from P_QZ_PB4 where PB3_ID={id}"));
         await b.Get(Adm + "?A=D5_3_2&PB3_ID=" + id);
