@@ -1594,7 +1594,6 @@ namespace AspxOS_EvviTor
 				pnx.GoTo("AspxOS_User.aspx?A=D1_4","很抱歉！没有这个用户，发信失败！");
 			}
 			//判断结束
-			if(U7_2T=="") {U7_2T=LoginName;}
 			int len=U1_1T.Length;
 			if(len>100) {U1_1T=U1_1T.Remove(100,(len-100));}
 		
@@ -2083,9 +2082,9 @@ namespace AspxOS_EvviTor
 			U4_1N=pnx.cf("U4_1_2");
 			U4_2=pnx.cf("U4_2");
 			
-			U1_1T=pnx.cf("U1_1");
+			U1_1T=LoginName;
 			if(!IsIdList(U4_1N)) {pnx.GoTo("AspxOS_User.aspx?A=D1_5","请选择一个网站分类！");return;}
-			sql="insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values("+U4_1N+",'"+LoginName+"','"+U4_1+"','"+U4_2+"')";
+			sql="insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values("+U4_1N+",'"+U1_1T+"','"+U4_1+"','"+U4_2+"')";
 			pnx.WriteDB(sql);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_5");
         }
@@ -2095,12 +2094,12 @@ namespace AspxOS_EvviTor
             pnx.IsReg(evvitor());
             string sql;
 			string U4_1N,U1_1T;			
-			U1_1T=pnx.cf("U1_1");
+			U1_1T=LoginName;
 			U4_1N=pnx.cf("U4_1N");
-			sql="insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values(0,'"+LoginName+"','"+U4_1N+"','100')";
+			sql="insert into P_QZ_U4(SubID,U1_1,U4_1,U4_2) values(0,'"+U1_1T+"','"+U4_1N+"','100')";
 			pnx.WriteDB(sql);
 			//重新读取此用户的网站分类
-			Session.Remove("UrlNB_ID_"+LoginName);
+			Session.Remove("UrlNB_ID_"+U1_1T);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_5");
         }
         private void D1_5_SQL(string U1_1,string U4_1N,string HTM1,string HTM2)
@@ -2656,13 +2655,13 @@ namespace AspxOS_EvviTor
 			U5_2=pnx.cfw2("U5_2");
 			U5_3=pnx.cfw2("U5_3");
 			
-			U1_1T=pnx.cf("U1_1");
+			U1_1T=LoginName;
 			if(U5_1==""&&U1_1T=="") {pnx.GoTo("AspxOS_User.aspx?A=D1_6","资料不全！");}
 
 			int len=U5_3.Length;
 			if(len>250) {U5_3=U5_3.Remove(250,(len-250));}
 		
-			sql="insert into P_QZ_U5(U1_1,U5_1,U5_2,U5_3) values('"+LoginName+"','"+U5_1+"','"+U5_2+"','"+U5_3+"')";
+			sql="insert into P_QZ_U5(U1_1,U5_1,U5_2,U5_3) values('"+U1_1T+"','"+U5_1+"','"+U5_2+"','"+U5_3+"')";
 			pnx.WriteDB(sql);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_6");
         }
@@ -2742,14 +2741,14 @@ namespace AspxOS_EvviTor
 			U5_2=pnx.cfw2("U5_2");
 			U5_3=pnx.cfw2("U5_3");
 			
-			string U1_1T=pnx.cf("U1_1");//取得加密后的用户帐号。
+			string U1_1T=LoginName;//用户帐号取自登陆，不取自表单。
 			if(U5_1==""&&U1_1T=="") {pnx.GoTo("AspxOS_User.aspx?A=D1_6","资料不全！");}
 
 			int len=U5_3.Length;
 			if(len>250) {U5_3=U5_3.Remove(250,(len-250));}
 		
 			if(!IsIdList(U5_ID)) {U5_ID="0";}
-			sql="update P_QZ_U5 set U5_1='"+U5_1+"',U5_2='"+U5_2+"',U5_3='"+U5_3+"' where U1_1='"+LoginName+"' and U5_ID="+U5_ID;
+			sql="update P_QZ_U5 set U5_1='"+U5_1+"',U5_2='"+U5_2+"',U5_3='"+U5_3+"' where U1_1='"+U1_1T+"' and U5_ID="+U5_ID;
 			pnx.WriteDB(sql);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_6");
 
@@ -3000,12 +2999,12 @@ namespace AspxOS_EvviTor
 			
 			U6_1=pnx.cf("U6_1");			
 			U6_2=pnx.cf("U6_2");			
-			U1_1=pnx.cf("U1_1");
+			U1_1=LoginName;
 			
 			int len=U6_1.Length;
 			if(len>100) {U6_1=U6_1.Remove(100,(len-100));}
 		
-			sql="insert into P_QZ_U6(U1_1,U6_1,U6_2,U6_3) values('"+LoginName+"','"+U6_1+"','"+U6_2+"','"+System.DateTime.Now+"')";
+			sql="insert into P_QZ_U6(U1_1,U6_1,U6_2,U6_3) values('"+U1_1+"','"+U6_1+"','"+U6_2+"','"+System.DateTime.Now+"')";
 			pnx.WriteDB(sql);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_7");
         }
@@ -3124,14 +3123,14 @@ namespace AspxOS_EvviTor
 			U6_ID=pnx.cfw2("U6_ID");
 			U6_1=pnx.cfw2("U6_1");
 			U6_2=pnx.cfw2("U6_2");
-			U1_1T=pnx.cfw2("U1_1");
+			U1_1T=LoginName;
 			if(U6_1==""&&U1_1T=="") {pnx.GoTo("AspxOS_User.aspx?A=D1_7","资料不全！");}
 		
 			int len=U6_1.Length;
 			if(len>100) {U6_1=U6_1.Remove(100,(len-100));}
 		
 			if(!IsIdList(U6_ID)) {U6_ID="0";}
-			sql="update P_QZ_U6 set U6_1='"+U6_1+"',U6_2='"+U6_2+"' where U1_1='"+LoginName+"' and U6_ID="+U6_ID;
+			sql="update P_QZ_U6 set U6_1='"+U6_1+"',U6_2='"+U6_2+"' where U1_1='"+U1_1T+"' and U6_ID="+U6_ID;
 			pnx.WriteDB(sql);
 			pnx.GoTo("AspxOS_User.aspx?A=D1_7");
 
