@@ -605,10 +605,15 @@ namespace AspxOS_PB
 								TitleUrl=PB1_1;
 							}	
 						}
-						else
+						else if (PB1_4=="1")
 						{							
 							TitleUrl="<a href=AspxOS_PB.aspx?A=D1_2_2&TD=" + PB1_ID + "><b>" + PB1_1 + "</b></a>";
 							subject="评比中...";	
+						}
+						else
+						{
+							TitleUrl=PB1_1;
+							subject="评比结束";
 						}
 
 

@@ -514,16 +514,16 @@ public partial class LanlaDex:Page
 		StringBuilder sbb=new StringBuilder();
 		String N2_1,N2_2,N2_3,N2_4;
 		String sql="select * from P_QZ_N2 where SubID="+N2_ID+" order by N2_3 DESC,N2_ID";
-		SqlConnection Cn;
-		Cn=new SqlConnection(pnx.MySQL());
+		OleDbConnection Cn;
+		Cn=new OleDbConnection(pnx.MyMDB());
 		int i=0;
 		try
 			{
-			SqlCommand Cmd;
-			Cmd= new SqlCommand(sql);
+			OleDbCommand Cmd;
+			Cmd= new OleDbCommand(sql);
 			Cmd.Connection=Cn;
 			Cmd.Connection.Open();
-			SqlDataReader Dr;
+			OleDbDataReader Dr;
  			Dr=Cmd.ExecuteReader();
  			while(Dr.Read())
  				{

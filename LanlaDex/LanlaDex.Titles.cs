@@ -1,6 +1,7 @@
 using System;
 using System.Text;
 using System.Data.SqlClient;
+using System.Data.OleDb;
 using AspxOS_Tools;
 using System.Text.RegularExpressions;
 namespace LanlaDex {
@@ -373,9 +374,9 @@ namespace LanlaDex {
 			if (pnx.GetSet(@"12_1_1") != "")
 				RN=Convert.ToInt16(pnx.GetSet(@"12_1_1"));
 			int BxNum,MaxPage;//页码用变量
-			SqlConnection myConnection;
-			SqlCommand myCommand;
-			SqlDataReader myReader;
+			OleDbConnection myConnection;
+			OleDbCommand myCommand;
+			OleDbDataReader myReader;
 			int i1;
 			int i2;
 			string[] tmp;
@@ -442,8 +443,8 @@ namespace LanlaDex {
 			if (i2 < 1)
 				i2=1;
 			strSQL=@"select top " + i2.ToString() + @"" + Tmp1;
-			using (myConnection=new SqlConnection(pnx.MySQL())) {
-				myCommand=new SqlCommand(strSQL);
+			using (myConnection=new OleDbConnection(pnx.MyMDB())) {
+				myCommand=new OleDbCommand(strSQL);
 				myCommand.Connection=myConnection;
 				myCommand.Connection.Open();
 				myReader=myCommand.ExecuteReader();

@@ -624,7 +624,7 @@ namespace MelreLix
                 }
                 else
                 {
-                    Str = "select top " + YP_Num + " * from P_QZ_B3 where (B6_7='1' or B6_7='2' or B6_7='3') and B1_ID in(" + YP_LeiMuID + ") order by B6_ID Desc";
+                    Str = "select top " + YP_Num + " * from P_QZ_B3 where (B6_7='1' or B6_7='2' or B6_7='4') and B1_ID in(" + YP_LeiMuID + ") order by B6_ID Desc";
                 }
 
             }

@@ -552,8 +552,8 @@ namespace TeldeLix
                         {
                             M1_1 = MyReader3["M1_1"].ToString().Replace("'", "''");
                             M1_2 = MyReader3["M1_2"].ToString().Replace("'", "''");
-                            M1_3 = MyReader3["M1_3"].ToString().Replace("'", "''").Replace("\\", "\\\\");
-                            M1_5 = MyReader3["M1_5"].ToString().Replace("'", "''").Replace("\\", "\\\\");
+                            M1_3 = MyReader3["M1_3"].ToString().Replace("'", "''");
+                            M1_5 = MyReader3["M1_5"].ToString().Replace("'", "''");
                             M1_6 = MyReader3["M1_6"].ToString().Replace("'", "''").Replace("\\", "/");
                             SQL = "insert into P_QZ_MB(M1_1,M1_2,M1_3,M1_4,M1_5,M1_6) values('" + M1_1 + "','" + M1_2 + "','" + M1_3 + "','N','" + M1_5 + "','" + M1_6 + "')"; //执行添加操作
                             pnx.WriteDB(SQL);

@@ -318,10 +318,10 @@ namespace TeldeLix
 						M1_6 = Str1.ToString();
 						SQL = "select * from P_QZ_MB where MB_ID=" + M1_6;
 						pnx.GetDB2(SQL, "M1_5,M1_1,M1_2,M1_3,M1_6", ref MyDB);
-						M1_5 = MyDB[0].ToString().Replace("'", "''").Replace(@"\", @"\\");
+						M1_5 = MyDB[0].ToString().Replace("'", "''");
 						M1_1 = MyDB[1].ToString();
 						M1_2 = MyDB[2].ToString();
-						M1_3 = MyDB[3].ToString().Replace("'", "''").Replace(@"\", @"\\");
+						M1_3 = MyDB[3].ToString().Replace("'", "''");
 						MC1 = MyDB[4].ToString().Replace("'", "''").Replace(@"\", @"/");
 						SQL = "insert into P_QZ_MB(M1_1,M1_2,M1_3,M1_4,M1_5,M1_6) values('" + M1_1 + "','" + M1_2 + "','" + M1_3 + "','N','" + M1_5 + "','" + MC1 + "')";
 						OleDbConnection myOleDbConnection = new OleDbConnection(Provider_Url);

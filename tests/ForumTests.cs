@@ -441,6 +441,8 @@ public class ForumTests(Site site)
         await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "7", "B6_ID", id, "TopTime", "1"));
         var g = site.Browser();
         Assert.Contains("嵌入主题", await g.Get(F + "?A=DY&ban=2&num=5&word=20&td=1"));
+        await a.Send(F, Form("A", "D1_3_3", "T", "2", "Sel", "9", "B6_ID", id, "TopTime", "1"));
+        Assert.Contains("嵌入主题", await g.Get(F + "?A=DY&ban=2&num=6&word=20&td=1"));
         Assert.Contains("嵌入主题", await g.Get(F + "?A=DYJH&ban=2&num=5&word=20&td=1&sel=2"));
         Assert.DoesNotContain("嵌入主题", await g.Get(F + "?A=DYJH&ban=2&num=5&word=20&td=1&sel=1"));
         string ban = await g.Get(F + "?A=DYBAN&ban=2,3&word=10&td=2");
